@@ -32,12 +32,12 @@ namespace Tellera.Droid
         {
             base.OnCreate(bundle);
             Invoke = this;
+            Products = new List<Product>();
+            _locMgr = GetSystemService(LocationService) as LocationManager;
             MainGame game = new MainGame();
             game.Run();
 
             SetContentView((View) game.Services.GetService(typeof (View)));
-            Products = new List<Product>();
-            _locMgr = GetSystemService(LocationService) as LocationManager;
         }
 
         protected override void OnStop()

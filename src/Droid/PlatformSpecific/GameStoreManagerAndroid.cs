@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 
 using Tellera.GameFramework.FrameworkManagers;
 using Tellera.GameFramework.PlatformSpecific;
-using Tellera.GameFramework.ScreenObjects.User;
 using Tellera.TelleraCore;
 using Tellera.TelleraCore.TelleraManagers;
 using Tellera.TelleraCore.TelleraModes;
@@ -49,7 +48,7 @@ namespace Tellera.Droid.PlatformSpecific
             {
                 // The badge product is left out once the user already owns that badge, so it
                 // cannot be offered twice.
-                if (product.ProductId == BadgeKey && TelleraManagers.DataManager.User.UnlockedBadges.ContainsKey(BadgeKey))
+                if (product.ProductId == BadgeKey && DataManager.User.UnlockedBadges.ContainsKey(BadgeKey))
                     continue;
                 var key = product.ProductId;
                 var price = product.Price;

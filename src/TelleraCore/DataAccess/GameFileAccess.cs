@@ -5,11 +5,10 @@ using System.Runtime.CompilerServices;
 using System.Xml.Linq;
 using Tellera.GameFramework;
 using Tellera.GameFramework.FrameworkCalculators;
-using Tellera.GameFramework.GameHost;
+using static Tellera.GameFramework.GameHost;
 using Tellera.TelleraCore.TelleraManagers;
 using Tellera.TelleraCore.TelleraObjects.Creature;
 using Tellera.TelleraCore.TelleraObjects.Items;
-using Tellera.TelleraCore.TelleraObjects.Player;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace Tellera.TelleraCore.DataAccess

@@ -1,10 +1,6 @@
 using Tellera.GameFramework;
-using Tellera.TelleraCore.TelleraAi;
-using Tellera.TelleraCore.TelleraCalculators;
 using Tellera.TelleraCore.TelleraObjects.Creature;
 using Tellera.TelleraCore.TelleraObjects.Items;
-using Tellera.TelleraCore.TelleraStates.States;
-using Tellera.TelleraCore.TelleraStates;
 
 namespace Tellera.TelleraCore.TelleraManagers
 {

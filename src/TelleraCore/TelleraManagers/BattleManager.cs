@@ -107,7 +107,7 @@ namespace Tellera.TelleraCore.TelleraManagers
         {
             // Basic attacks play the swing animation first and take effect only once its loop
             // completes. Other abilities take effect at once.
-            if (battleAction.Ability.AbilityType == ItemAbility.AbilityContext.BasicAttack)
+            if (battleAction.Ability.AbilityType == ItemAbility.SkillTypes.Damage)
             {
                 battleAction.CheckForAnimationCompletion = true;
                 battleAction.DeployAnimation = true;
@@ -128,7 +128,7 @@ namespace Tellera.TelleraCore.TelleraManagers
 
         private static void DeployAbilityFromQueue(BattleAction battleAction)
         {
-            if (battleAction.Ability.AbilityType != ItemAbility.AbilityContext.BasicAttack)
+            if (battleAction.Ability.AbilityType != ItemAbility.SkillTypes.Damage)
             {
                 battleAction.Source.PlayCry();
             }
@@ -186,7 +186,7 @@ namespace Tellera.TelleraCore.TelleraManagers
         {
             ability.UseSkill(source, target);
             // Progress is saved after each opponent basic attack.
-            if (!source.IsUserCreature && ability.AbilityType == ItemAbility.AbilityContext.BasicAttack)
+            if (!source.IsUserCreature && ability.AbilityType == ItemAbility.SkillTypes.Damage)
             {
                 DataManager.SaveFile();
             }

@@ -195,7 +195,7 @@ namespace Tellera.TelleraCore.TelleraModes
 
             #region Animation and position	
 
-            creature.SetCreatureAnimation(CreatureObject.AnimationModes.BackIdle);
+            creature.SetCreatureAnimation(CreatureObject.AnimationModes.BackIdle, false);
             creature.SetupCreaturePosition(
                 new Vector2(-10, ResolutionCalculator.ScreenSize.Height - 230));
             creature.SetupCreatureCry();

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Tellera.GameFramework;
 using Tellera.GameFramework.FrameworkCalculators;
 using Tellera.GameFramework.FrameworkContent;
 using Tellera.GameFramework.SpriteObjects;
@@ -141,7 +142,7 @@ namespace Tellera.TelleraCore.TelleraModes
                 var speciesWithLvlPosition = new Vector2(position.X+textMargin,
                     position.Y+speciesWithLvlTopMargin);
 
-                var creatureSpecies =
+                var speciesWithLvl =
                     new TextObject(
                         game,
                         GameHost.GameFont,
@@ -153,7 +154,7 @@ namespace Tellera.TelleraCore.TelleraModes
                         LayerDepth = 0.5f,
                         SpriteColour = GameColours.TextColour
                     };
-                game.GameObjects.Add(creatureSpecies);
+                game.GameObjects.Add(speciesWithLvl);
 
                 return;
             }

@@ -1,7 +1,6 @@
 #region Using Statements
 
 using Tellera.GameFramework.SpriteObjects;
-using Tellera.GameFramework.Structures;
 using Tellera.TelleraCore.TelleraGenerators;
 using Tellera.TelleraCore.TelleraHandlers;
 using Tellera.TelleraCore.TelleraManagers;

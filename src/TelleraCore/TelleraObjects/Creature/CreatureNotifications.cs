@@ -104,7 +104,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Creature
             // damage stands out.
             if (critical)
             {
-                colour = FrameworkContent.GameColours.BattleYellow;
+                colour = GameFramework.FrameworkContent.GameColours.BattleYellow;
             }
 
             statNotification = String.Format("{0}", ammount);

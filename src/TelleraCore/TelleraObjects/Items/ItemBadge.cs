@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Tellera.GameFramework.Extentions;
 using Tellera.GameFramework.FrameworkContent;
 using Tellera.TelleraCore.DataAccess;
 using Tellera.TelleraCore.TelleraObjects.Items.BadgeComponents;

@@ -1,4 +1,3 @@
-using Tellera.GameFramework.Extentions;
 using Tellera.TelleraCore.TelleraManagers;
 using Microsoft.Xna.Framework.Graphics;
 

@@ -5,7 +5,6 @@ using Tellera.GameFramework.FrameworkContent;
 using Tellera.TelleraCore.DataAccess;
 using Tellera.TelleraCore.TelleraGenerators;
 using Tellera.TelleraCore.TelleraManagers;
-using Tellera.TelleraCore.TelleraObjects.Achievements;
 using Tellera.TelleraCore.TelleraObjects.Creature;
 using Tellera.TelleraCore.TelleraObjects.Items;
 using Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes;

@@ -1,4 +1,3 @@
-using Tellera.GameFramework.SpriteObjects.ScreenBlockers;
 using Tellera.TelleraCore.DataAccess;
 using Tellera.TelleraCore.TelleraObjects.Creature;
 using Tellera.TelleraCore.TelleraObjects.User;

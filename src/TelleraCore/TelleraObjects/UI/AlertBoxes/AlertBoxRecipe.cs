@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Tellera.GameFramework;
 using Tellera.GameFramework.FrameworkCalculators;
+using Tellera.GameFramework.FrameworkContent;
 using Tellera.GameFramework.SpriteObjects;
 using Tellera.TelleraCore.DataAccess;
 using Tellera.TelleraCore.TelleraManagers;
@@ -96,7 +97,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes
             // Items are placed left of the row point, offset by half their scaled width so their
             // right edges line up.
             spriteBatch.Draw(spriteTexture, GetNewPosition(rowNumber) - (IngredientPadding + ItemPadding(spriteTexture)), null, Color.White,
-                0f, TextureCalculator.GetOrigin(spriteTexture), ItemScale, SpriteEffects.None, TextLayerDepth);
+                0f, TextureCalculator.GetOrigin(spriteTexture, TextureCalculator.Origin.Centre), ItemScale, SpriteEffects.None, TextLayerDepth);
         }
 
         protected override void LowerButtonLeftAction()

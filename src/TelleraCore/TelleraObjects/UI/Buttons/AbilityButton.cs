@@ -1,7 +1,6 @@
 using Tellera.GameFramework.FrameworkContent;
 using Tellera.GameFramework.SpriteObjects;
 using Tellera.TelleraCore.TelleraObjects.Creature;
-using Tellera.TelleraCore.TelleraObjects.Creature.Stats;
 using Tellera.TelleraCore.TelleraObjects.Items;
 using Microsoft.Xna.Framework;
 

@@ -2,6 +2,7 @@ using Tellera.GameFramework.FrameworkCalculators;
 using Tellera.TelleraCore.TelleraManagers;
 using Tellera.TelleraCore.TelleraObjects.Creature;
 using Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes;
+using AlertBoxSingle = Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes.AlertBoxSingle;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 

@@ -1,3 +1,4 @@
+using Tellera.GameFramework;
 using Tellera.GameFramework.FrameworkCalculators;
 using Tellera.GameFramework.SpriteObjects;
 using Microsoft.Xna.Framework;

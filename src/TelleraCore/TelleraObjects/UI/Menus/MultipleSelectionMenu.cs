@@ -2,13 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Tellera.GameFramework.FrameworkCalculators;
 using Tellera.GameFramework.FrameworkContent;
-using Tellera.GameFramework.FrameworkCore;
-using Tellera.GameFramework.FrameworkObjects;
 using Tellera.GameFramework.SpriteObjects;
 using Tellera.TelleraCore.TelleraObjects.Items;
 using Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes;
 using Tellera.TelleraCore.TelleraObjects.UI.Buttons;
-using Tellera.TelleraCore.TelleraObjects.UI.InfoWindows;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 

@@ -232,7 +232,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Menus
             // crafts the slot's contents and a new item replaces it.
             switch (_craftingContext)
             {
-                case CraftingManager.CraftingContext.CreatureInfo:
+                case CraftingManager.CraftingContext.Bag:
                 {
                     bool itemAlreadyPresent = CheckIfItemAlreadySelected(incomingItem);
     

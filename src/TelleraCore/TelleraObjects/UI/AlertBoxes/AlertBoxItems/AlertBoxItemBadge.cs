@@ -121,13 +121,13 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes.AlertBoxItems
             if (_textNegative != null)
             {
                 spriteBatch.DrawString(GameFramework.GameHost.GameFont, _textNegative, TextNegativePosition,
-                    Color.DarkRed, 0f, FrameworkCalculators.TextureCalculator.TextCentre(GameFramework.GameHost.GameFont, _textNegative), TextScale,
+                    Color.DarkRed, 0f, GameFramework.FrameworkCalculators.TextureCalculator.TextCentre(GameFramework.GameHost.GameFont, _textNegative), TextScale,
                     EffectForSprite, LayerDepth - TextLayerDepthAlteration);
             }
             if (_textPositive != null)
             {
                 spriteBatch.DrawString(GameFramework.GameHost.GameFont, _textPositive, TextPositivePosition,
-                    Color.DarkGreen, 0f, FrameworkCalculators.TextureCalculator.TextCentre(GameFramework.GameHost.GameFont, _textPositive), TextScale,
+                    Color.DarkGreen, 0f, GameFramework.FrameworkCalculators.TextureCalculator.TextCentre(GameFramework.GameHost.GameFont, _textPositive), TextScale,
                     EffectForSprite, LayerDepth - TextLayerDepthAlteration);
             }
             base.Draw(gameTime, spriteBatch);

@@ -1,0 +1,248 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Android.Content;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input.Touch;
+using Tellera.Droid;
+using Tellera.GameFramework;
+using Tellera.GameFramework.FrameworkManagers;
+using Tellera.TelleraCore.TelleraManagers;
+using Tellera.TelleraCore.TelleraModes;
+using Xamarin.InAppBilling;
+using Xunit;
+
+namespace Tellera.Tests
+{
+    /// <summary>
+    /// The one game of the test run, started on its own thread as MainActivity starts it, with a
+    /// component that counts frames and runs the tests' actions on the game thread. Taps are real
+    /// mouse clicks on the Xvfb screen, which the game reads as touches.
+    /// </summary>
+    public sealed class GameFixture : IDisposable
+    {
+        public static readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "tellera-tests-" + Process.GetCurrentProcess().Id);
+
+        private readonly Thread _thread;
+        private readonly ConcurrentQueue<Action> _actions = new ConcurrentQueue<Action>();
+        private long _frame;
+        private Exception _failure;
+        private Action _everyFrame;
+
+        public MainActivity Activity { get; private set; }
+        public MainGame Game { get; private set; }
+
+        private class Driver : GameComponent
+        {
+            private readonly GameFixture _fixture;
+
+            public Driver(Game game, GameFixture fixture) : base(game)
+            {
+                _fixture = fixture;
+            }
+
+            public override void Update(GameTime gameTime)
+            {
+                Action action;
+                while (_fixture._actions.TryDequeue(out action))
+                    action();
+                _fixture._everyFrame?.Invoke();
+                Interlocked.Increment(ref _fixture._frame);
+            }
+        }
+
+        public GameFixture()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", SaveFolder);
+            Environment.SetEnvironmentVariable("TELLERA_GPS", "51.5,-0.12");
+            Directory.CreateDirectory(SaveFolder);
+            _thread = new Thread(RunGame) { IsBackground = true };
+            _thread.Start();
+            Until(() => Game != null && Game.CurrentGameModeHandler is ModeTellera, 1200);
+            Frames(30);
+        }
+
+        /// <summary>
+        /// What MainActivity.OnCreate does, with the test driver added before game.Run().
+        /// </summary>
+        private void RunGame()
+        {
+            try
+            {
+                var activity = new MainActivity();
+                MainActivity.Invoke = activity;
+                MainActivity.Products = new List<Product>();
+                typeof(MainActivity).GetField("_locMgr", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(activity, activity.GetSystemService(Context.LocationService));
+                Activity = activity;
+                var game = new MainGame();
+                TouchPanel.EnableMouseTouchPoint = true;
+                game.Components.Add(new Driver(game, this));
+                Game = game;
+                game.Run();
+            }
+            catch (Exception e)
+            {
+                _failure = e;
+            }
+        }
+
+        private void CheckAlive()
+        {
+            if (_failure != null)
+                throw new Exception("the game failed", _failure);
+            Assert.True(_thread.IsAlive, "the game has ended");
+        }
+
+        public void Frames(int count)
+        {
+            var target = Interlocked.Read(ref _frame) + count;
+            var watch = Stopwatch.StartNew();
+            while (Interlocked.Read(ref _frame) < target)
+            {
+                CheckAlive();
+                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(60), "the game stopped running frames");
+                Thread.Sleep(1);
+            }
+        }
+
+        public void Frame()
+        {
+            Frames(1);
+        }
+
+        /// <summary>
+        /// Runs the function on the game thread, between two frames, and returns its result.
+        /// </summary>
+        public T On<T>(Func<T> function)
+        {
+            var result = default(T);
+            Exception error = null;
+            var done = new ManualResetEventSlim();
+            _actions.Enqueue(() =>
+            {
+                try { result = function(); }
+                catch (Exception e) { error = e; }
+                done.Set();
+            });
+            while (!done.Wait(10))
+                CheckAlive();
+            if (error != null)
+                throw new Exception("failed on the game thread", error);
+            return result;
+        }
+
+        public void On(Action action)
+        {
+            On(() => { action(); return true; });
+        }
+
+        /// <summary>
+        /// Runs frames until the condition, checked on the game thread, holds.
+        /// </summary>
+        public void Until(Func<bool> condition, int maxFrames = 600)
+        {
+            for (var i = 0; i < maxFrames; i++)
+            {
+                if (Game != null && On(condition))
+                    return;
+                if (Game == null) { CheckAlive(); Thread.Sleep(20); } else Frame();
+            }
+            Assert.True(On(condition), "condition not reached in " + maxFrames + " frames");
+        }
+
+        /// <summary>
+        /// The probe's value after every update while the action runs, and a few frames after.
+        /// </summary>
+        public List<T> Record<T>(Func<T> probe, Action during)
+        {
+            var values = new List<T>();
+            On(() => _everyFrame = () => values.Add(probe()));
+            during();
+            Frames(5);
+            On(() => _everyFrame = null);
+            return values;
+        }
+
+        private static void Xdotool(string arguments)
+        {
+            using (var process = Process.Start(new ProcessStartInfo("xdotool", arguments) { UseShellExecute = false }))
+                process.WaitForExit();
+        }
+
+        /// <summary>
+        /// Presses and lifts at a point of the 480x800 screen, with frames between.
+        /// </summary>
+        public void Tap(Vector2 position)
+        {
+            Xdotool(string.Format("mousemove {0} {1} mousedown 1", (int)position.X, (int)position.Y));
+            Frames(3);
+            Xdotool("mouseup 1");
+            Frames(3);
+        }
+
+        public void Slide(Vector2 from, Vector2 to, int steps)
+        {
+            Xdotool(string.Format("mousemove {0} {1} mousedown 1", (int)from.X, (int)from.Y));
+            Frame();
+            for (var i = 1; i <= steps; i++)
+            {
+                var point = Vector2.Lerp(from, to, i / (float)steps);
+                Xdotool(string.Format("mousemove {0} {1}", (int)point.X, (int)point.Y));
+                Frame();
+            }
+            Xdotool("mouseup 1");
+            Frames(3);
+        }
+
+        public T Find<T>(Func<T, bool> match = null) where T : GameObjectBase
+        {
+            return On(() => Game.GameObjects.OfType<T>().FirstOrDefault(item => match == null || match(item)));
+        }
+
+        public bool Paused
+        {
+            get { return On(() => GameActionManager.GamePaused); }
+        }
+
+        /// <summary>
+        /// Closes pop-ups with a tap outside them, until the game is no longer paused.
+        /// </summary>
+        public void DismissPopups()
+        {
+            for (var i = 0; i < 20 && Paused; i++)
+            {
+                Frames(20);
+                Tap(new Vector2(240, 30));
+                Frames(20);
+            }
+            Assert.False(Paused);
+        }
+
+        public void GoHome()
+        {
+            On(() => NavigationManager.Navigate(Game, NavigationManager.NavigationLocations.ModeTellera));
+            Frames(20);
+            DismissPopups();
+        }
+
+        public void Dispose()
+        {
+            if (_thread.IsAlive)
+            {
+                _actions.Enqueue(() => Game.Exit());
+                _thread.Join(10000);
+            }
+        }
+    }
+
+    [CollectionDefinition("Game")]
+    public class GameCollection : ICollectionFixture<GameFixture>
+    {
+    }
+}
