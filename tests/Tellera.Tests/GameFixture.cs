@@ -12,6 +12,8 @@ using Microsoft.Xna.Framework.Input.Touch;
 using Tellera.Droid;
 using Tellera.GameFramework;
 using Tellera.GameFramework.FrameworkManagers;
+using Tellera.GameFramework.SpriteObjects;
+using Tellera.TelleraCore.TelleraObjects.UI.Buttons;
 using Tellera.TelleraCore.TelleraManagers;
 using Tellera.TelleraCore.TelleraModes;
 using Xamarin.InAppBilling;
@@ -186,18 +188,40 @@ namespace Tellera.Tests
             Frames(3);
         }
 
+        /// <summary>
+        /// Drags from one point to another, a step a frame. Moves made while the button is held are
+        /// relative, since the game's window sees only those during a drag.
+        /// </summary>
         public void Slide(Vector2 from, Vector2 to, int steps)
         {
             Xdotool(string.Format("mousemove {0} {1} mousedown 1", (int)from.X, (int)from.Y));
             Frame();
+            var step = (to - from) / steps;
             for (var i = 1; i <= steps; i++)
             {
-                var point = Vector2.Lerp(from, to, i / (float)steps);
-                Xdotool(string.Format("mousemove {0} {1}", (int)point.X, (int)point.Y));
+                Xdotool(string.Format("mousemove_relative -- {0} {1}", (int)step.X, (int)step.Y));
                 Frame();
             }
             Xdotool("mouseup 1");
             Frames(3);
+        }
+
+        public void Tap(SpriteObject sprite)
+        {
+            Tap(On(() => sprite.Position));
+        }
+
+        /// <summary>
+        /// Waits for a button with this caption, or this icon (or, with none, this texture), and taps
+        /// it.
+        /// </summary>
+        public void TapButton(string textOrIcon)
+        {
+            ButtonObject button = null;
+            Until(() => (button = Game.GameObjects.OfType<ButtonObject>().LastOrDefault(b => b.Text == textOrIcon
+                || (Game.Textures.ContainsKey(textOrIcon) && (b.SpriteIcon ?? b.SpriteTexture) == Game.Textures[textOrIcon]))) != null
+                && !button.IsCollapsingOrExploding && !button.MoveAnimationOccouring);
+            Tap(button);
         }
 
         public T Find<T>(Func<T, bool> match = null) where T : GameObjectBase

@@ -482,11 +482,10 @@ namespace Tellera.TelleraCore.DataAccess
                 case "xp":
                     creature.SetXp(int.Parse(xEle.Value, CultureInfo.InvariantCulture));
                     break;
-                // The parsed value is held only in a local and is never assigned to the creature,
-                // so this element changes nothing on it.
                 case "demenor":
                     CreatureObject.Demenors demenor;
                     Enum.TryParse(xEle.Value, out demenor);
+                    creature.Demenor = demenor;
                     break;
                 case "hasGift":
                     creature.HasGift = bool.Parse(xEle.Value);

@@ -160,6 +160,7 @@ namespace Tellera.TelleraCore.DataAccess
                     new XAttribute("Current", creatureStat.Value.CurrentStatValue)
                     ).WriteTo(xmlWriter);
             }
+            new XElement("hasGift", saveGameData.CreatureHasGift).WriteTo(xmlWriter);
             new XElement("poopCount", saveGameData.CreaturePoopCount).WriteTo(xmlWriter);
             // CreatureDesire must be set before saving; its key is read without a null check.
             new XElement("desire", saveGameData.CreatureDesire.DesireKey).WriteTo(xmlWriter);

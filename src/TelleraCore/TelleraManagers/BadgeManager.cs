@@ -181,8 +181,7 @@ namespace Tellera.TelleraCore.TelleraManagers
                     // Compares whole days elapsed since the stored time against the unlock amount.
                     return fedCheck.TotalDays >= unlockAmnt;
                 case "CreatureHygine":
-                    // This case reads TimeFedBelowMin, the same value as the fed case.
-                    var hygieneCheck = TimeCalculator.Compare(currentTime, UserStats.TimeFedBelowMin);
+                    var hygieneCheck = TimeCalculator.Compare(currentTime, UserStats.TimeHygineBelowMin);
                     return hygieneCheck.TotalDays >= unlockAmnt;
                 default:
                     return false;

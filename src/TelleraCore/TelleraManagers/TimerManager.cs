@@ -135,7 +135,7 @@ namespace Tellera.TelleraCore.TelleraManagers
             }
 
             // Only whole ticks are removed, so partial time carries over into the next check.
-            TimerFed -= TimesTickedToSeconds(ticked, TimerTickFed);
+            TimerFed -= TimesTickedToSeconds(ticked, reduceTimerTickFed);
             DataManager.UpdateFed(ticked);
         }
 
@@ -143,8 +143,7 @@ namespace Tellera.TelleraCore.TelleraManagers
         {
             TimerPoop += seconds;
 
-            // The same scaled-count, unscaled-subtract pattern as CheckTimerFed, driven by
-            // TimerHygineAlteration.
+            // The same scaled tick as CheckTimerFed, driven by TimerHygineAlteration.
             var reduceTimerTickPoop = Convert.ToInt32(Math.Round(TimerTickPoop * User.UserBadgeData.TimerHygineAlteration));
             var ticked = TimesTicked(TimerPoop, reduceTimerTickPoop);
 
@@ -153,7 +152,7 @@ namespace Tellera.TelleraCore.TelleraManagers
                 return;
             }
 
-            TimerPoop -= TimesTickedToSeconds(ticked, TimerTickPoop);
+            TimerPoop -= TimesTickedToSeconds(ticked, reduceTimerTickPoop);
             DataManager.UpdatePoop(ticked);
         }
 

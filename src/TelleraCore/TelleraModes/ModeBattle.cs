@@ -484,10 +484,10 @@ namespace Tellera.TelleraCore.TelleraModes
 
         private void ResolveBattle()
         {
-            // Either creature can be null when leaving before or during the search, so each is
-            // checked on its own; resetting the enemy's abilities still runs when the user's
-            // creature is null.
-            _menu.EnableButtons();
+            // The menu and either creature can be null when leaving before or during the search, so
+            // each is checked on its own; resetting the enemy's abilities still runs when the
+            // user's creature is null.
+            _menu?.EnableButtons();
 
             if (_creature != null)
             {
@@ -550,6 +550,7 @@ namespace Tellera.TelleraCore.TelleraModes
 
         public override void Deactivate()
         {
+            ModeBattleStage = BattleStage.ReadyForSearch;
             ResolveBattle();
             BattleManager.ResolveBattle(TelleraGame);
             BackgroundManager.ClearClouds(TelleraGame);

@@ -168,11 +168,11 @@ namespace Tellera.TelleraCore.TelleraObjects.Emotions
             switch (sicknessStat.GetSeverity())
             {
                 case SicknessStat.SicknessSeverity.Severe:
-                    return "Slightly unwell";
+                    return "Filled with disease";
                 case SicknessStat.SicknessSeverity.Medium:
                     return "So very ill";
                 case SicknessStat.SicknessSeverity.Mild:
-                    return "Filled with disease";
+                    return "Slightly unwell";
             }
 
             return "";

@@ -51,6 +51,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Emotions
             Flies.FadeOutAndDestroyObject();
             // Removed from PoopList here, so the hit test in IsSpriteAtPoint stops counting it.
             PoopManager.PoopList.Remove(this);
+            PoopManager.DisplayedPoops--;
             var creature = DataManager.Creature;
             creature.AddXp(XpGenerator.GenerateXpHygine(creature));
             base.ClickAction(gameTime);

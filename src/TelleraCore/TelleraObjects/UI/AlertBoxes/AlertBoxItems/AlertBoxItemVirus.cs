@@ -26,15 +26,14 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes.AlertBoxItems
         {
             // An ability the pet already has is refused before the space check, and nothing is
             // removed.
-            if (creature.IsItemInInventory(item))
+            if (creature.IsItemInInventory(item.GetAssociatedSkill()))
             {
-                // Formats the creature object itself, so the text comes from its ToString.
-                var alertBoxMessage = string.Format("{0} already knows this!", creature);
+                var alertBoxMessage = string.Format("{0} already knows this!", creature.Name);
                 var alertBox = new AlertBox(game, alertBoxMessage);
                 NotificationManager.AddNotification(NotificationManager.NotifcationTypes.BagItem, alertBox);
                 return;
             }
-            if (!creature.EnoughSpaceInInventory(item, 1))
+            if (!creature.EnoughSpaceInInventory(item.GetAssociatedSkill(), 1))
             {
                 var alertBox = new AlertBox(game, "Not enough room!");
                 NotificationManager.AddNotification(NotificationManager.NotifcationTypes.BagItem, alertBox);

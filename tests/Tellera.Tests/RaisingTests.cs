@@ -1,0 +1,185 @@
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Tellera.GameFramework.SpriteObjects;
+using Tellera.TelleraCore.DataAccess;
+using Tellera.TelleraCore.TelleraManagers;
+using Tellera.TelleraCore.TelleraObjects.Creature;
+using Tellera.TelleraCore.TelleraObjects.Emotions;
+using Tellera.TelleraCore.TelleraObjects.Items;
+using Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes;
+using Tellera.TelleraCore.TelleraObjects.UI.Buttons;
+using Tellera.TelleraCore.TelleraObjects.UI.Menus;
+using Xunit;
+
+namespace Tellera.Tests
+{
+    /// <summary>
+    /// Raising the creature on the home screen.
+    /// </summary>
+    [Collection("Game")]
+    public class RaisingTests
+    {
+        private readonly GameFixture _game;
+
+        public RaisingTests(GameFixture game)
+        {
+            _game = game;
+        }
+
+        private CreatureObject Creature
+        {
+            get { return _game.On(() => DataManager.Creature); }
+        }
+
+        private Vector2 CreatureCentre()
+        {
+            return _game.On(() => DataManager.Creature.BoundingBox.Center.ToVector2());
+        }
+
+        /// <summary>
+        /// A healthy, grown creature with no pending needs, on a fresh home screen.
+        /// </summary>
+        private CreatureObject HealthyCreatureAtHome()
+        {
+            _game.On(() =>
+            {
+                var creature = DataManager.Creature;
+                creature.Xp = StatManager.LevelToXp(12);
+                creature.FullyHeal();
+                creature.Fed.UpdateStat(6);
+                creature.Attention.UpdateStat(5);
+                creature.Sickness.UpdateStat(0);
+                creature.HasGift = false;
+                DesireManager.ClearDesire();
+                PoopManager.PoopList.Clear();
+            });
+            _game.GoHome();
+            return Creature;
+        }
+
+        private void OpenMenu(int index)
+        {
+            var menu = _game.Find<MenuTellera>();
+            var button = _game.On(() => menu.SubMenuDictionary.Keys.ElementAt(index));
+            if (!_game.On(() => button.Focus))
+                _game.Tap(button);
+            _game.Frames(20);
+        }
+
+        [Fact]
+        public void PettingRaisesAttentionAndXpUntilAttentionIsFull()
+        {
+            var creature = HealthyCreatureAtHome();
+            var attention = _game.On(() => creature.Attention.GetValue());
+            var xp = _game.On(() => creature.Xp);
+            var centre = CreatureCentre();
+
+            _game.Slide(centre - new Vector2(40, 0), centre + new Vector2(40, 0), 30);
+
+            Assert.Equal(attention + 1, _game.On(() => creature.Attention.GetValue()));
+            Assert.True(_game.On(() => creature.Xp) > xp);
+
+            _game.On(() => creature.Attention.UpdateStat(creature.Attention.MaxStatValue));
+            _game.Slide(centre - new Vector2(40, 0), centre + new Vector2(40, 0), 30);
+            Assert.Equal(_game.On(() => creature.Attention.MaxStatValue), _game.On(() => creature.Attention.GetValue()));
+        }
+
+        [Fact]
+        public void HittingCostsATenthOfHpAndRaisesDiscipline()
+        {
+            var creature = HealthyCreatureAtHome();
+            _game.On(() => creature.Affection.UpdateStat(10));
+            var hp = _game.On(() => creature.Hp.GetValue());
+            var maxHp = _game.On(() => creature.Hp.MaxStatValue);
+            var discipline = _game.On(() => creature.Discipline.GetValue());
+
+            _game.Tap(CreatureCentre());
+            _game.Frames(10);
+
+            Assert.InRange(hp - _game.On(() => creature.Hp.GetValue()), System.Math.Max(1, maxHp / 10), System.Math.Max(1, maxHp / 10) + 1);
+            Assert.Equal(discipline + 5, _game.On(() => creature.Discipline.GetValue()));
+            Assert.Equal(9, _game.On(() => creature.Affection.GetValue()));
+        }
+
+        [Fact]
+        public void FeedingFromTheFeedButtonUsesUpTheChosenFood()
+        {
+            var creature = HealthyCreatureAtHome();
+            _game.On(() =>
+            {
+                creature.Fed.UpdateStat(2);
+                DataManager.FeedButtonItem = null;
+                DataManager.User.AddItemToInventory(GameFileAccess.GetFood(_game.Game, "food001"), 2);
+            });
+            _game.GoHome();
+            int Held() => _game.On(() => DataManager.User.GetItemInventory().Where(i => i.Key == "food001").Sum(i => i.Amount));
+            var held = Held();
+
+            OpenMenu(2);
+            _game.Tap(_game.Find<FeedButton>());
+            _game.Frames(10);
+
+            Assert.Equal(5, _game.On(() => creature.Fed.GetValue()));
+            Assert.Equal(held - 1, Held());
+        }
+
+        [Fact]
+        public void FeedingWithNoFoodChosenPointsToTheShopAndAFullCreatureRefuses()
+        {
+            var creature = HealthyCreatureAtHome();
+            _game.On(() =>
+            {
+                DataManager.FeedButtonItem = null;
+                foreach (var food in DataManager.User.GetItemInventory().Where(i => i.ItemType == Item.ItemTypes.Food).ToList())
+                    DataManager.User.RemoveItemFromInventory(food, food.Amount);
+            });
+            OpenMenu(2);
+            _game.Tap(_game.Find<FeedButton>());
+            _game.Until(() => DataManager.Creature != null && _game.Game.GameObjects.OfType<AlertBoxNavigation>().Any(box => box.Title == "No Food!"));
+            _game.TapButton("ButtonIconCheck");
+            _game.Until(() => _game.Game.CurrentGameModeHandler is Tellera.TelleraCore.TelleraModes.ModeShop);
+
+            var food = _game.On(() => GameFileAccess.GetFood(_game.Game, "food001"));
+            _game.On(() =>
+            {
+                creature.Fed.UpdateStat(creature.Fed.MaxStatValue);
+                DataManager.User.AddItemToInventory(food, 1);
+                creature.TryToFeed(food);
+            });
+            Assert.Equal(1, _game.On(() => DataManager.User.GetItemInventory().Where(i => i.Key == "food001").Sum(i => i.Amount)));
+        }
+
+        [Fact]
+        public void CleaningPoopRaisesHygieneAndLaterDroppingsStillShow()
+        {
+            var creature = HealthyCreatureAtHome();
+            _game.On(() => PoopManager.AddPoop(_game.Game, creature, 1));
+            _game.Until(() => _game.Game.GameObjects.OfType<PoopObject>().Any());
+            var hygiene = _game.On(() => creature.Hygine.GetValue());
+
+            _game.Tap(_game.Find<PoopObject>());
+            _game.Frames(10);
+            Assert.Equal(hygiene + 2, _game.On(() => creature.Hygine.GetValue()));
+
+            _game.On(() => PoopManager.AddPoop(_game.Game, creature, 1));
+            _game.Until(() => _game.Game.GameObjects.OfType<PoopObject>().Any(p => PoopManager.PoopList.Contains(p)));
+            _game.Tap(_game.Find<PoopObject>(p => PoopManager.PoopList.Contains(p)));
+            _game.Frames(10);
+            Assert.Empty(_game.On(() => PoopManager.PoopList.ToList()));
+        }
+
+        [Fact]
+        public void TheSpeechBubbleTellsTheNeedAndTheSicknessBySeverity()
+        {
+            var creature = HealthyCreatureAtHome();
+            _game.On(() => creature.Sickness.UpdateStat(80));
+            _game.Until(() => _game.Game.GameObjects.OfType<CreatureSpeechBubble>().Any());
+            _game.Frames(60);
+            var icon = _game.On(() => _game.Game.Textures["Sick3"]);
+            _game.TapButton("Sick3");
+            _game.Until(() => _game.Game.GameObjects.OfType<AlertBox>().Any(box => box.Description == "Filled with disease"));
+            _game.DismissPopups();
+            _game.On(() => creature.Sickness.UpdateStat(0));
+        }
+    }
+}
