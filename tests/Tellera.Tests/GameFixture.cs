@@ -123,6 +123,8 @@ namespace Tellera.Tests
         /// </summary>
         public T On<T>(Func<T> function)
         {
+            if (Thread.CurrentThread == _thread)
+                return function();
             var result = default(T);
             Exception error = null;
             var done = new ManualResetEventSlim();
@@ -132,8 +134,12 @@ namespace Tellera.Tests
                 catch (Exception e) { error = e; }
                 done.Set();
             });
+            var watch = Stopwatch.StartNew();
             while (!done.Wait(10))
+            {
                 CheckAlive();
+                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(60), "the game thread did not run the action");
+            }
             if (error != null)
                 throw new Exception("failed on the game thread", error);
             return result;
@@ -246,6 +252,19 @@ namespace Tellera.Tests
                 Frames(20);
             }
             Assert.False(Paused);
+        }
+
+        /// <summary>
+        /// Taps outside the pop-ups until the condition holds.
+        /// </summary>
+        public void TapOutsideUntil(Func<bool> condition)
+        {
+            for (var i = 0; i < 20 && !On(condition); i++)
+            {
+                Tap(new Vector2(240, 30));
+                Frames(30);
+            }
+            Assert.True(On(condition));
         }
 
         public void GoHome()

@@ -1,6 +1,7 @@
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Tellera.GameFramework.SpriteObjects;
+using Tellera.GameFramework.FrameworkManagers;
 using Tellera.TelleraCore.DataAccess;
 using Tellera.TelleraCore.TelleraManagers;
 using Tellera.TelleraCore.TelleraObjects.Creature;
@@ -180,6 +181,145 @@ namespace Tellera.Tests
             _game.Until(() => _game.Game.GameObjects.OfType<AlertBox>().Any(box => box.Description == "Filled with disease"));
             _game.DismissPopups();
             _game.On(() => creature.Sickness.UpdateStat(0));
+        }
+    
+        [Fact]
+        public void OpeningTheMysteryGiftPutsAnItemInTheBag()
+        {
+            var creature = HealthyCreatureAtHome();
+            int Held() => _game.On(() => DataManager.User.GetItemInventory().Sum(i => i.Amount));
+            var held = Held();
+            _game.On(() => creature.HasGift = true);
+            _game.TapButton("Gift");
+            _game.Until(() => _game.Game.GameObjects.OfType<AlertBox>().Any());
+            Assert.False(_game.On(() => creature.HasGift));
+            Assert.Equal(held + 1, Held());
+            _game.DismissPopups();
+        }
+
+        [Fact]
+        public void FeedingTheDesiredFoodFulfilsTheDesire()
+        {
+            var creature = HealthyCreatureAtHome();
+            _game.On(() => DesireManager.AddDesireBasedOnKey(_game.Game, "food002"));
+            _game.TapButton("ExclamationPoint");
+            _game.Until(() => _game.Game.GameObjects.OfType<AlertBox>().Any(box => box.Description == "Wants Grumpflesh"));
+            _game.DismissPopups();
+            var xp = _game.On(() => creature.Xp);
+
+            _game.On(() =>
+            {
+                creature.Fed.UpdateStat(2);
+                var food = GameFileAccess.GetFood(_game.Game, "food002");
+                DataManager.User.AddItemToInventory(food, 1);
+                DataManager.FeedButtonItem = food;
+            });
+            OpenMenu(2);
+            _game.Tap(_game.Find<FeedButton>());
+            _game.Frames(5);
+
+            Assert.False(_game.On(() => DesireManager.HasDesire));
+            Assert.True(_game.On(() => creature.Xp) > xp);
+        }
+
+        [Fact]
+        public void AdoptingAnEggAsksFirstThenHatchesAndNamesTheNewCreature()
+        {
+            var old = HealthyCreatureAtHome();
+            _game.On(() => DataManager.User.AddItemToInventory(Tellera.TelleraCore.TelleraGenerators.EggGenerator.GenerateEgg(_game.Game, "grump002"), 1));
+            _game.On(() => NavigationManager.Navigate(_game.Game, NavigationManager.NavigationLocations.ModeBag));
+            _game.Until(() => _game.Game.GameObjects.OfType<ItemEgg>().Any(e => e.CreatureKey == "grump002"));
+            _game.Frames(30);
+            _game.Tap(_game.Find<ItemEgg>(e => e.CreatureKey == "grump002"));
+            _game.TapButton("Adopt");
+            _game.Until(() => _game.Game.GameObjects.OfType<AlertBox>().Any(box => box.Title == "Murder " + old.Name + "?" || (box.Description ?? "").Contains("Murder")));
+            _game.TapButton("ButtonIconCheck");
+            _game.Until(() => DataManager.Creature != old && _game.Game.CurrentGameModeHandler is Tellera.TelleraCore.TelleraModes.ModeTellera);
+            Assert.Equal("grump002", Creature.Key);
+            Assert.True(_game.On(() => Creature.IsEgg));
+
+            System.Console.SetIn(new System.IO.StringReader("Rex\n"));
+            _game.Until(() => _game.Game.GameObjects.OfType<AlertBoxName>().Any(), 300);
+            _game.Frames(30);
+            _game.TapButton("ButtonIconCheck");
+            _game.Until(() => DataManager.Creature.Name == "Rex");
+            _game.DismissPopups();
+        }
+
+        [Fact]
+        public void RenamingFromCreatureInfoKeepsTheNameWhenTheEntryIsCancelled()
+        {
+            var creature = HealthyCreatureAtHome();
+            foreach (var input in new[] { "Bob\n", "" })
+            {
+                _game.On(() => NavigationManager.Navigate(_game.Game, NavigationManager.NavigationLocations.ModeCreatureInfo));
+                _game.Frames(30);
+                _game.Tap(_game.Find<ClickableObject>(c => c.GetType() == typeof(ClickableObject) && c.SpriteTexture == _game.Game.Textures["CreatureIconDecorator"]));
+                _game.TapButton("Rename");
+                _game.Until(() => _game.Game.GameObjects.OfType<AlertBoxName>().Any());
+                _game.Frames(30);
+                System.Console.SetIn(new System.IO.StringReader(input));
+                _game.TapButton("ButtonIconCheck");
+                _game.Until(() => !_game.Game.GameObjects.OfType<AlertBoxName>().Any());
+                Assert.Equal("Bob", _game.On(() => creature.Name));
+                _game.DismissPopups();
+            }
+        }
+
+        [Fact]
+        public void CreatureInfoShowsLevelSpeciesBarsAndAbilitySlots()
+        {
+            var creature = HealthyCreatureAtHome();
+            _game.On(() => NavigationManager.Navigate(_game.Game, NavigationManager.NavigationLocations.ModeCreatureInfo));
+            _game.Frames(30);
+            var texts = _game.On(() => _game.Game.GameObjects.OfType<TextObject>().Select(t => t.Text).ToList());
+            Assert.Contains(_game.On(() => creature.Name), texts);
+            Assert.Contains(_game.On(() => $"lvl {creature.Level} {creature.Species}"), texts);
+            Assert.Equal(3, _game.On(() => _game.Game.GameObjects.OfType<AbilityButton>().Count()));
+            Assert.True(_game.On(() => _game.Game.GameObjects.OfType<Tellera.TelleraCore.TelleraObjects.UI.StatBars.StatBar>().Count()) >= 2);
+        }
+
+        [Fact]
+        public void LevellingUpRaisesStatsHealsAndLearnsAndEquipsNewAbilities()
+        {
+            HealthyCreatureAtHome();
+            _game.On(() => DataManager.Creature = GameFileAccess.GetCreature(_game.Game, "grump001"));
+            _game.On(() =>
+            {
+                var creature = DataManager.Creature;
+                creature.Xp = StatManager.LevelToXp(2);
+                creature.GenerateCreatureAbilities();
+                creature.Hp.UpdateStat(1);
+            });
+            var creature = Creature;
+            var str = _game.On(() => creature.Str.GetValue());
+            _game.On(() => creature.AddXp(StatManager.LevelToXp(3) - creature.Xp));
+            Assert.Equal(3, _game.On(() => creature.Level));
+            Assert.True(_game.On(() => creature.Str.GetValue()) > str);
+            Assert.Equal(_game.On(() => creature.Hp.MaxStatValue), _game.On(() => creature.Hp.GetValue()));
+            Assert.Contains("Terrify", _game.On(() => creature.GetAbilityKeyList()));
+            Assert.Contains("Terrify", _game.On(() => creature.GetEquippedAbilities().Values.ToList()));
+            _game.GoHome();
+        }
+
+        [Fact]
+        public void TheEggHatchesWithItsAnimationAfterLevelOne()
+        {
+            HealthyCreatureAtHome();
+            _game.On(() =>
+            {
+                DataManager.Creature = GameFileAccess.GetCreature(_game.Game, "grump003");
+                DataManager.Creature.GenerateCreatureAbilities();
+            });
+            _game.GoHome();
+            _game.On(() => DataManager.Creature.AddXp(StatManager.LevelToXp(2) - DataManager.Creature.Xp));
+            Assert.False(_game.On(() => DataManager.ShownLvlUpAnimation));
+            _game.TapOutsideUntil(() => _game.Game.CurrentGameModeHandler is Tellera.TelleraCore.TelleraModes.ModeCreatureEvolve);
+            _game.Until(() => _game.Game.GameObjects.OfType<UiBox>().Any(box => box.Title == "Hatched!" || box.Description == "Hatched!"), 900);
+            Assert.True(_game.On(() => DataManager.ShownLvlUpAnimation));
+            _game.TapOutsideUntil(() => _game.Game.CurrentGameModeHandler is Tellera.TelleraCore.TelleraModes.ModeTellera);
+            Assert.Equal("foetusfrontidle", _game.On(() => DataManager.Creature.SpriteTexture.Name.Split('/').Last()));
+            _game.DismissPopups();
         }
     }
 }
