@@ -267,6 +267,17 @@ namespace Tellera.Tests
             Assert.True(On(condition));
         }
 
+        /// <summary>
+        /// Opens the screen and taps the first shown item that matches.
+        /// </summary>
+        public void TapItemOn(NavigationManager.NavigationLocations screen, Func<Tellera.TelleraCore.TelleraObjects.Items.Item, bool> match)
+        {
+            On(() => NavigationManager.Navigate(Game, screen));
+            Until(() => Game.GameObjects.OfType<Tellera.TelleraCore.TelleraObjects.Items.Item>().Any(match));
+            Frames(30);
+            Tap(Find(match));
+        }
+
         public void GoHome()
         {
             On(() => NavigationManager.Navigate(Game, NavigationManager.NavigationLocations.ModeTellera));
