@@ -278,6 +278,22 @@ namespace Tellera.Tests
             Tap(Find(match));
         }
 
+        /// <summary>
+        /// Taps the target again until the condition holds, for buttons that answer only at
+        /// some moments.
+        /// </summary>
+        public void TapUntil(Func<SpriteObject> target, Func<bool> condition)
+        {
+            for (var i = 0; i < 20 && !On(condition); i++)
+            {
+                var sprite = On(target);
+                if (sprite != null)
+                    Tap(sprite);
+                Frames(30);
+            }
+            Assert.True(On(condition));
+        }
+
         public void GoHome()
         {
             On(() => NavigationManager.Navigate(Game, NavigationManager.NavigationLocations.ModeTellera));
