@@ -294,9 +294,17 @@ namespace Tellera.Tests
             Assert.True(On(condition));
         }
 
+        /// <summary>
+        /// Drops what earlier steps left queued on every screen, then goes to the home screen.
+        /// </summary>
         public void GoHome()
         {
-            On(() => NavigationManager.Navigate(Game, NavigationManager.NavigationLocations.ModeTellera));
+            On(() =>
+            {
+                foreach (NotificationManager.NotifcationTypes type in Enum.GetValues(typeof(NotificationManager.NotifcationTypes)))
+                    NotificationManager.ClearNotifications(type);
+                NavigationManager.Navigate(Game, NavigationManager.NavigationLocations.ModeTellera);
+            });
             Frames(20);
             DismissPopups();
         }
