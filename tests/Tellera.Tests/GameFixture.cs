@@ -212,9 +212,12 @@ namespace Tellera.Tests
             Frames(3);
         }
 
+        /// <summary>
+        /// Taps the middle of what the sprite shows.
+        /// </summary>
         public void Tap(SpriteObject sprite)
         {
-            Tap(On(() => sprite.Position));
+            Tap(On(() => sprite.BoundingBox.Center.ToVector2()));
         }
 
         /// <summary>
@@ -224,8 +227,8 @@ namespace Tellera.Tests
         public void TapButton(string textOrIcon)
         {
             ButtonObject button = null;
-            Until(() => (button = Game.GameObjects.OfType<ButtonObject>().LastOrDefault(b => b.Text == textOrIcon
-                || (Game.Textures.ContainsKey(textOrIcon) && (b.SpriteIcon ?? b.SpriteTexture) == Game.Textures[textOrIcon]))) != null
+            Until(() => (button = Game.GameObjects.OfType<ButtonObject>().LastOrDefault(b => b.Scale.X > 0.1f && (b.Text == textOrIcon
+                || (Game.Textures.ContainsKey(textOrIcon) && (b.SpriteIcon ?? b.SpriteTexture) == Game.Textures[textOrIcon])))) != null
                 && !button.IsCollapsingOrExploding && !button.MoveAnimationOccouring);
             Tap(button);
         }
@@ -303,6 +306,7 @@ namespace Tellera.Tests
             {
                 foreach (NotificationManager.NotifcationTypes type in Enum.GetValues(typeof(NotificationManager.NotifcationTypes)))
                     NotificationManager.ClearNotifications(type);
+                CraftingManager.ShowCraftingMenu = false;
                 NavigationManager.Navigate(Game, NavigationManager.NavigationLocations.ModeTellera);
             });
             Frames(20);

@@ -1,0 +1,63 @@
+using System;
+using System.Linq;
+using Tellera.TelleraCore.DataAccess;
+using Tellera.TelleraCore.TelleraManagers;
+using Tellera.TelleraCore.TelleraObjects.Items;
+using Xunit;
+using Locations = Tellera.TelleraCore.TelleraManagers.NavigationManager.NavigationLocations;
+
+namespace Tellera.Tests
+{
+    /// <summary>
+    /// The data files read through the game's own readers, and every screen opened with the
+    /// built content.
+    /// </summary>
+    [Collection("Game")]
+    public class DataTests
+    {
+        private readonly GameFixture _game;
+
+        public DataTests(GameFixture game)
+        {
+            _game = game;
+        }
+
+        [Fact]
+        public void EveryKeyTheCodeNamesResolvesInTheDataFiles()
+        {
+            _game.On(() =>
+            {
+                var game = _game.Game;
+                foreach (var key in new[] { "grump001", "grump002", "grump003", "grump004" })
+                    Assert.Equal(key, GameFileAccess.GetCreature(game, key).Key);
+                Assert.Equal(4, GameFileAccess.GetAllCreatureKeys(game).Count);
+                Assert.True(GameFileAccess.GetAbilityGenericAll(game).Count >= 3);
+                Assert.All(GameFileAccess.GetAbilityAll(game), ability => Assert.NotNull(ability.GetAbilityIcon()));
+                Assert.Equal("item000", GameFileAccess.GetItem(game, "item000").Key);
+                Assert.Contains(GameFileAccess.GetItemsAll(game, Item.ItemRarity.Poor), item => item.Key != "item000");
+                Assert.Equal(Item.ItemTypes.Food, GameFileAccess.GetFood(game, "food001").ItemType);
+                Assert.Equal("Capitalism Badge", GameFileAccess.GetBadge(game, "badge000").Name);
+                Assert.Equal(8, GameFileAccess.GetBadgesAll(game).Count);
+                foreach (var recipe in GameFileAccess.GetRecipeAll(game))
+                {
+                    Assert.Equal(3, recipe.CraftDictionary.Count);
+                    Assert.Equal(1.0m, recipe.CraftDictionary.Values.Sum());
+                    Assert.All(recipe.CraftDictionary.Keys, key => Assert.NotNull(GameFileAccess.GetItem(game, key).ClickSound));
+                }
+            });
+        }
+
+        [Fact]
+        public void EveryScreenOpens()
+        {
+            foreach (Locations location in Enum.GetValues(typeof(Locations)))
+            {
+                _game.GoHome();
+                _game.On(() => NavigationManager.Navigate(_game.Game, location));
+                _game.Frames(60);
+                Assert.Equal("Mode" + location.ToString().Substring(4), _game.On(() => _game.Game.CurrentGameModeHandler.GetType().Name));
+            }
+            _game.GoHome();
+        }
+    }
+}
