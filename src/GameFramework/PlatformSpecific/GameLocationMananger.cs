@@ -1,12 +1,8 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using Android.Content;
-using Android.Locations;
-using Android.OS;
 using Tellera.GameFramework.FrameworkCalculators;
 using Microsoft.Xna.Framework;
-using Xamarin.Geolocation;
 
 namespace Tellera.GameFramework.PlatformSpecific
 {
