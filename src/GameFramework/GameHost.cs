@@ -50,7 +50,6 @@ namespace Tellera.GameFramework
         public GameHost()
         {
             Current = this;
-            GameSettingsManager.Game = this;
         }
 
         /// <summary>

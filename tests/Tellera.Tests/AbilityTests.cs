@@ -115,5 +115,28 @@ namespace Tellera.Tests
             Assert.True(_game.On(() => (TimeCalculator.GetTimeNow() - DataManager.TimeOfSave).TotalSeconds < 60));
             _game.DismissPopups();
         }
+    
+        [Fact]
+        public void AFedBadgeLengthensEveryHungerTick()
+        {
+            var creature = Grump();
+            _game.GoHome();
+            _game.On(() =>
+            {
+                DataManager.User.UnlockBadge("badge006");
+                if (!DataManager.User.IsBadgeActivated("badge006"))
+                    DataManager.User.ToggleBadge("badge006");
+                creature.Fed.UpdateStat(8);
+                TimerManager.TimerFed = 0;
+                DataManager.TimeOfSave = TimeCalculator.GetTimeNow().AddHours(-10.5);
+            });
+            _game.Frames(5);
+            var timerFed = _game.On(() => TimerManager.TimerFed);
+            _game.On(() => DataManager.User.ToggleBadge("badge006"));
+
+            Assert.Equal(7, _game.On(() => creature.Fed.GetValue()));
+            Assert.InRange(timerFed, 3 * 3600 - 5, 3 * 3600 + 5);
+            _game.DismissPopups();
+        }
     }
 }

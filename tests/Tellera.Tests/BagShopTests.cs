@@ -222,12 +222,21 @@ namespace Tellera.Tests
         }
 
         [Fact]
-        public void BuyingInTheShopCostsGoldAndIsRefusedWithoutEnoughGold()
+        public void TheShopRestocksAndBuyingCostsGoldUnlessGoldIsShortOrTheBagFull()
         {
             Creature();
             Give();
-            _game.On(() => { ShopManager.RefreshShop = true; DataManager.User.SetGold(1000); });
+            _game.On(() =>
+            {
+                ShopManager.PopulateShopInventory(_game.Game);
+                ShopManager.Shop.SetItemInventory(new List<Item> { GameFileAccess.GetItem(_game.Game, "item000") });
+                ShopManager.RefreshShop = true;
+                DataManager.User.SetGold(1000);
+            });
             _game.On(() => NavigationManager.Navigate(_game.Game, Locations.ModeShop));
+            _game.Frames(5);
+            Assert.False(_game.On(() => ShopManager.RefreshShop));
+            Assert.DoesNotContain("item000", _game.On(() => ShopManager.Shop.GetItemInventory().Select(i => i.Key).ToList()));
             _game.Until(() => _game.Game.GameObjects.OfType<ItemButtonBar>().Any(b => b.AssociatedItem.ItemType == Tellera.TelleraCore.TelleraObjects.Items.Item.ItemTypes.Food));
             _game.Frames(60);
             var row = _game.Find<ItemButtonBar>(b => b.AssociatedItem.ItemType == Tellera.TelleraCore.TelleraObjects.Items.Item.ItemTypes.Food);
@@ -245,6 +254,22 @@ namespace Tellera.Tests
             _game.TapButton("Buy");
             _game.Until(() => _game.Game.GameObjects.OfType<UiBox>().Any(b => b.Title == "Not Enough Gold!" || b.Description == "Not Enough Gold!"));
             Assert.Equal(2, Held(key));
+            _game.DismissPopups();
+
+            _game.On(() =>
+            {
+                DataManager.User.SetGold(1000);
+                DataManager.User.SetItemInventory(Enumerable.Range(0, 27).Select(i =>
+                {
+                    var snail = GameFileAccess.GetItem(_game.Game, "Snail");
+                    snail.Amount = snail.MaxItemStack;
+                    return snail;
+                }).ToList());
+            });
+            _game.Tap(row);
+            _game.TapButton("Buy");
+            _game.Until(() => _game.Game.GameObjects.OfType<UiBox>().Any(b => b.Title == "Bag Full!" || b.Description == "Bag Full!"));
+            Assert.Equal(1000, _game.On(() => DataManager.User.Gold));
             _game.GoHome();
         }
 

@@ -321,5 +321,69 @@ namespace Tellera.Tests
             Assert.Equal("foetusfrontidle", _game.On(() => DataManager.Creature.SpriteTexture.Name.Split('/').Last()));
             _game.DismissPopups();
         }
+    
+        [Fact]
+        public void ADeadCreatureIsReplacedFromAnEggThePlayerIsGiven()
+        {
+            HealthyCreatureAtHome();
+            _game.On(() =>
+            {
+                DataManager.User.SetItemInventory(new System.Collections.Generic.List<Item>());
+                DataManager.Creature.Hp.UpdateStat(0);
+            });
+            _game.GoHome();
+            _game.Until(() => DataManager.User.GetItemInventory().Any(i => i.ItemType == Item.ItemTypes.Egg));
+            var dead = Creature;
+
+            _game.Tap(CreatureCentre());
+            _game.Until(() => _game.Game.GameObjects.OfType<AlertBoxNavigation>().Any(b => b.Title == "Murdered"));
+            _game.Frames(30);
+            _game.TapButton("ButtonIconCheck");
+            _game.Until(() => _game.Game.CurrentGameModeHandler is Tellera.TelleraCore.TelleraModes.ModeBag);
+            _game.Until(() => _game.Game.GameObjects.OfType<ItemEgg>().Any());
+            _game.Frames(30);
+            _game.Tap(_game.Find<ItemEgg>());
+            _game.TapButton("Adopt");
+            _game.Until(() => DataManager.Creature != dead);
+            Assert.False(_game.On(() => DataManager.Creature.IsDead));
+            _game.GoHome();
+        }
+
+        [Fact]
+        public void FeedingFromTheBagUsesTheFoodAndGoesHome()
+        {
+            var creature = HealthyCreatureAtHome();
+            _game.On(() =>
+            {
+                creature.Fed.UpdateStat(2);
+                DataManager.User.SetItemInventory(new System.Collections.Generic.List<Item>());
+                DataManager.User.AddItemToInventory(GameFileAccess.GetFood(_game.Game, "food001"), 1);
+            });
+            _game.TapItemOn(NavigationManager.NavigationLocations.ModeBag, item => item.Key == "food001");
+            _game.TapButton("Use");
+            _game.Until(() => _game.Game.CurrentGameModeHandler is Tellera.TelleraCore.TelleraModes.ModeTellera);
+            Assert.Equal(5, _game.On(() => creature.Fed.GetValue()));
+            Assert.Empty(_game.On(() => DataManager.User.GetItemInventory()));
+            _game.DismissPopups();
+        }
+
+        [Fact]
+        public void TheFoetusBurstsIntoItsGrownArtAfterLevelNine()
+        {
+            HealthyCreatureAtHome();
+            _game.On(() =>
+            {
+                DataManager.Creature = GameFileAccess.GetCreature(_game.Game, "grump002");
+                DataManager.Creature.Xp = StatManager.LevelToXp(9);
+                DataManager.Creature.GenerateCreatureAbilities();
+            });
+            _game.GoHome();
+            _game.On(() => DataManager.Creature.AddXp(StatManager.LevelToXp(10) - DataManager.Creature.Xp));
+            _game.TapOutsideUntil(() => _game.Game.CurrentGameModeHandler is Tellera.TelleraCore.TelleraModes.ModeCreatureEvolve);
+            _game.Until(() => _game.Game.GameObjects.OfType<UiBox>().Any(box => box.Title == "Exploded!"), 900);
+            _game.TapOutsideUntil(() => _game.Game.CurrentGameModeHandler is Tellera.TelleraCore.TelleraModes.ModeTellera);
+            Assert.Equal("grump002frontidle", _game.On(() => DataManager.Creature.SpriteTexture.Name.Split('/').Last()));
+            _game.DismissPopups();
+        }
     }
 }
