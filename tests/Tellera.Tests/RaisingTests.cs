@@ -335,8 +335,8 @@ namespace Tellera.Tests
             _game.Until(() => DataManager.User.GetItemInventory().Any(i => i.ItemType == Item.ItemTypes.Egg));
             var dead = Creature;
 
-            _game.Tap(CreatureCentre());
-            _game.Until(() => _game.Game.GameObjects.OfType<AlertBoxNavigation>().Any(b => b.Title == "Murdered"));
+            _game.DismissPopups();
+            _game.TapUntil(() => DataManager.Creature, () => _game.Game.GameObjects.OfType<AlertBoxNavigation>().Any(b => b.Title == "Murdered"));
             _game.Frames(30);
             _game.TapButton("ButtonIconCheck");
             _game.Until(() => _game.Game.CurrentGameModeHandler is Tellera.TelleraCore.TelleraModes.ModeBag);
