@@ -3,6 +3,8 @@ using System.Linq;
 using Tellera.TelleraCore.DataAccess;
 using Tellera.TelleraCore.TelleraManagers;
 using Tellera.TelleraCore.TelleraObjects.Items;
+using Tellera.TelleraCore.TelleraObjects.UI;
+using Tellera.TelleraCore.TelleraObjects.UI.Buttons;
 using Xunit;
 using Locations = Tellera.TelleraCore.TelleraManagers.NavigationManager.NavigationLocations;
 
@@ -57,6 +59,11 @@ namespace Tellera.Tests
                 _game.Frames(60);
                 Assert.Equal("Mode" + location.ToString().Substring(4), _game.On(() => _game.Game.CurrentGameModeHandler.GetType().Name));
             }
+            _game.On(() => NavigationManager.Navigate(_game.Game, Locations.ModeShop));
+            _game.Frames(30);
+            _game.Tap(_game.Find<TabButton>(t => t.TabTag == 2));
+            _game.Until(() => _game.Game.GameObjects.OfType<ItemButtonBar>().Any(b => b.AssociatedItem.ItemType == Item.ItemTypes.Virus)
+                && _game.Game.GameObjects.OfType<ItemButtonBar>().Any(b => b.AssociatedItem.ItemType == Item.ItemTypes.Tonic));
             _game.GoHome();
         }
     }
