@@ -1,5 +1,6 @@
 #!/usr/bin/env bash
-# Installs what a new machine lacks, then restores the NuGet packages and the content builder.
+# Installs what a new machine lacks, then restores the NuGet packages (the content builder
+# installs its own mgcb tool on the first build).
 set -euo pipefail
 cd "$(dirname "$0")/.."
 export DEBIAN_FRONTEND=noninteractive
@@ -8,5 +9,4 @@ apt-get install -y -qq xvfb xauth ffmpeg fonts-dejavu-core libsdl2-2.0-0 libopen
 # The content builder's WAV importer runs these two names.
 ln -sf "$(command -v ffmpeg)" /usr/local/bin/mgcb-ffmpeg
 ln -sf "$(command -v ffprobe)" /usr/local/bin/mgcb-ffprobe
-dotnet tool restore
 dotnet restore tests/Tellera.Tests/Tellera.Tests.csproj
