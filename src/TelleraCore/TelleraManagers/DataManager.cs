@@ -76,11 +76,8 @@ namespace Tellera.TelleraCore.TelleraManagers
 
         private static void StartNewGame(TelleraMainGame game)
         {
-            TimerManager.ResetTimers();
-            TimeOfSave = TimeCalculator.GetTimeNow();
-            SetUserCreature(NewCreature(GameFileAccess.GetRandomCreature(game)));
             NotificationManager.ShowHello(game);
-            NotificationManager.ShowNameNotification(game, Creature);
+            BeginNewCreature(game, GameFileAccess.GetRandomCreature(game));
         }
 
         private static double ReadDouble(XElement data, string name)
@@ -261,8 +258,9 @@ namespace Tellera.TelleraCore.TelleraManagers
                 return;
             if (User.GetItemInventory().Any(item => item.ItemType == Item.ItemTypes.Egg))
                 return;
-            if (User.EnoughSpaceInInventory(EggGenerator.GenerateEgg(game)))
-                User.AddItemToInventory(EggGenerator.GenerateEgg(game));
+            var egg = EggGenerator.GenerateEgg(game);
+            if (User.EnoughSpaceInInventory(egg))
+                User.AddItemToInventory(egg);
         }
 
         public void HatchNewCreature(TelleraMainGame game)
@@ -270,26 +268,26 @@ namespace Tellera.TelleraCore.TelleraManagers
             HatchNewCreature(game, GameFileAccess.GetRandomCreature(game));
         }
 
-        /// <summary>
-        /// The hatched creature starts as an egg with the first abilities of its kind; the player
-        /// is asked to name it.
-        /// </summary>
         public void HatchNewCreature(TelleraMainGame game, CreatureObject creature)
+        {
+            BeginNewCreature(game, creature);
+            SaveFile();
+        }
+
+        /// <summary>
+        /// A new creature starts as an egg with the first abilities of its kind, with nothing left
+        /// over from the one before; the player is asked to name it.
+        /// </summary>
+        private static void BeginNewCreature(TelleraMainGame game, CreatureObject creature)
         {
             PoopManager.PoopList.Clear();
             PoopManager.DisplayedPoops = 0;
             DesireManager.ClearDesire();
             TimerManager.ResetTimers();
             TimeOfSave = TimeCalculator.GetTimeNow();
-            SetUserCreature(NewCreature(creature));
-            NotificationManager.ShowNameNotification(game, Creature);
-            SaveFile();
-        }
-
-        private static CreatureObject NewCreature(CreatureObject creature)
-        {
             creature.GenerateCreatureAbilities();
-            return creature;
+            SetUserCreature(creature);
+            NotificationManager.ShowNameNotification(game, Creature);
         }
 
         private static void SetUserCreature(CreatureObject creature)
