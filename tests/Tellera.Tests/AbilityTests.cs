@@ -31,12 +31,10 @@ namespace Tellera.Tests
         /// </summary>
         private CreatureObject Grump()
         {
+            var creature = _game.UseCreature("grump001", 12);
             return _game.On(() =>
             {
-                var creature = GameFileAccess.GetCreature(_game.Game, "grump001");
-                creature.Xp = StatManager.LevelToXp(12);
-                creature.FullyHeal();
-                DataManager.Creature = creature;
+                creature.EquippedAbilities.Clear();
                 creature.SetAbilityInventory(new List<string> { "Bite", "Hothead", "Terrify" });
                 creature.Equip(CreatureObject.EquipmentSlot.One, (ItemAbility)creature.ItemInventory[0]);
                 creature.Equip(CreatureObject.EquipmentSlot.Two, (ItemAbility)creature.ItemInventory[1]);

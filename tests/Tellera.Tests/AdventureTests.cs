@@ -34,13 +34,9 @@ namespace Tellera.Tests
 
         private CreatureObject GrownCreature(int level = 20)
         {
+            _game.UseCreature("grump001", level);
             _game.On(() =>
             {
-                var creature = GameFileAccess.GetCreature(_game.Game, "grump001");
-                creature.Xp = StatManager.LevelToXp(level);
-                creature.GenerateCreatureAbilities();
-                creature.FullyHeal();
-                DataManager.Creature = creature;
                 DataManager.User.SetItemInventory(new List<Item>());
                 DataManager.AdventureGiftAvailable = true;
             });

@@ -31,15 +31,7 @@ namespace Tellera.Tests
         private CreatureObject Creature()
         {
             _game.GoHome();
-            return _game.On(() =>
-            {
-                var creature = GameFileAccess.GetCreature(_game.Game, "grump004");
-                creature.Xp = StatManager.LevelToXp(12);
-                creature.GenerateCreatureAbilities();
-                creature.FullyHeal();
-                DataManager.Creature = creature;
-                return creature;
-            });
+            return _game.UseCreature("grump004", 12);
         }
 
         private void Give(params Item[] items)

@@ -14,7 +14,9 @@ using Tellera.GameFramework;
 using Tellera.GameFramework.FrameworkManagers;
 using Tellera.GameFramework.SpriteObjects;
 using Tellera.TelleraCore.TelleraObjects.UI.Buttons;
+using Tellera.TelleraCore.DataAccess;
 using Tellera.TelleraCore.TelleraManagers;
+using Tellera.TelleraCore.TelleraObjects.Creature;
 using Tellera.TelleraCore.TelleraModes;
 using Xamarin.InAppBilling;
 using Xunit;
@@ -231,6 +233,23 @@ namespace Tellera.Tests
                 || (Game.Textures.ContainsKey(textOrIcon) && (b.SpriteIcon ?? b.SpriteTexture) == Game.Textures[textOrIcon])))) != null
                 && !button.IsCollapsingOrExploding && !button.MoveAnimationOccouring);
             Tap(button);
+        }
+
+        /// <summary>
+        /// Replaces the player's creature with a new one of this kind and level, with the
+        /// abilities of its level and full health.
+        /// </summary>
+        public CreatureObject UseCreature(string key, int level)
+        {
+            return On(() =>
+            {
+                var creature = GameFileAccess.GetCreature(Game, key);
+                creature.Xp = StatManager.LevelToXp(level);
+                creature.GenerateCreatureAbilities();
+                creature.FullyHeal();
+                DataManager.Creature = creature;
+                return creature;
+            });
         }
 
         public T Find<T>(Func<T, bool> match = null) where T : GameObjectBase

@@ -32,9 +32,22 @@ namespace Tellera.Tests
             get { return _game.On(() => DataManager.Creature); }
         }
 
+        /// <summary>
+        /// A point on the creature that nothing drawn in front of it (flies, a bubble) covers,
+        /// as the home screen counts those as taps on the interface.
+        /// </summary>
         private Vector2 CreatureCentre()
         {
-            return _game.On(() => DataManager.Creature.BoundingBox.Center.ToVector2());
+            return _game.On(() =>
+            {
+                var creature = DataManager.Creature;
+                var box = creature.BoundingBox;
+                var inFront = _game.Game.GameObjects.OfType<SpriteObject>().Where(sprite => sprite != creature && sprite.LayerDepth < creature.LayerDepth).ToList();
+                var points = from dy in Enumerable.Range(0, box.Height / 20)
+                             from dx in Enumerable.Range(-box.Width / 20, box.Width / 10).OrderBy(System.Math.Abs)
+                             select box.Center.ToVector2() + new Vector2(dx * 10, dy * 10);
+                return points.FirstOrDefault(point => !inFront.Any(sprite => sprite.IsPointInObject(point)), box.Center.ToVector2());
+            });
         }
 
         /// <summary>
@@ -283,15 +296,8 @@ namespace Tellera.Tests
         public void LevellingUpRaisesStatsHealsAndLearnsAndEquipsNewAbilities()
         {
             HealthyCreatureAtHome();
-            _game.On(() => DataManager.Creature = GameFileAccess.GetCreature(_game.Game, "grump001"));
-            _game.On(() =>
-            {
-                var creature = DataManager.Creature;
-                creature.Xp = StatManager.LevelToXp(2);
-                creature.GenerateCreatureAbilities();
-                creature.Hp.UpdateStat(1);
-            });
-            var creature = Creature;
+            var creature = _game.UseCreature("grump001", 2);
+            _game.On(() => creature.Hp.UpdateStat(1));
             var str = _game.On(() => creature.Str.GetValue());
             _game.On(() => creature.AddXp(StatManager.LevelToXp(3) - creature.Xp));
             Assert.Equal(3, _game.On(() => creature.Level));
@@ -306,11 +312,7 @@ namespace Tellera.Tests
         public void TheEggHatchesWithItsAnimationAfterLevelOne()
         {
             HealthyCreatureAtHome();
-            _game.On(() =>
-            {
-                DataManager.Creature = GameFileAccess.GetCreature(_game.Game, "grump003");
-                DataManager.Creature.GenerateCreatureAbilities();
-            });
+            _game.UseCreature("grump003", 1);
             _game.GoHome();
             _game.On(() => DataManager.Creature.AddXp(StatManager.LevelToXp(2) - DataManager.Creature.Xp));
             Assert.False(_game.On(() => DataManager.ShownLvlUpAnimation));
@@ -336,7 +338,11 @@ namespace Tellera.Tests
             var dead = Creature;
 
             _game.DismissPopups();
-            _game.TapUntil(() => DataManager.Creature, () => _game.Game.GameObjects.OfType<AlertBoxNavigation>().Any(b => b.Title == "Murdered"));
+            for (var i = 0; i < 10 && !_game.On(() => _game.Game.GameObjects.OfType<AlertBoxNavigation>().Any(b => b.Title == "Murdered")); i++)
+            {
+                _game.Tap(CreatureCentre());
+                _game.Frames(30);
+            }
             _game.Frames(30);
             _game.TapButton("ButtonIconCheck");
             _game.Until(() => _game.Game.CurrentGameModeHandler is Tellera.TelleraCore.TelleraModes.ModeBag);
@@ -371,12 +377,7 @@ namespace Tellera.Tests
         public void TheFoetusBurstsIntoItsGrownArtAfterLevelNine()
         {
             HealthyCreatureAtHome();
-            _game.On(() =>
-            {
-                DataManager.Creature = GameFileAccess.GetCreature(_game.Game, "grump002");
-                DataManager.Creature.Xp = StatManager.LevelToXp(9);
-                DataManager.Creature.GenerateCreatureAbilities();
-            });
+            _game.UseCreature("grump002", 9);
             _game.GoHome();
             _game.On(() => DataManager.Creature.AddXp(StatManager.LevelToXp(10) - DataManager.Creature.Xp));
             _game.TapOutsideUntil(() => _game.Game.CurrentGameModeHandler is Tellera.TelleraCore.TelleraModes.ModeCreatureEvolve);

@@ -74,15 +74,11 @@ namespace Tellera.Tests
             Saved saved = null;
             SaveAndRestart(() =>
             {
-                var creature = GameFileAccess.GetCreature(_game.Game, "grump004");
-                creature.Xp = StatManager.LevelToXp(12);
-                creature.GenerateCreatureAbilities();
-                creature.FullyHeal();
+                var creature = _game.UseCreature("grump004", 12);
                 creature.Demenor = CreatureObject.Demenors.Savant;
                 creature.HasGift = true;
                 creature.Str.UpdateStat(17);
                 creature.AttachBuff(new CreatureBuff(new Dictionary<string, int> { { "Def", 3 } }, TimeCalculator.GetTimeNow()));
-                DataManager.Creature = creature;
                 DesireManager.AddDesireBasedOnKey(_game.Game, "food003");
                 PoopManager.AddPoop(_game.Game, creature, 2);
                 DataManager.User.SetGold(321);
