@@ -74,7 +74,8 @@ namespace Tellera.GameFramework
         }
 
         /// <summary>
-        /// Updates a copy of the list, since objects add and remove themselves while updating.
+        /// Updating and drawing go over a copy of the list, since objects add and remove
+        /// themselves while updating, and the battle is set up on a worker thread.
         /// </summary>
         public virtual void UpdateAll(GameTime gameTime)
         {
@@ -86,7 +87,7 @@ namespace Tellera.GameFramework
 
         public void DrawSprites(GameTime gameTime, SpriteBatch spriteBatch)
         {
-            foreach (var sprite in GameObjects.OfType<SpriteObject>().Where(sprite => !(sprite is TextObject)).ToArray())
+            foreach (var sprite in GameObjects.ToArray().OfType<SpriteObject>().Where(sprite => !(sprite is TextObject)))
             {
                 sprite.Draw(gameTime, spriteBatch);
             }
@@ -94,7 +95,7 @@ namespace Tellera.GameFramework
 
         public void DrawText(GameTime gameTime, SpriteBatch spriteBatch)
         {
-            foreach (var text in GameObjects.OfType<TextObject>().ToArray())
+            foreach (var text in GameObjects.ToArray().OfType<TextObject>())
             {
                 text.Draw(gameTime, spriteBatch);
             }
