@@ -25,6 +25,11 @@ namespace Xamarin.Geolocation
             IsListening = true;
         }
 
+        public void StopListening()
+        {
+            IsListening = false;
+        }
+
         public Task<Position> GetPositionAsync(int timeout)
         {
             var setting = Environment.GetEnvironmentVariable("TELLERA_GPS");

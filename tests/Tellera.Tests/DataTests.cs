@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Xml.Linq;
 using Tellera.TelleraCore.DataAccess;
 using Tellera.TelleraCore.TelleraManagers;
 using Tellera.TelleraCore.TelleraObjects.Items;
@@ -45,6 +47,35 @@ namespace Tellera.Tests
                     Assert.Equal(3, recipe.CraftDictionary.Count);
                     Assert.Equal(1.0m, recipe.CraftDictionary.Values.Sum());
                     Assert.All(recipe.CraftDictionary.Keys, key => Assert.NotNull(GameFileAccess.GetItem(game, key).ClickSound));
+                }
+            });
+        }
+
+        [Fact]
+        public void AMissingOrBrokenPartDropsOnlyItselfAndAmountsReadAlikeInEveryLocale()
+        {
+            _game.On(() =>
+            {
+                var game = _game.Game;
+                var creature = new XElement(GameFileAccess.CreatureXml.Root.Elements("creature").First());
+                creature.Element("deadFrames").Remove();
+                Assert.NotNull(ReadFromXml.ReadCreatureFromXml(game, creature));
+                Assert.Null(ReadFromXml.ReadComponent(XElement.Parse("<buffComponent/>")));
+                var saved = ReadFromXml.ReadSavedInventory(game, XElement.Parse("<inventory><item Key=\"Snail\"><itemAmount>x</itemAmount>"
+                    + "<itemType>Item</itemType></item><item Key=\"Rock\"><itemType>Item</itemType></item></inventory>"));
+                Assert.Equal(new[] { "Rock" }, saved.Select(item => item.Key));
+
+                var culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    var recipe = ReadFromXml.ReadRecipe(game, XElement.Parse("<recipe><ingredients><ingredient Key=\"Snail\" Amount=\"0.4\"/>"
+                        + "</ingredients><result Type=\"Item\" Key=\"EyeOfGrump\"/></recipe>"));
+                    Assert.Equal(0.4m, recipe.CraftDictionary["Snail"]);
+                }
+                finally
+                {
+                    CultureInfo.CurrentCulture = culture;
                 }
             });
         }

@@ -71,6 +71,9 @@ namespace Tellera.Tests
         public void ASaveThenALoadGivesBackTheCreatureTheUserAndTheShop()
         {
             _game.GoHome();
+            // A write that fails, its folder missing, holds up none of the saves after it.
+            _game.On(() => Tellera.GameFramework.GameHost.GameReadWrite.WriteFile(new System.Text.StringBuilder("<a/>"), "missing/none.dat"));
+            _game.Frames(30);
             Saved saved = null;
             SaveAndRestart(() =>
             {

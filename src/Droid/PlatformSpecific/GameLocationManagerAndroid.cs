@@ -15,7 +15,10 @@ namespace Tellera.Droid.PlatformSpecific
 
         public override void StartLocation(){}
 
-        public override void StopLocation(){}
+        public override void StopLocation()
+        {
+            _locator.StopListening();
+        }
 
         public override bool IsGpsAvailable()
         {

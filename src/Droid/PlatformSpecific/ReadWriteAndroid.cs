@@ -79,7 +79,8 @@ namespace Tellera.Droid.PlatformSpecific
         {
             try
             {
-                return System.Xml.Linq.XDocument.Load(Application.Context.Assets.Open(filePath));
+                using (var stream = Application.Context.Assets.Open(filePath))
+                    return System.Xml.Linq.XDocument.Load(stream);
             }
             catch (Exception)
             {

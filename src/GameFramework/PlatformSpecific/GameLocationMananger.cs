@@ -12,7 +12,7 @@ namespace Tellera.GameFramework.PlatformSpecific
     /// </summary>
     public class GameLocationMananger
     {
-        public static Tuple<double, double> DefaultValue = new Tuple<double, double>(47.6097, 122.3331);
+        public static Tuple<double, double> DefaultValue = new Tuple<double, double>(47.6097, -122.3331);
         protected static CancellationTokenSource Cancel = new CancellationTokenSource();
         protected const double DesiredAccuracy = 50; //in meters;
 

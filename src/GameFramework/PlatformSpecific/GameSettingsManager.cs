@@ -34,8 +34,8 @@ namespace Tellera.GameFramework.PlatformSpecific
         public void SetValue(string settingName, DateTime value)
         {
             // No zone marker is written, so a UTC time and a local time are saved as the same
-            // text.
-            SetValue(settingName, value.ToString("yyyy-MM-ddTHH:mm:ss"));
+            // text. Invariant culture keeps the text the same whatever the device locale is.
+            SetValue(settingName, value.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture));
         }
 
 
@@ -65,9 +65,9 @@ namespace Tellera.GameFramework.PlatformSpecific
 
         public DateTime GetValue(string settingName, DateTime defaultValue)
         {
-            // Parsed with the current culture and no DateTimeStyles, so the result's Kind is
+            // Parsed with the invariant culture and no DateTimeStyles, so the result's Kind is
             // Unspecified.
-            return DateTime.Parse(GetValue(settingName, defaultValue.ToString("yyyy-MM-ddTHH:mm:ss")));
+            return DateTime.Parse(GetValue(settingName, defaultValue.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
         }
 
 

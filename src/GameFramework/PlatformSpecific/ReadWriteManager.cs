@@ -28,49 +28,61 @@ namespace Tellera.GameFramework.PlatformSpecific
 
         /// <summary>
         /// Both flags must be clear before draining starts; a second caller returns at once and
-        /// leaves the queue to the running loop.
+        /// leaves the queue to the running loop. The queue and the flags change only under a lock
+        /// on the queue, so the loop that finds it empty also clears the flag.
         /// </summary>
         public async Task CheckPendingSaves()
         {
-            if (SavingQueueBeingChecked)
-                return;
-
-            if(CurrentSaveStatus != SaveStatus.ReadyToSave)
-                return;
-            // ToList snapshots the list, since QueueSave may add to it from another thread.
-            if (!SaveTasks.ToList().Any())
-                return;
-            while (SaveTasks.ToList().Count>0)
+            lock (SaveTasks)
             {
-                if (CurrentSaveStatus != SaveStatus.ReadyToSave)
-                {
-                    // Polls every 50 ms while a write is still marked as in progress.
-                    await Task.Delay(50);
-                    continue;
-                }
+                if (SavingQueueBeingChecked)
+                    return;
 
+                if(CurrentSaveStatus != SaveStatus.ReadyToSave)
+                    return;
+                if (!SaveTasks.Any())
+                    return;
                 SavingQueueBeingChecked = true;
-                CurrentSaveStatus = SaveStatus.Saving;
-
-                // The entry stays in the queue until its write finishes, so a failed write leaves
-                // it at the head.
-                var saveTask = SaveTasks.First();
-                // A subclass must return a real task; the base null would throw when awaited.
-                await WriteAsync(saveTask.Sb, saveTask.FileName);
-                SaveTasks.Remove(saveTask);
-
-                CurrentSaveStatus = SaveStatus.ReadyToSave;
             }
+            while (true)
+            {
+                StoredSaveTask saveTask;
+                lock (SaveTasks)
+                {
+                    if (SaveTasks.Count == 0)
+                    {
+                        SavingQueueBeingChecked = false;
+                        return;
+                    }
+                    CurrentSaveStatus = SaveStatus.Saving;
 
-            SavingQueueBeingChecked = false;
+                    // The entry stays in the queue until its write is over.
+                    saveTask = SaveTasks.First();
+                }
+                try
+                {
+                    // A subclass must return a real task; the base null would throw when awaited.
+                    await WriteAsync(saveTask.Sb, saveTask.FileName);
+                }
+                catch (Exception)
+                {
+                    // A failed write is dropped, so it blocks none of the saves queued after it.
+                }
+                lock (SaveTasks)
+                {
+                    SaveTasks.Remove(saveTask);
+                    CurrentSaveStatus = SaveStatus.ReadyToSave;
+                }
+            }
         }
 
         /// <summary>
-        /// async void: exceptions raised here are not seen by WriteFile's try.
+        /// async void: CheckPendingSaves catches a failed write, so none escapes from here.
         /// </summary>
         private async void QueueSave(StringBuilder sb, string fileName)
         {
-            SaveTasks.Add(new StoredSaveTask(sb,fileName));
+            lock (SaveTasks)
+                SaveTasks.Add(new StoredSaveTask(sb,fileName));
             await CheckPendingSaves();
         }
 

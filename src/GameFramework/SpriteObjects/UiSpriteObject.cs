@@ -127,14 +127,14 @@ namespace Tellera.GameFramework.SpriteObjects
         public override void Draw(GameTime gameTime, SpriteBatch spriteBatch)
         {
             // The backdrop, icon and caption use their own colours, unaffected by SpriteOpacity,
-            // so only the base sprite fades.
+            // so only the base sprite fades. Each lies in front of the one before it.
             if (SpriteDecorator != null)
             {
                 spriteBatch.Draw(SpriteDecorator, Position, _spriteDecoratorRectangle, SpriteDecoratorColour, 0f, _spriteDecoratorOrigin, Scale, EffectForSprite, LayerDepth - 0.001f);
             }
             if (SpriteIcon != null)
             {
-                spriteBatch.Draw(SpriteIcon, Position, _spriteIconRectangle, SpriteIconColour, 0f, _spriteIconOrigin, SpriteScale, SpriteEffects.None, LayerDepth - 0.001f);
+                spriteBatch.Draw(SpriteIcon, Position, _spriteIconRectangle, SpriteIconColour, 0f, _spriteIconOrigin, SpriteScale, SpriteEffects.None, LayerDepth - 0.0015f);
             }
             if(UiText != null)
             {

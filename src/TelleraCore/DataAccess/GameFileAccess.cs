@@ -257,7 +257,7 @@ namespace Tellera.TelleraCore.DataAccess
             // built. It returns null when no Key matches.
             CreatureObject creature = (
                 from element in xDocument.Root.Elements("creature")
-                where element.Attribute("Key").Value == creatureKey
+                where (string) element.Attribute("Key") == creatureKey
                 select ReadFromXml.ReadCreatureFromXml(game, element)).FirstOrDefault();
 
             return creature;
@@ -343,8 +343,9 @@ namespace Tellera.TelleraCore.DataAccess
             // therefore simply fail to match.
             IEnumerable<XElement> xml = xDocument.Root.Elements("skill").Where(el => (string) el.Attribute("Key") == abilityKey);
 
-            // Only the first matching skill is read.
-            return ReadFromXml.ReadItemAbility(game, xml.ElementAt(0));
+            // Only the first matching skill is read; with none, there is no ability.
+            var skill = xml.FirstOrDefault();
+            return skill == null ? null : ReadFromXml.ReadItemAbility(game, skill);
         }
 
         /// <summary>
@@ -464,7 +465,7 @@ namespace Tellera.TelleraCore.DataAccess
         {
             List<string> keys = GetBadgeKeys(game);
 
-            return GetBadge(game, keys[1]);
+            return GetBadge(game, keys[0]);
         }
 
         public static ItemBadge GetBadge(TelleraMainGame game, string badgeKey)

@@ -640,9 +640,9 @@ namespace Tellera.TelleraCore.DataAccess
                     return new HpItemComponent(ReadComponentAmount(xElement));
                 case "buffComponent":
                     // ReadBuffFromXml returns null when BuffComponents is missing or an entry
-                    // lacks targetStat or amount, so reading BuffDictionary here throws in that
-                    // case.
-                    return new BuffItemComponent(ReadBuffFromXml(xElement).BuffDictionary);
+                    // lacks targetStat or amount; the component is then skipped like an unknown one.
+                    var buff = ReadBuffFromXml(xElement);
+                    return buff == null ? null : new BuffItemComponent(buff.BuffDictionary);
                 case "scrollComponent":
                     return new VirusItemComponent(xElement.Value);
                 default:
@@ -1006,9 +1006,8 @@ namespace Tellera.TelleraCore.DataAccess
         }
         private static Point ParseFramePoint(XContainer xEle, string target)
         {
-            // ParseFramePoint calls Element on xEle without a null check, so a missing frames
-            // element throws here rather than returning Point.Zero.
-            var sizeElement = xEle.Element(target);
+            // A missing frames element (xEle null) gives Point.Zero like a missing child.
+            var sizeElement = xEle?.Element(target);
             if (sizeElement == null)
             {
                 return Point.Zero;
@@ -1256,11 +1255,11 @@ namespace Tellera.TelleraCore.DataAccess
             {
                 return inventory;
             }
-            // Any exception while reading items is swallowed, so a malformed item drops itself and
-            // every item after it while the ones already read are still returned.
-            try
+            // An exception while reading an item is swallowed, so a malformed item drops only
+            // itself and the items after it are still read.
+            foreach (var savedItem in xEle.Elements("item"))
             {
-                foreach (var savedItem in xEle.Elements("item"))
+                try
                 {
                     var item = ReadSavedItem(game, savedItem);
                     if (item != null)
@@ -1268,10 +1267,10 @@ namespace Tellera.TelleraCore.DataAccess
                         inventory.Add(item);
                     }
                 }
-            }
-            catch
-            {
-                // ignored
+                catch
+                {
+                    // ignored
+                }
             }
             return inventory;
         }
@@ -1407,11 +1406,8 @@ namespace Tellera.TelleraCore.DataAccess
                         {
                             var key = item.Attribute("Key").Value;
                             var amount = item.Attribute("Amount").Value;
-                            // Unlike the other parsers, this decimal.Parse uses the current
-                            // culture, so a decimal amount like "1.5" may be read differently on
-                            // devices whose locale uses a comma. Each ingredient key may appear
-                            // only once.
-                            requiredItems.Add(key, decimal.Parse(amount));
+                            // Each ingredient key may appear only once.
+                            requiredItems.Add(key, decimal.Parse(amount, CultureInfo.InvariantCulture));
                         }
                         break;
                     case "result":
