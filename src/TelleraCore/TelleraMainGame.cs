@@ -114,6 +114,7 @@ namespace Tellera.TelleraCore
                                         Vector2.Zero, SpriteEffects.None, 0);
             Sprites.Draw(LoadingScreen, ResolutionCalculator.ScreenCentre, new Rectangle(0, 0, LoadingScreen.Width, LoadingScreen.Height), Color.White, 0f, TextureCalculator.GetOrigin(LoadingScreen, TextureCalculator.Origin.Centre), Vector2.One, SpriteEffects.None, 1f);
             Sprites.End();
+            texture.Dispose();
         }
 
         /// <summary>

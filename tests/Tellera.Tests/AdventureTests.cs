@@ -154,6 +154,11 @@ namespace Tellera.Tests
             StartAdventure(Locations.ModeBattle);
             WaitForBattle();
             _game.On(() => { Enemy().Str.UpdateStat(0); Enemy().Mag.UpdateStat(0); creature.Hp.UpdateStat(10); });
+            // Back from the bag resumes the battle once, not again on every frame.
+            _game.TapUntil(() => _game.Game.GameObjects.OfType<MenuBattle>().First().BagButton, () => _game.Game.GameObjects.OfType<Item>().Any(i => i.ItemType == Item.ItemTypes.Tonic));
+            _game.TapButton("ButtonIconBack");
+            _game.Until(() => BattleManager.BattleActive);
+            Assert.Single(_game.Record(() => _game.Game.GameObjects.OfType<MenuBattle>().First(), () => _game.Frames(10)).Distinct());
             _game.TapUntil(() => _game.Game.GameObjects.OfType<MenuBattle>().First().BagButton, () => _game.Game.GameObjects.OfType<Item>().Any(i => i.ItemType == Item.ItemTypes.Tonic));
             _game.Until(() => _game.Game.GameObjects.OfType<Item>().Any(i => i.ItemType == Item.ItemTypes.Tonic));
             _game.Frames(30);

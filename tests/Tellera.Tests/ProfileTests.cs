@@ -88,6 +88,7 @@ namespace Tellera.Tests
             _game.Until(() => _game.Game.CurrentGameModeHandler is ModeTellera);
             Assert.Equal("badge003", _game.On(() => DataManager.User.UserIcon.Key));
             _game.On(() => DataManager.User.SetUserIcon(GameFileAccess.GetBadgeFirst(_game.Game)));
+            Assert.Equal("Novice Badge", _game.On(() => DataManager.User.UserIcon.Name));
             _game.GoHome();
         }
 
@@ -126,6 +127,8 @@ namespace Tellera.Tests
             _game.Tap(_game.Find<AudioButton>());
             _game.Frames(5);
             Assert.Equal(1f, _game.On(() => SoundEffect.MasterVolume));
+            var speaker = _game.Find<AudioButton>();
+            Assert.Equal(_game.On(() => speaker.SpriteTexture.Width / 2), _game.On(() => speaker.SourceRect.X));
             _game.GoHome();
         }
     }

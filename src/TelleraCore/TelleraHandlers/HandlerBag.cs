@@ -333,9 +333,11 @@ namespace Tellera.TelleraCore.TelleraHandlers
 
         public override void Update(GameTime gameTime)
         {
-            if (_itemHandler != null)
+            // The item's use is passed on once, as the handler that reported it is let go.
+            if (_itemHandler != null && _itemHandler.ItemUsed)
             {
-                ItemUsed = _itemHandler.ItemUsed;
+                ItemUsed = true;
+                _itemHandler = null;
             }
 
             // Any change in item count, such as an item being used, redraws the current tab so the

@@ -16,19 +16,17 @@ namespace Tellera.TelleraCore.TelleraHandlers
         private readonly Color _pauseColour;
 
         public HandlerGameNotifications(TelleraMainGame game, NotificationManager.NotifcationTypes notifcationType)
-            : base(game)
+            : this(game, notifcationType, GameFramework.FrameworkContent.GameColours.LightBlack)
         {
-            this._pauseColour = GameFramework.FrameworkContent.GameColours.LightBlack;
-            this._notifcationType = notifcationType;
-            // The chained constructor's colour is set only after this first check, so a notice
-            // deployed here pauses with the default colour.
-            this.CheckForNotifications(game);
         }
 
         public HandlerGameNotifications(TelleraMainGame game, NotificationManager.NotifcationTypes notifcationTypes, Color colour)
-          : this(game, notifcationTypes)
+          : base(game)
         {
+            // The colour is set before the first check, so a notice deployed here pauses with it.
             this._pauseColour = colour;
+            this._notifcationType = notifcationTypes;
+            this.CheckForNotifications(game);
         }
 
         private bool TouchActive

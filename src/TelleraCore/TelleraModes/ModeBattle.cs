@@ -409,10 +409,10 @@ namespace Tellera.TelleraCore.TelleraModes
         }
 
         /// <summary>
-        /// Polled each frame from Update; the flag is cleared before the await so the setup cannot
-        /// start twice while it runs in the background.
+        /// Polled each frame from Update; the flag is cleared before the setup so it cannot start
+        /// twice.
         /// </summary>
-        private async void CheckLoadingBox()
+        private void CheckLoadingBox()
         {
             #region Nagivate to the game mode
 
@@ -447,12 +447,10 @@ namespace Tellera.TelleraCore.TelleraModes
 
             try
             {
-                await Task.Run(() =>
-                {
-                    // Any exception while building the battle sends the player back to the main
-                    // creature mode instead of leaving the game paused.
-                    SetupBattle(TelleraGame, DataManager.Creature, _enemy, true);
-                });
+                // Built on the game thread, which updates and draws the objects it adds. Any
+                // exception while building the battle sends the player back to the main creature
+                // mode instead of leaving the game paused.
+                SetupBattle(TelleraGame, DataManager.Creature, _enemy, true);
                 AnimateBattleUi(true);
                 // The stage goes back to ReadyForSearch only after setup succeeds, which lets the
                 // next activation search again.
@@ -619,10 +617,11 @@ namespace Tellera.TelleraCore.TelleraModes
                 ShowBagContents(TelleraGame);
             }
 
-            // The back button stays set after resuming, so this also runs on later frames while
-            // its ActionComplete stays true.
+            // The back button is let go as the battle resumes, since clearing the objects stops
+            // its updates and so leaves its ActionComplete set.
             if (_handerBagBackButton != null && _handerBagBackButton.ActionComplete)
             {
+                _handerBagBackButton = null;
                 ResumeBattle(TelleraGame);
             }
 

@@ -37,7 +37,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes
             {
                 var item = GameFileAccess.GetItem(game, ingredient.Key);
                 _ingredientList.Add(item);
-                _itemList.Add(item.SpriteTexture);
+                _itemList.Add(item?.SpriteTexture);
                 // Stored chances are fractions; 0.125 becomes "12.5%" and 0.5 becomes "50%", with
                 // at most two decimals.
                 var value = ingredient.Value * 100;
@@ -109,10 +109,11 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes
         public override void Draw(GameTime gameTime, SpriteBatch spriteBatch)
         {
             // The three lists are filled together in the constructor, so one index covers all of
-            // them.
+            // them. An ingredient that could not be loaded has no picture.
             for (int i = 0; i < _percentageList.Count; i++)
             {
-                DrawItem(spriteBatch, _itemList[i], i);
+                if (_itemList[i] != null)
+                    DrawItem(spriteBatch, _itemList[i], i);
                 DrawPercentage(spriteBatch, _percentageList[i], i);
             }
             base.Draw(gameTime, spriteBatch);

@@ -871,10 +871,10 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes
 
         public override void Draw(GameTime gameTime, SpriteBatch spriteBatch)
         {
-            // All text is drawn with the game font. Its origin is the centre of the measured
-            // string, so positions give the centre of each line.
+            // The title is drawn with TitleFont and the rest with the game font. Each origin is the
+            // centre of the measured string, so positions give the centre of each line.
             if (Title != null)
-                spriteBatch.DrawString(GameFramework.GameHost.GameFont, Title, TitlePosition, TitleColour, 0,
+                spriteBatch.DrawString(TitleFont, Title, TitlePosition, TitleColour, 0,
                     TitleFont.MeasureString(Title) / 2, TitleScale, SpriteEffects.None, TextLayerDepth);
             if (SubTitle != null)
                 spriteBatch.DrawString(GameFramework.GameHost.GameFont, SubTitle, SubTitlePosition, _subTitleColour, 0,

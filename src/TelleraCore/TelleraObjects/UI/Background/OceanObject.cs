@@ -23,8 +23,8 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Background
         {
             _moveTimer += gameTime.ElapsedGameTime.Milliseconds;
 
-            // The direction flips on PulseTick from the base class; MoveTick is not read here.
-            if (_moveTimer >= PulseTick)
+            // The direction flips every MoveTick milliseconds.
+            if (_moveTimer >= MoveTick)
             {
                 _moveTimer = 0;
                 // The timer resets on each flip, so equal time is spent moving each way and no

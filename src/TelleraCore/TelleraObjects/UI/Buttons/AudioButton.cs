@@ -24,14 +24,14 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Buttons
             if (!activated)
             {
                 Activated = false;
-                // The texture holds both states side by side. Off shows the left half, while on
-                // uses the full width rather than the right half.
+                // The texture holds both states side by side. Off shows the left half, and on the
+                // right half.
                 SourceRect = new Rectangle(0, 0, SpriteTexture.Width / 2, SpriteTexture.Height);
                 return;
             }
 
             Activated = true;
-            SourceRect = new Rectangle(0, 0, SpriteTexture.Width, SpriteTexture.Height);
+            SourceRect = new Rectangle(SpriteTexture.Width / 2, 0, SpriteTexture.Width / 2, SpriteTexture.Height);
         }
 
 

@@ -145,12 +145,10 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Buttons
         {
             if (_item != null)
             {
-                // The item texture is tinted with NameColour, so changing the name colour also
-                // tints the item picture.
                 spriteBatch.Draw(_item,
                     ItemIconPosition,
                     _itemRect,
-                    NameColour,
+                    Color.White,
                     0,
                     _itemCentre,
                     Scale,
@@ -176,7 +174,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Buttons
                 spriteBatch.DrawString(GameHost.GameFont,
                     _itemName,
                     ItemNamePosition,
-                    Color.White,
+                    NameColour,
                     0,
                     new Vector2(0, GameHost.GameFont.MeasureString(_itemName).Y * NameScale.Y),
                     NameScale,

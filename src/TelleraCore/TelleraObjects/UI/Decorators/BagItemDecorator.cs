@@ -103,12 +103,13 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Decorators
 
 
         /// <summary>
-        /// This overload does not set _telleraGame, the textures or _ammountIconPosition.
-        /// _decoratorSquare stays null, so the square is skipped in Draw.
+        /// This overload does not set the textures or _ammountIconPosition. _decoratorSquare stays
+        /// null, so the square is skipped in Draw.
         /// </summary>
         public BagItemDecorator(TelleraMainGame game, Vector2 postion, float layerDepth)
             : base(game, postion)
         {
+            _telleraGame = game;
             LayerDepth = layerDepth;
         }
 
@@ -174,12 +175,13 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Decorators
                 value.SetPosition(Position);
                 value.LayerDepth = LayerDepth - AssociatedItemLayerDepthConst;
 
+                // The item is registered with the game here, in place of the one held before.
+                if (_associatedItem != null)
+                    _telleraGame.GameObjects.Remove(_associatedItem);
                 _associatedItem = value;
 
                 SetColour(Item.ColourBasedOnRarity(_associatedItem) * ColourOpacity);
 
-                // The item is registered with the game here. Assigning it again adds it to
-                // GameObjects a second time.
                 _telleraGame.GameObjects.Add(_associatedItem);
             }
         }

@@ -90,8 +90,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Decorators
 
             modeIcon.SetColour(icon.ColourTarget);
 
-            // The scale argument is ignored; the icon always uses the frame scale × 0.8.
-            modeIcon.SetScale(Scale * BasicIconScale);
+            modeIcon.SetScale(Scale * scale);
 
             _modeIcon = modeIcon;
 

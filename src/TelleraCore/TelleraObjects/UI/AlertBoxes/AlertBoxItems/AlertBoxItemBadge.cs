@@ -35,10 +35,9 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes.AlertBoxItems
         private Vector2 TextPositivePosition
         {
             get {
-                 // This offset is the negative text's measured height at TextScale, so it needs
-                 // _textNegative to be non-null; Draw only uses this position after checking
-                 // _textPositive.
-                 return TextNegativePosition + new Vector2(0, GameFramework.GameHost.GameFont.MeasureString(_textNegative).Y * TextScale.Y);}
+                 // This offset is the negative text's measured height at TextScale; with no
+                 // negative text the positive one takes its place.
+                 return TextNegativePosition + new Vector2(0, GameFramework.GameHost.GameFont.MeasureString(_textNegative ?? "").Y * TextScale.Y);}
         }
 
         private Vector2 TextScale
@@ -67,12 +66,12 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes.AlertBoxItems
             if (_user.IsBadgeActivated(item.Key))
             {
                 LowerButtonRight.Text = "Deactivate";
-                LowerButtonLeft.ClickSound = game.SoundEffects["DenySound"];
+                LowerButtonRight.ClickSound = game.SoundEffects["DenySound"];
             }
             else
             {
                 LowerButtonRight.Text = "Activate";
-                LowerButtonLeft.ClickSound = game.SoundEffects["ConfirmSound"];
+                LowerButtonRight.ClickSound = game.SoundEffects["ConfirmSound"];
             }
 
             LowerButtonLeft.Text = "Wear";

@@ -34,10 +34,10 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes.AlertBoxSingle
         /// <summary>
         /// Show about crafting actions on button click.
         /// </summary>
-        protected override void LowerButtonRightAction()
+        protected override void LowerButtonLeftAction()
         {
             ShowAbout();
-            base.LowerButtonRightAction();
+            base.LowerButtonLeftAction();
         }
 
         #endregion
