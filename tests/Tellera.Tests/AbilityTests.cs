@@ -66,6 +66,13 @@ namespace Tellera.Tests
         }
 
         [Fact]
+        public void ANewCreatureEquipsItsDamageAbilityThenItsHighestOthers()
+        {
+            var creature = _game.UseCreature("grump001", 20);
+            Assert.Equal(new[] { "Bite", "LuckyStrike", "Terrify" }, _game.On(() => creature.GetEquippedAbilities().Values.OrderBy(key => key).ToArray()));
+        }
+
+        [Fact]
         public void AVirusTeachesANewAbilityAndIsKeptForOneAlreadyKnown()
         {
             var creature = Grump();

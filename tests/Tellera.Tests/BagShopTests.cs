@@ -262,6 +262,19 @@ namespace Tellera.Tests
             _game.TapButton("Buy");
             _game.Until(() => _game.Game.GameObjects.OfType<UiBox>().Any(b => b.Title == "Bag Full!" || b.Description == "Bag Full!"));
             Assert.Equal(1000, _game.On(() => DataManager.User.Gold));
+            _game.DismissPopups();
+
+            // A full bag still takes what tops up a stack it holds.
+            _game.On(() =>
+            {
+                var inventory = DataManager.User.GetItemInventory();
+                inventory[0] = row.AssociatedItem.ShallowCopy();
+                inventory[0].Amount = 1;
+            });
+            _game.Tap(row);
+            _game.TapButton("Buy");
+            _game.Until(() => Held(key) == 2);
+            Assert.True(_game.On(() => DataManager.User.Gold) < 1000);
             _game.GoHome();
         }
 

@@ -47,8 +47,8 @@ namespace Tellera.TelleraCore.TelleraGenerators
         #region Private Generation Helper Functions
 
         /// <summary>
-        /// A roll of 5 or less gives Strange, up to RareTonicChance gives Rare, and the rest is
-        /// Common. The Strange limit is written as a literal rather than read from
+        /// A roll of 5 or less gives Strange, the next RareTonicChance rolls give Rare, and the
+        /// rest is Common. The Strange limit is written as a literal rather than read from
         /// StrangeTonicChance.
         /// </summary>
         private static Item.ItemRarity RandomRarity()
@@ -60,8 +60,8 @@ namespace Tellera.TelleraCore.TelleraGenerators
             }
 
             // Strange rolls have already returned, so this branch covers only rolls above 5 up to
-            // 35.
-            if (rand <= RareTonicChance)
+            // 40.
+            if (rand <= StrangeTonicChance + RareTonicChance)
             {
                 return Item.ItemRarity.Rare;
             }
@@ -168,9 +168,9 @@ namespace Tellera.TelleraCore.TelleraGenerators
 
         private static bool CheckIfCureNeedsToBeAdded(List<ItemComponent> itemComponents)
         {
-            // True when there is an Hp component and at least one component whose type is not
+            // True when there is an Hp component and at least one component that is neither Hp nor
             // Cure.
-            return itemComponents.Where(itemComponent => itemComponent.TypeOfComponent == ItemComponent.ItemComponents.Hp).Any(itemComponent => itemComponents.Any(component => !(component.TypeOfComponent == ItemComponent.ItemComponents.Cure)));
+            return itemComponents.Where(itemComponent => itemComponent.TypeOfComponent == ItemComponent.ItemComponents.Hp).Any(itemComponent => itemComponents.Any(component => !(component.TypeOfComponent == ItemComponent.ItemComponents.Cure) && component.TypeOfComponent != ItemComponent.ItemComponents.Hp));
         }
 
         /// <summary>
@@ -542,9 +542,8 @@ namespace Tellera.TelleraCore.TelleraGenerators
                     bd += string.Format("+{0} {1}", components.Value, components.Key);
                 }
 
-                // This checks the dictionary size, not the position, so a separator also follows
-                // the last entry when there is more than one.
-                if (buffDictionary.Count > 1)
+                // A separator follows every entry but the last.
+                if (components.Key != buffDictionary.Keys.Last())
                 {
                     bd += ", ";
                 }

@@ -153,8 +153,8 @@ namespace Tellera.TelleraCore.TelleraManagers
         #region Public Methods
 
         /// <summary>
-        /// An empty shop is always restocked and saved even when no refresh is pending; that path
-        /// leaves the RefreshShop flag set, so the next call restocks again.
+        /// An empty shop is always restocked and saved even when no refresh is pending; that
+        /// restock also answers a pending refresh.
         /// </summary>
         public static void CheckIfShopNeedsToBeRefreshed(TelleraMainGame game)
         {
@@ -162,6 +162,7 @@ namespace Tellera.TelleraCore.TelleraManagers
                 Shop = new NpcObject(game);
             if (CheckIfShopIsEmpty())
             {
+                RefreshShop = false;
                 PopulateShopInventory(game);
                 DataManager.SaveShop();
                 return;

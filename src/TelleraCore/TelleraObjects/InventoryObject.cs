@@ -70,9 +70,8 @@ namespace Tellera.TelleraCore.TelleraObjects
                     inventory.Add(selectedItem);
                     continue;
                 }
-                // Only fails once the count is over 18, so a check can allow one stack beyond
-                // MaxSlots.
-                if (inventory.Count > MaxSlots)
+                // Fails once all 18 slots are used, unless the unit tops up a stack of the item.
+                if (inventory.Count >= MaxSlots && !inventory.Any(stack => stack.Key == selectedItem.Key && stack.Amount < MaxItemStacks))
                 {
                     return false;
                 }
@@ -92,8 +91,6 @@ namespace Tellera.TelleraCore.TelleraObjects
                     }
                     if (allStacksFull)
                     {
-                        // Every unit shares the same selectedItem copy, so later stacks made in
-                        // one call are the same object.
                         MakeNewItemStack(inventory, selectedItem);
                     }
                 }
@@ -122,10 +119,14 @@ namespace Tellera.TelleraCore.TelleraObjects
             return false;
         }
 
+        /// <summary>
+        /// Each new stack is a copy of its own, so stacks made in one call are separate objects.
+        /// </summary>
         private void MakeNewItemStack(List<Item> inventory, Item item)
         {
-            item.Amount = 1;
-            inventory.Add(item);
+            var stack = item.ShallowCopy();
+            stack.Amount = 1;
+            inventory.Add(stack);
         }
     }
 }

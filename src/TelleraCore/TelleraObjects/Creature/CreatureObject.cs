@@ -862,14 +862,15 @@ namespace Tellera.TelleraCore.TelleraObjects.Creature
 				}
 			}
 
-			// The loop index picks both the slot and the entry in the sorted list. Once the damage
-			// ability is in slot One, the loop starts at 1 and takes list entries 1 and 2 for
-			// slots Two and Three.
-			for (int i = EquippedAbilities.Count; i < 3; i++)
+			// The loop index picks the slot, and the entries left in the sorted list fill the free
+			// slots in order. Once the damage ability is in slot One, the loop starts at 1 and
+			// takes list entries 0 and 1 for slots Two and Three.
+			var firstFreeSlot = EquippedAbilities.Count;
+			for (int i = firstFreeSlot; i < 3; i++)
 			{
-				if (highestAbilityLevel.Count > i)
+				if (highestAbilityLevel.Count > i - firstFreeSlot)
 				{
-					var skill = (ItemAbility)highestAbilityLevel[i];
+					var skill = (ItemAbility)highestAbilityLevel[i - firstFreeSlot];
 
 					if (skill != null)
 					{
@@ -1435,9 +1436,8 @@ namespace Tellera.TelleraCore.TelleraObjects.Creature
 				return;
 			}
 
-			// Only 400 ms is subtracted, so any time past 400 ms stays in _knockBackTimer. That
-			// leftover carries into the next knockback, which then resets sooner.
-			_knockBackTimer -= KnockBackTimeMilliseconds;
+			// Cleared, so no time past 400 ms carries into the next knockback.
+			_knockBackTimer = 0;
 
 			ResetPosition();
 			_knockBackActive = false;

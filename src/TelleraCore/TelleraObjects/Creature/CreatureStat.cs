@@ -57,6 +57,8 @@ namespace Tellera.TelleraCore.TelleraObjects.Creature
                         return "Str";
                     case StatTypes.Acc:
                         return "Acc";
+                    case StatTypes.Affection:
+                        return "Affection";
                     case StatTypes.Attention:
                         return "Attention";
                     case StatTypes.Discipline:

@@ -245,7 +245,8 @@ namespace Tellera.TelleraCore.TelleraObjects.Emotions
         private void ShowCreatureMysteryGift(TelleraMainGame game)
         {
             // A gift is dismissed as soon as it is opened, because CheckIfActivityIsResolved never
-            // resolves the MysteryGift type.
+            // resolves the MysteryGift type; a tap while it is going opens nothing more.
+            if (SetToDismiss) return;
             DismissSpeechBubble();
             _creature.HasGift = false;
             var gift = LootGenerator.GenerateLoot(game);

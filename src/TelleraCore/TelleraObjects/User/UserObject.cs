@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Tellera.GameFramework.FrameworkCalculators;
 using Tellera.GameFramework.FrameworkContent;
 using Tellera.TelleraCore.DataAccess;
@@ -213,8 +214,9 @@ namespace Tellera.TelleraCore.TelleraObjects.User
                 Item itemToAdd = item.ShallowCopy();
 
                 // Checked before each unit, so it can fail partway through a multi-unit add and
-                // leave earlier units in the list.
-                if (inventory.Count >= MaxInventorySpace)
+                // leave earlier units in the list. A full bag still takes a unit that tops up a
+                // stack of the same item.
+                if (inventory.Count >= MaxInventorySpace && !inventory.Any(stack => stack.Key == itemToAdd.Key && stack.Amount < stack.MaxItemStack))
                 {
                     return false;
                 }

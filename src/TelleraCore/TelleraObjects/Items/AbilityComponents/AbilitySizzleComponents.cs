@@ -110,9 +110,8 @@ namespace Tellera.TelleraCore.TelleraObjects.Items.AbilityComponents
                 target = source;
             }
 
-            // Strictly greater, so one more stack than StackLimit can be added before "Max!"
-            // shows.
-            if (Stacks > StackLimit)
+            // At StackLimit stacks no more are added, and "Max!" shows.
+            if (Stacks >= StackLimit)
             {
                 target.Notifications.ShowStatChangeFloat("Max!");
             }

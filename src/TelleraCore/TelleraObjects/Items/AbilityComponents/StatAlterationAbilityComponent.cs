@@ -52,10 +52,11 @@ namespace Tellera.TelleraCore.TelleraObjects.Items.AbilityComponents
             foreach (var keyValuePair in StatDictionary)
             {
                 // Reapplies the tint for negative entries each turn, since other effects may have
-                // reset the colour.
+                // reset the colour; a self-targeted change tints the source, as ResolveComponent
+                // resets it.
                 if (keyValuePair.Value <= 0)
                 {
-                    target.UpdateCreatureColour(keyValuePair.Key);
+                    (SelfTargeting ? source : target).UpdateCreatureColour(keyValuePair.Key);
                 }
             }
 
