@@ -136,8 +136,8 @@ namespace Tellera.TelleraCore.TelleraHandlers
         }
 
         /// <summary>
-        /// Matches the exact type, so subclasses of BagItemDecorator are skipped. This empties the
-        /// holders but does not remove the boxes from GameObjects.
+        /// Matches the exact type, so subclasses of BagItemDecorator are skipped. ClearItemHolder
+        /// takes each box and its item out of GameObjects.
         /// </summary>
         static void ClearItemHolders(TelleraMainGame game)
         {

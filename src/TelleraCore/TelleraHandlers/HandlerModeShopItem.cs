@@ -68,7 +68,7 @@ namespace Tellera.TelleraCore.TelleraHandlers
                     this.DismissHandler();
                 }
             }
-            // The warning stays dismissed, so the dialog is rebuilt on every frame after the
+            // A warning's dismissal reads true only once, so the dialog is rebuilt once after the
             // warning closes.
             if (this._notEnoughGoldAlertBox.AlertBoxDismissed)
                 this.ReactivateSetAmmount(this.TelleraGame);

@@ -86,8 +86,7 @@ namespace Tellera.TelleraCore.TelleraModes
         {
             TelleraGame.UpdateAll(gameTime);
 
-            // Stays true after dismissal, so this block can run again each frame while the flag
-            // holds.
+            // The dismissal reads true only once, so the card game is set up once.
             if (_loadingNotification.AlertBoxDismissed)
             {
                 PrepareCardGame(TelleraGame);
