@@ -32,7 +32,7 @@ namespace Tellera.Droid
             }
             else
             {
-                var text = string.Format("The Network Provider does not exist or is not enabled!");
+                var text = "The Network Provider does not exist or is not enabled!";
                 Toast.MakeText(this, text, ToastLength.Long).Show();
             }
 

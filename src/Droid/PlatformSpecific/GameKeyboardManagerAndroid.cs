@@ -19,7 +19,7 @@ namespace Tellera.Droid.PlatformSpecific
 
         static void BeginShowKeyboardInput(string title, string body, string initialValue)
         {
-            Guide.BeginShowKeyboardInput(Microsoft.Xna.Framework.PlayerIndex.One, title,body,initialValue, InputCallback, null);
+            Guide.BeginShowKeyboardInput(PlayerIndex.One, title,body,initialValue, InputCallback, null);
         }
 
         private static void InputCallback(System.IAsyncResult result)

@@ -8,7 +8,7 @@ namespace Tellera.Droid.PlatformSpecific
     {
         readonly Xamarin.Geolocation.Geolocator _locator = new Xamarin.Geolocation.Geolocator(MainActivity.Invoke)
         {
-            DesiredAccuracy = 50
+            DesiredAccuracy = GameLocationMananger.DesiredAccuracy
         };
 
         public override void SetupLocationServices() {}

@@ -64,12 +64,10 @@ namespace Tellera.Droid.PlatformSpecific
             {
                 return "";
             }
-            string s;
             using (StreamReader sr = new StreamReader(new IsolatedStorageFileStream(fileName, FileMode.Open, _isoStore)))
             {
-                s = sr.ReadToEnd();
+                return sr.ReadToEnd();
             }
-            return s;
         }
 
         /// <summary>

@@ -113,7 +113,7 @@ namespace Tellera.GameFramework.FrameworkCalculators
 
             // X scale is used on both axes so artwork keeps its proportions; vertical fit is
             // handled by ScreenHeight instead.
-            Vector3 scale = new Vector3(ScalingFactor.X, ScalingFactor.X, (float) ScalingFactor.Z);
+            Vector3 scale = new Vector3(ScalingFactor.X, ScalingFactor.X, ScalingFactor.Z);
             ScreenSize = new Rectangle(0, 0, _virtualScreen.X, (int) ScreenHeight);
             _scaleMatrix = Matrix.CreateScale(scale);
         }

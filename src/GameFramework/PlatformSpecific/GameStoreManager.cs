@@ -155,7 +155,7 @@ namespace Tellera.GameFramework.PlatformSpecific
         /// <summary>
         /// Base returns null, not a task, so awaiting it without an override throws.
         /// </summary>
-        public virtual System.Threading.Tasks.Task<bool> SetupStore()
+        public virtual Task<bool> SetupStore()
         {
             return null;
         }
@@ -171,7 +171,7 @@ namespace Tellera.GameFramework.PlatformSpecific
         /// <summary>
         /// Base yields a completed task holding null, so callers must null-check the dictionary.
         /// </summary>
-        public virtual System.Threading.Tasks.Task<Dictionary<string, IapProduct>> GetLockedProducts()
+        public virtual Task<Dictionary<string, IapProduct>> GetLockedProducts()
         {
             return Task.FromResult<Dictionary<string, IapProduct>>(null);
         }

@@ -1,4 +1,5 @@
 using Tellera.GameFramework.FrameworkCalculators;
+using Tellera.GameFramework.FrameworkContent;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -11,10 +12,6 @@ namespace Tellera.GameFramework.SpriteObjects
     public class FaderObject : SpriteObject
     {
         private const string FaderTexture = "Fader";
-        /// <summary>
-        /// Just behind the pop-ups, which sit at 0.2.
-        /// </summary>
-        public const float FaderDepth = 0.22f;
 
         private readonly float _fadeAmount;
         private readonly float _initialAmount;
@@ -35,7 +32,7 @@ namespace Tellera.GameFramework.SpriteObjects
             _fadeAmount = fadeAmount;
             _initialAmount = initialAmount;
             SetOpacity(initialAmount);
-            LayerDepth = FaderDepth;
+            LayerDepth = GameLayers.FaderDepth;
         }
 
         public override void FadeInObject()

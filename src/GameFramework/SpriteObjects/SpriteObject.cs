@@ -131,11 +131,11 @@ namespace Tellera.GameFramework.SpriteObjects
                 if (SpriteTexture == null) return default(Rectangle);
 
                 Rectangle boundingBox;
-                Vector2 noScale2;
-                if (SourceRect.IsEmpty) noScale2 = new Vector2(SpriteTexture.Width, SpriteTexture.Height);
-                else noScale2 = new Vector2(SourceRect.Width, SourceRect.Height);
+                Vector2 unscaledSize;
+                if (SourceRect.IsEmpty) unscaledSize = new Vector2(SpriteTexture.Width, SpriteTexture.Height);
+                else unscaledSize = new Vector2(SourceRect.Width, SourceRect.Height);
 
-                boundingBox = new Rectangle((int) PositionX, (int) PositionY, (int) (noScale2.X * ScaleX * BoundingBoxScale), (int) (noScale2.Y * ScaleY * BoundingBoxScale));
+                boundingBox = new Rectangle((int) PositionX, (int) PositionY, (int) (unscaledSize.X * ScaleX * BoundingBoxScale), (int) (unscaledSize.Y * ScaleY * BoundingBoxScale));
                 boundingBox.Offset((int) (-OriginX * ScaleX * BoundingBoxScale), (int) (-OriginY * ScaleY * BoundingBoxScale));
 
                 return boundingBox;
@@ -202,18 +202,17 @@ namespace Tellera.GameFramework.SpriteObjects
 
             }
 
-            if (_collapse && CollapseAnimationCompleted == false)
+            if (_collapse && !CollapseAnimationCompleted)
             {
                 var scalefactor  = TargetScale.X;
                 var collapseSpeed = increment*3f;
-                var maxV = maxValue;
                 if (_quicklyCollapse)
                 {
                     Scale = new Vector2(TextureCalculator.CalcRateOfChange(_timer, increment, maxValue)*-1 + scalefactor);
                 }
                 else
                 {
-                    Scale = new Vector2(TextureCalculator.CalcRateOfChange(_timer, collapseSpeed, maxV) + scalefactor);
+                    Scale = new Vector2(TextureCalculator.CalcRateOfChange(_timer, collapseSpeed, maxValue) + scalefactor);
                 }
 
                 // The Scale setter clamps at zero, so "<= 0" catches any overshoot.
@@ -251,17 +250,17 @@ namespace Tellera.GameFramework.SpriteObjects
         /// </summary>
         private void AnimateSpriteBounce(bool textAnimationLeft)
         {
-            _timer += 0.85F;
+            _timer += TimerAddition;
 
             Vector2 movementScale = default(Vector2);
-            movementScale.Y = -TextureCalculator.CalcRateOfChange(_timer, 0.160F, _yForce) + InitialPosition.Y;
+            movementScale.Y = -TextureCalculator.CalcRateOfChange(_timer, YGravity, _yForce) + InitialPosition.Y;
             if (textAnimationLeft)
             {
-                movementScale.X = -TextureCalculator.CalcRateOfChange(_timer, 0.001F, 3F) + InitialPosition.X;
+                movementScale.X = -TextureCalculator.CalcRateOfChange(_timer, XGravity, XForce) + InitialPosition.X;
             }
             else
             {
-                movementScale.X = TextureCalculator.CalcRateOfChange(_timer, 0.001F, 3F) + InitialPosition.X;
+                movementScale.X = TextureCalculator.CalcRateOfChange(_timer, XGravity, XForce) + InitialPosition.X;
             }
 
             PositionTarget  = Position = movementScale;
@@ -274,7 +273,7 @@ namespace Tellera.GameFramework.SpriteObjects
         /// </summary>
         private void AnimateSpriteFloat()
         {
-            _timer += 0.85F;
+            _timer += TimerAddition;
 
             float newValue  = -TextureCalculator.CalcRateOfChange(_timer, 0.01F, 3F) + InitialPosition.Y;
             var position    = new Vector2(PositionX, newValue);
@@ -393,7 +392,7 @@ namespace Tellera.GameFramework.SpriteObjects
         {
             if (IsCollapsingOrExploding) return;
             if (Scale.X <= 0 || Scale.Y <= 0) return;
-            if (Selected == true) return;
+            if (Selected) return;
             // Milliseconds is only the millisecond part of the TimeSpan, so a frame over one
             // second adds just the remainder.
             _pulseTimer += gameTime.ElapsedGameTime.Milliseconds;
@@ -622,9 +621,7 @@ namespace Tellera.GameFramework.SpriteObjects
             float x = point.X / ResolutionCalculator.ScalingFactor.X;
             float y = point.Y / ResolutionCalculator.ScalingFactor.X;
 
-            var result = BoundingBox.Contains((int)x, (int)y);
-
-            return result;
+            return BoundingBox.Contains((int)x, (int)y);
         }
 
         /// <summary>
@@ -636,19 +633,19 @@ namespace Tellera.GameFramework.SpriteObjects
         protected bool IsPointInObject_EllipseTest(Vector2 point)
         {
             Rectangle normalTextureBounds;
-            var      zero = Vector2.Zero;
+            var localPoint = Vector2.Zero;
 
             normalTextureBounds = BoundingBox;
             point -= this.Position;
 
-            zero.X = (float) (Math.Cos(-Angle)*point.X - Math.Sin(-Angle)*point.Y);
-            zero.Y = (float) (Math.Sin(-Angle)*point.X + Math.Cos(-Angle)*point.Y);
+            localPoint.X = (float) (Math.Cos(-Angle)*point.X - Math.Sin(-Angle)*point.Y);
+            localPoint.Y = (float) (Math.Sin(-Angle)*point.X + Math.Cos(-Angle)*point.Y);
 
-            zero += (Origin*Scale);
-            zero -= new Vector2(normalTextureBounds.Width/2f, normalTextureBounds.Height/2f);
-            zero /= new Vector2(normalTextureBounds.Width, normalTextureBounds.Height);
+            localPoint += (Origin*Scale);
+            localPoint -= new Vector2(normalTextureBounds.Width/2f, normalTextureBounds.Height/2f);
+            localPoint /= new Vector2(normalTextureBounds.Width, normalTextureBounds.Height);
 
-            return (zero.Length() <= 0.5f);
+            return (localPoint.Length() <= 0.5f);
         }
 
         /// <summary>
