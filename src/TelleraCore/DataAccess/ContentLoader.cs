@@ -150,7 +150,7 @@ namespace Tellera.TelleraCore.DataAccess
             get
             { 
                 //Root ability icons
-                var list = new List<string>
+                return new List<string>
                     {
                         "Abort",
                         "Bite",
@@ -197,7 +197,6 @@ namespace Tellera.TelleraCore.DataAccess
                         "ThunderHooves",
                         "Trot"
                     };
-                return list;
             }
         }
 
@@ -272,8 +271,7 @@ namespace Tellera.TelleraCore.DataAccess
                 }
                 UnloadTexture(game, creature + "Icon");
 
-                var cry = creature + "Cry";
-                UnloadSoundEffect(game, cry);
+                UnloadSoundEffect(game, creature + "Cry");
 
                 // Special Textures
                 UnloadTexture(game, "FoetusExplode");

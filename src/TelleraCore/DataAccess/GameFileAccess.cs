@@ -44,11 +44,11 @@ namespace Tellera.TelleraCore.DataAccess
         {
             try
             {
-                var list = (
-                    from a in xDoc.Descendants(target).Select(q => new {q, foundKey = q.Attribute("Key")})
-                    where a.foundKey != null
-                    select new {key = a.foundKey.Value}).Select(entry => entry.key).ToList();
-                return list;
+                return (
+                    from element in xDoc.Descendants(target)
+                    let foundKey = element.Attribute("Key")
+                    where foundKey != null
+                    select foundKey.Value).ToList();
             }
             catch
             {
@@ -70,14 +70,13 @@ namespace Tellera.TelleraCore.DataAccess
                 // The rarity text must equal the enum member name exactly, with ordinal and
                 // case-sensitive comparison. For example, a rarity element containing "Rare"
                 // matches only ItemRarity.Rare.
-                var result = (
-                    from a in xDoc.Root.Elements(target).Select(element => new {element, foundKey = element.Attribute("Key")})
-                    select new {a, foundRarity = a.element.Element("rarity")}
-                    into b
-                    where b.a.foundKey != null & b.foundRarity != null
-                    where b.foundRarity.Value == targetRarity.ToString()
-                    select b).Select(entry => entry.a.foundKey.Value).ToList();
-                return result;
+                return (
+                    from element in xDoc.Root.Elements(target)
+                    let foundKey = element.Attribute("Key")
+                    let foundRarity = element.Element("rarity")
+                    where foundKey != null & foundRarity != null
+                    where foundRarity.Value == targetRarity.ToString()
+                    select foundKey.Value).ToList();
             }
             catch
             {
@@ -88,7 +87,7 @@ namespace Tellera.TelleraCore.DataAccess
         private static List<string> GetAllItemKeys()
         {
             CheckGameFiles();
-            return GetAllKeys((XContainer) ItemXml, "item");
+            return GetAllKeys(ItemXml, "item");
         }
 
         private static List<string> GetAllFoodKeys()
@@ -96,7 +95,7 @@ namespace Tellera.TelleraCore.DataAccess
             CheckGameFiles();
             // The food file uses the same "item" element name as the item file, so only the
             // document differs.
-            return GetAllKeys((XContainer) FoodXml, "item");
+            return GetAllKeys(FoodXml, "item");
         }
 
         /// <summary>
@@ -143,9 +142,7 @@ namespace Tellera.TelleraCore.DataAccess
                 if (foundKey == null || foundKey.Value != itemKey)
                     continue;
 
-                Item item = ReadFromXml.ReadItemFromXml(game, element);
-
-                return item;
+                return ReadFromXml.ReadItemFromXml(game, element);
             }
 
             return null;
@@ -156,7 +153,7 @@ namespace Tellera.TelleraCore.DataAccess
             if (CreatureXml == null)
                 CreatureXml = GameReadWrite.GetDocument(CreatureFileName);
 
-            return GetAllKeys((XContainer) CreatureXml, "creature");
+            return GetAllKeys(CreatureXml, "creature");
         }
 
         /// <summary>
@@ -169,12 +166,10 @@ namespace Tellera.TelleraCore.DataAccess
             if (CreatureXml == null)
                 CreatureXml = GameReadWrite.GetDocument(CreatureFileName);
 
-            XDocument xDocument = CreatureXml;
-
-            if (xDocument.Root == null)
+            if (CreatureXml.Root == null)
                 return null;
 
-            foreach (XElement speciesElement in xDocument.Root.Elements("creature"))
+            foreach (XElement speciesElement in CreatureXml.Root.Elements("creature"))
             {
                 XElement element = speciesElement.Element("species");
                 if (element == null)
@@ -200,12 +195,10 @@ namespace Tellera.TelleraCore.DataAccess
             if (CreatureXml == null)
                 CreatureXml = GameReadWrite.GetDocument(CreatureFileName);
 
-            XDocument xDocument = CreatureXml;
-
-            if (xDocument.Root == null)
+            if (CreatureXml.Root == null)
                 return null;
 
-            foreach (XElement speciesElement in xDocument.Root.Elements("creature"))
+            foreach (XElement speciesElement in CreatureXml.Root.Elements("creature"))
             {
                 var foundKey = speciesElement.Attribute("Key");
                 if (foundKey == null)
@@ -232,15 +225,12 @@ namespace Tellera.TelleraCore.DataAccess
             // an index.
             int randomKeyIndex = RandomNumberCalculator.RandomNext(keyList.Count);
 
-            string randomKey = keyList[randomKeyIndex];
-            return randomKey;
+            return keyList[randomKeyIndex];
         }
 
         public static CreatureObject GetRandomCreature(TelleraMainGame game)
         {
-            CreatureObject creature = GetCreature(game, GetRandomCreatureKey(game));
-
-            return creature;
+            return GetCreature(game, GetRandomCreatureKey(game));
         }
 
         public static CreatureObject GetCreature(TelleraMainGame game, string creatureKey)
@@ -248,19 +238,15 @@ namespace Tellera.TelleraCore.DataAccess
             if (CreatureXml == null)
                 CreatureXml = GameReadWrite.GetDocument(CreatureFileName);
 
-            XDocument xDocument = CreatureXml;
-
-            if (xDocument.Root == null)
+            if (CreatureXml.Root == null)
                 return null;
 
             // Only direct creature children of the root are searched, and the first match is
             // built. It returns null when no Key matches.
-            CreatureObject creature = (
-                from element in xDocument.Root.Elements("creature")
+            return (
+                from element in CreatureXml.Root.Elements("creature")
                 where (string) element.Attribute("Key") == creatureKey
                 select ReadFromXml.ReadCreatureFromXml(game, element)).FirstOrDefault();
-
-            return creature;
         }
 
         public static List<string> GetAllAbilityKeys(GameHost game)
@@ -268,7 +254,7 @@ namespace Tellera.TelleraCore.DataAccess
             if (AbilityXml == null)
                 AbilityXml = GameReadWrite.GetDocument(AbilityFileName);
 
-            return GetAllKeys((XContainer) AbilityXml, "skill");
+            return GetAllKeys(AbilityXml, "skill");
         }
 
         /// <summary>
@@ -334,14 +320,12 @@ namespace Tellera.TelleraCore.DataAccess
             if (AbilityXml == null)
                 AbilityXml = GameReadWrite.GetDocument(AbilityFileName);
 
-            XDocument xDocument = AbilityXml;
-
-            if (xDocument.Root == null)
+            if (AbilityXml.Root == null)
                 return null;
 
             // Casting the attribute to string gives null for a missing Key. Such elements
             // therefore simply fail to match.
-            IEnumerable<XElement> xml = xDocument.Root.Elements("skill").Where(el => (string) el.Attribute("Key") == abilityKey);
+            IEnumerable<XElement> xml = AbilityXml.Root.Elements("skill").Where(el => (string) el.Attribute("Key") == abilityKey);
 
             // Only the first matching skill is read; with none, there is no ability.
             var skill = xml.FirstOrDefault();
@@ -411,7 +395,7 @@ namespace Tellera.TelleraCore.DataAccess
             if (BadgeXml == null)
                 BadgeXml = GameReadWrite.GetDocument(BadgeFileName);
 
-            return GetAllKeys((XContainer) BadgeXml, "badge");
+            return GetAllKeys(BadgeXml, "badge");
         }
 
         public static List<ItemBadge> GetBadgesAll(TelleraMainGame game)
@@ -431,14 +415,12 @@ namespace Tellera.TelleraCore.DataAccess
             if (BadgeXml == null)
                 BadgeXml = GameReadWrite.GetDocument(BadgeFileName);
 
-            XDocument xDocument = BadgeXml;
-
-            if (xDocument.Root == null)
+            if (BadgeXml.Root == null)
                 return null;
 
             // Texture lookups search "pin" elements under the root, while GetBadge searches
             // "badge" elements. The two can cover different entries.
-            IEnumerable<XElement> result = xDocument.Root.Elements("pin").Where(el => (string) el.Attribute("Key") == badgeKey);
+            IEnumerable<XElement> result = BadgeXml.Root.Elements("pin").Where(el => (string) el.Attribute("Key") == badgeKey);
 
             foreach (XElement element in result)
             {
@@ -453,9 +435,7 @@ namespace Tellera.TelleraCore.DataAccess
 
                 // The texture element holds a name that is used as the key into the game's texture
                 // collection.
-                Texture2D tex = game.Textures[texture];
-
-                return tex;
+                return game.Textures[texture];
 
             }
             return null;
@@ -473,18 +453,15 @@ namespace Tellera.TelleraCore.DataAccess
             if (BadgeXml == null)
                 BadgeXml = GameReadWrite.GetDocument(BadgeFileName);
 
-            XDocument xDocument = BadgeXml;
-
-            if (xDocument.Root == null)
+            if (BadgeXml.Root == null)
                 return null;
 
             // If several badges share a key, only the first is read.
-            IEnumerable<XElement> result = xDocument.Root.Elements("badge").Where(el => (string) el.Attribute("Key") == badgeKey);
+            IEnumerable<XElement> result = BadgeXml.Root.Elements("badge").Where(el => (string) el.Attribute("Key") == badgeKey);
 
             foreach (XElement element in result)
             {
-                ItemBadge badge = ReadFromXml.ReadBadgeFromXml(game, element);
-                return badge;
+                return ReadFromXml.ReadBadgeFromXml(game, element);
 
             }
             return null;
@@ -495,15 +472,13 @@ namespace Tellera.TelleraCore.DataAccess
             if (RecipieXml == null)
                 RecipieXml = GameReadWrite.GetDocument(RecipeFileName);
 
-            XDocument xDocument = RecipieXml;
-
-            if (xDocument.Root == null)
+            if (RecipieXml.Root == null)
                 return null;
 
             // Recipes are identified by their result element's Key, not by an attribute on the
             // recipe itself. Recipes without a result element are skipped, and the first match
             // wins.
-            foreach (XElement recipe in xDocument.Root.Elements())
+            foreach (XElement recipe in RecipieXml.Root.Elements())
             {
                 XElement element = recipe.Element("result");
 
@@ -515,9 +490,7 @@ namespace Tellera.TelleraCore.DataAccess
                 if (attribute.Value != itemKey)
                     continue;
 
-                CraftingRecipe recipeObject = ReadFromXml.ReadRecipe(game, recipe);
-
-                return recipeObject;
+                return ReadFromXml.ReadRecipe(game, recipe);
             }
 
             return null;
@@ -534,12 +507,10 @@ namespace Tellera.TelleraCore.DataAccess
             if (RecipieXml == null)
                 RecipieXml = GameReadWrite.GetDocument(RecipeFileName);
 
-            XDocument xDocument = RecipieXml;
-
-            if (xDocument.Root == null)
+            if (RecipieXml.Root == null)
                 return craftingRecipeList;
 
-            foreach (XElement recipe in xDocument.Root.Elements())
+            foreach (XElement recipe in RecipieXml.Root.Elements())
             {
                 CraftingRecipe recipeObject = ReadFromXml.ReadRecipe(game, recipe);
 

@@ -20,7 +20,7 @@ namespace Tellera.TelleraCore.DataAccess
     public static class ReadFromXml
     {
         /// <summary>
-        /// These defaults are not used by the readers below, which hard-code the same numbers.
+        /// What the ability component readers use when an element is missing.
         /// </summary>
         private const float VampDefaultValue = 0.00f;
         private const float CriticalModifierDefaultValue = 1.00f;
@@ -195,11 +195,11 @@ namespace Tellera.TelleraCore.DataAccess
             }
 
             var damageList = new List<string>();
-            float chance = 1;
-            float power = 1;
+            float chance = HitChanceDefaultValue;
+            float power = PowerDefaultValue;
             var all = false;
-            float vamp = 0;
-            float criticalModifier = 1;
+            float vamp = VampDefaultValue;
+            float criticalModifier = CriticalModifierDefaultValue;
             // The default power range of (1, 1) is kept when randPower lacks either the Min or Max
             // attribute.
             var powerRange = new Tuple<float, float>(1, 1);
@@ -289,7 +289,7 @@ namespace Tellera.TelleraCore.DataAccess
             {
                 turns = int.Parse(turnsElement.Value, CultureInfo.InvariantCulture);
             }
-            var chance = 1.00f;
+            var chance = HitChanceDefaultValue;
             var chanceElement = xEle.Element("hitChance");
             if (chanceElement != null)
             {
@@ -333,7 +333,7 @@ namespace Tellera.TelleraCore.DataAccess
             {
                 turns = int.Parse(turnsElement.Value, CultureInfo.InvariantCulture);
             }
-            var chance = 1.00f;
+            var chance = HitChanceDefaultValue;
             var chanceElement = xEle.Element("hitChance");
             if (chanceElement != null)
             {
@@ -377,7 +377,7 @@ namespace Tellera.TelleraCore.DataAccess
         /// </summary>
         private static SizzleAttackAbilityComponent ReadSizzleAttackAbilityComponent(XElement xEle)
         {
-            var power = 1.00f;
+            var power = PowerDefaultValue;
             var powerElement = xEle.Element("power");
             if (powerElement != null)
             {
@@ -762,7 +762,7 @@ namespace Tellera.TelleraCore.DataAccess
             }
             var abilityComponents = ReadAbilityComponents(item);
 
-            var ability = new ItemAbility(game, key, name.Value, texture, description, goldValue, level, chance,
+            var ability = new ItemAbility(game, key, itemName, texture, description, goldValue, level, chance,
                 abilityComponents);
 
             // SubDescription is only assigned when it is non-empty, so otherwise it keeps whatever
@@ -915,9 +915,8 @@ namespace Tellera.TelleraCore.DataAccess
             }
             // The texture key is looked up right away, so a badge with an unknown texture throws
             // instead of returning null.
-            var badge = new ItemBadge(game, key, name, game.Textures[textureKey], description, rarity,
+            return new ItemBadge(game, key, name, game.Textures[textureKey], description, rarity,
                 activationTextNegative, activationTextPositive, uTarget, amount, components);
-            return badge;
         }
         public static CreatureObject ReadCreatureFromXml(TelleraMainGame game, XElement foundCreature)
         {
@@ -1393,11 +1392,11 @@ namespace Tellera.TelleraCore.DataAccess
             return outputItem;
         }
 
-        public static CraftingRecipe ReadRecipe(TelleraMainGame game, XElement recipie)
+        public static CraftingRecipe ReadRecipe(TelleraMainGame game, XElement recipe)
         {
             Item outputItem = null;
             var requiredItems = new Dictionary<string, decimal>();
-            foreach (var recipeElement in recipie.Elements())
+            foreach (var recipeElement in recipe.Elements())
             {
                 switch (recipeElement.Name.ToString())
                 {

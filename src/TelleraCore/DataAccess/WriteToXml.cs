@@ -62,8 +62,7 @@ namespace Tellera.TelleraCore.DataAccess
                     // An egg whose creature key is null gets no "creatureKey" child.
                     if (item is ItemEgg && ((ItemEgg)item).CreatureKey != null)
                     {
-                        var creatureKeyString = ((ItemEgg)item).CreatureKey;
-                        new XElement("creatureKey", creatureKeyString).WriteTo(xmlWriter);
+                        new XElement("creatureKey", ((ItemEgg)item).CreatureKey).WriteTo(xmlWriter);
                     }
                     
                     break;
@@ -71,15 +70,11 @@ namespace Tellera.TelleraCore.DataAccess
                     if (item is ItemVirus)
                     {
                         // Only the associated skill's key is stored, not the skill itself.
-                        string skillKey = ((ItemVirus) item).GetAssociatedSkill().Key;
-                        new XElement("skillKey", skillKey).WriteTo(xmlWriter);
+                        new XElement("skillKey", ((ItemVirus) item).GetAssociatedSkill().Key).WriteTo(xmlWriter);
                     }
                     break;
                 case Item.ItemTypes.Recipe:
-                    {
-                        string output = item.OutputKey;
-                        new XElement("outputItem", output).WriteTo(xmlWriter);
-                    }
+                    new XElement("outputItem", item.OutputKey).WriteTo(xmlWriter);
                     break;
                 case Item.ItemTypes.Item:
                     break;
@@ -372,7 +367,7 @@ namespace Tellera.TelleraCore.DataAccess
                 // Flushing pushes everything still buffered in the writer into sb before sb is
                 // saved.
                 xmlWriter.Flush();
-                WriteFile(sb, "GameData.dat");
+                WriteFile(sb, GameFileAccess.GameFileName);
             }
         }
 
@@ -385,7 +380,7 @@ namespace Tellera.TelleraCore.DataAccess
             try{
                     var sb = new StringBuilder();
                 // An exact type check, so a subclass of UserObject is saved as a shop.
-                var fileName = (npc.GetType() == typeof (UserObject)) ? "UserData.dat" : "ShopData.dat";
+                var fileName = (npc.GetType() == typeof (UserObject)) ? GameFileAccess.UserFileName : GameFileAccess.ShopFileName;
                     using (XmlWriter xmlWriter = XmlWriter.Create(sb))
                     {
                         xmlWriter.WriteStartDocument();
@@ -415,7 +410,7 @@ namespace Tellera.TelleraCore.DataAccess
         /// All file output goes through the host's storage helper, which decides where the file is
         /// placed.
         /// </summary>
-        public static void WriteFile(StringBuilder sb, String fileName)
+        public static void WriteFile(StringBuilder sb, string fileName)
         {
             GameHost.GameReadWrite.WriteFile(sb, fileName);
         }
