@@ -4,6 +4,7 @@ using Tellera.GameFramework.FrameworkContent;
 using Tellera.GameFramework.SpriteObjects;
 using Tellera.TelleraCore.TelleraObjects.Creature;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using System;
 
 namespace Tellera.TelleraCore.TelleraGenerators
@@ -85,11 +86,11 @@ namespace Tellera.TelleraCore.TelleraGenerators
 
             if (creature.AnimatedBack)
             {
-                spriteObject.EffectForSprite = Microsoft.Xna.Framework.Graphics.SpriteEffects.FlipVertically;
+                spriteObject.EffectForSprite = SpriteEffects.FlipVertically;
             }
             else
             {
-                spriteObject.EffectForSprite = Microsoft.Xna.Framework.Graphics.SpriteEffects.FlipHorizontally;
+                spriteObject.EffectForSprite = SpriteEffects.FlipHorizontally;
             }
 
             return spriteObject;
@@ -99,14 +100,14 @@ namespace Tellera.TelleraCore.TelleraGenerators
         /// Back-facing creatures always get a vertical flip; front-facing ones get a horizontal
         /// flip or none, each half the time.
         /// </summary>
-        private static Microsoft.Xna.Framework.Graphics.SpriteEffects RandomlySelectSpriteEffect(CreatureObject creature)
+        private static SpriteEffects RandomlySelectSpriteEffect(CreatureObject creature)
         {
             if (!RandomNumberCalculator.RandomBool())
             {
-                return creature.AnimatedBack ? Microsoft.Xna.Framework.Graphics.SpriteEffects.FlipVertically : Microsoft.Xna.Framework.Graphics.SpriteEffects.FlipHorizontally;
+                return creature.AnimatedBack ? SpriteEffects.FlipVertically : SpriteEffects.FlipHorizontally;
             }
 
-            return creature.AnimatedBack ? Microsoft.Xna.Framework.Graphics.SpriteEffects.FlipVertically : Microsoft.Xna.Framework.Graphics.SpriteEffects.None;
+            return creature.AnimatedBack ? SpriteEffects.FlipVertically : SpriteEffects.None;
         }
 
         /// <summary>
@@ -161,7 +162,7 @@ namespace Tellera.TelleraCore.TelleraGenerators
                 return spriteClass;
             }
 
-            spriteClass.EffectForSprite = Microsoft.Xna.Framework.Graphics.SpriteEffects.FlipHorizontally;
+            spriteClass.EffectForSprite = SpriteEffects.FlipHorizontally;
             return spriteClass;
         }
     }

@@ -141,9 +141,7 @@ namespace Tellera.TelleraCore.TelleraGenerators
 
             var jumbled = Jumble(seed, a, b, c);
 
-            var sliced = SliceJumble(jumbled);
-
-            return sliced;
+            return SliceJumble(jumbled);
         }
 
         /// <summary>
@@ -163,9 +161,7 @@ namespace Tellera.TelleraCore.TelleraGenerators
 
             var jumbled = Jumble(seed, a, b, c);
 
-            var sliced = SliceJumble(jumbled);
-
-            return sliced;
+            return SliceJumble(jumbled);
         }
 
         private static string GenerateCreatureKey(TelleraMainGame game, long seed)
@@ -176,9 +172,7 @@ namespace Tellera.TelleraCore.TelleraGenerators
 
             var fromCreature = GenerateNumberFromJumbled(creature, creatures.Count);
 
-            var newKey = creatures[(int)fromCreature];
-            
-            return newKey;
+            return creatures[(int)fromCreature];
         }
 
         /// <summary>
@@ -219,9 +213,7 @@ namespace Tellera.TelleraCore.TelleraGenerators
             level = RandomizeEnemyLevel(level);
             var newKey = GameFileAccess.GetRandomCreatureKey(game);
 
-            var enemy = ConstructEnemy(game, level, newKey);
-
-            return enemy;
+            return ConstructEnemy(game, level, newKey);
         }
 
         public static CreatureObject GenerateEnemy(TelleraMainGame game, long seed)
@@ -229,9 +221,7 @@ namespace Tellera.TelleraCore.TelleraGenerators
             var level = GenerateCreatureLevel(StatManager.MaxCreatureLevel, seed);
             var newKey = GenerateCreatureKey(game, seed);
 
-            var enemy = ConstructEnemy(game, level, newKey);
-
-            return enemy;
+            return ConstructEnemy(game, level, newKey);
         }
     }
 }

@@ -127,9 +127,7 @@ namespace Tellera.TelleraCore.TelleraGenerators
                 rarity = Item.ItemRarity.Poor;
             }
 
-            var item = SelectLoot(game, lootTable, rarity);
-
-            return item;
+            return SelectLoot(game, lootTable, rarity);
         }
 
         private static Item SelectLoot(TelleraMainGame game, IEnumerable<Item> lootTable, Item.ItemRarity rarity)
@@ -158,18 +156,14 @@ namespace Tellera.TelleraCore.TelleraGenerators
         {
             var items = GenerateBasicLootTable(game);
 
-            var item = GetLootFromLootTable(game, items, Item.ItemRarity.Strange, false);
-
-            return item;
+            return GetLootFromLootTable(game, items, Item.ItemRarity.Strange, false);
         }
 
         public static Item GenerateLootFromAdventure(TelleraMainGame game)
         {
             var items = GetLootItemList(game, Item.ItemRarity.Poor);
 
-            var item = GetLootFromLootTable(game, items, Item.ItemRarity.Poor, false);
-
-            return item;
+            return GetLootFromLootTable(game, items, Item.ItemRarity.Poor, false);
         }
 
         public static Item GenerateLootFromBattle(TelleraMainGame game, CreatureObject creature, CreatureObject enemy)
@@ -180,9 +174,7 @@ namespace Tellera.TelleraCore.TelleraGenerators
             items.Add(VirusGenerator.GenerateVirus(game, enemy));
             items.Add(EggGenerator.GenerateEgg(game, enemy));
 
-            var item = GetLootFromLootTable(game, items, Item.ItemRarity.Strange, true);
-
-            return item;
+            return GetLootFromLootTable(game, items, Item.ItemRarity.Strange, true);
         }
     }
 }

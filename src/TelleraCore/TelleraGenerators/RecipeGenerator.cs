@@ -65,10 +65,8 @@ namespace Tellera.TelleraCore.TelleraGenerators
 
             var sound = game.SoundEffects["Recipe"];
 
-            var recipe = new ItemRecipe(game, key, name, description,
+            return new ItemRecipe(game, key, name, description,
                 rarity, value, output) {SubDescription = "A how-to guide", ClickSound = sound};
-
-            return recipe;
         }
 
         private static Item.ItemRarity GenerateRecipeRarity(Item.ItemRarity outputItemRarity)

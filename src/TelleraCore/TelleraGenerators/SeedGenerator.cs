@@ -24,16 +24,16 @@ namespace Tellera.TelleraCore.TelleraGenerators
             latInt = Math.Abs(36969 * (latInt & 65535) + (latInt >> 16));
             longInt = Math.Abs(18000 * (longInt & 65535) + (longInt >> 16));
             
-            var num = Math.Abs((latInt << 16) + longInt);
+            var seed = Math.Abs((latInt << 16) + longInt);
 
             // Math.Abs throws rather than returning a negative for int.MinValue, so this branch is
             // never reached.
-            if (num < 0)
+            if (seed < 0)
             {
-                num *= -1;
+                seed *= -1;
             }
 
-            return num;
+            return seed;
         }
     }
 }

@@ -47,14 +47,13 @@ namespace Tellera.TelleraCore.TelleraGenerators
         #region Private Generation Helper Functions
 
         /// <summary>
-        /// A roll of 5 or less gives Strange, the next RareTonicChance rolls give Rare, and the
-        /// rest is Common. The Strange limit is written as a literal rather than read from
-        /// StrangeTonicChance.
+        /// A roll of StrangeTonicChance or less gives Strange, the next RareTonicChance rolls give
+        /// Rare, and the rest is Common.
         /// </summary>
         private static Item.ItemRarity RandomRarity()
         {
             var rand = RandomNumberCalculator.RandomNext(101);
-            if (rand <= 5)
+            if (rand <= StrangeTonicChance)
             {
                 return Item.ItemRarity.Strange;
             }
@@ -170,7 +169,7 @@ namespace Tellera.TelleraCore.TelleraGenerators
         {
             // True when there is an Hp component and at least one component that is neither Hp nor
             // Cure.
-            return itemComponents.Where(itemComponent => itemComponent.TypeOfComponent == ItemComponent.ItemComponents.Hp).Any(itemComponent => itemComponents.Any(component => !(component.TypeOfComponent == ItemComponent.ItemComponents.Cure) && component.TypeOfComponent != ItemComponent.ItemComponents.Hp));
+            return itemComponents.Where(itemComponent => itemComponent.TypeOfComponent == ItemComponent.ItemComponents.Hp).Any(itemComponent => itemComponents.Any(component => component.TypeOfComponent != ItemComponent.ItemComponents.Cure && component.TypeOfComponent != ItemComponent.ItemComponents.Hp));
         }
 
         /// <summary>
@@ -191,33 +190,33 @@ namespace Tellera.TelleraCore.TelleraGenerators
             return new ItemTonic(game, key, name, tonicBottle, description, itemRarity, tonicGoldValue, itemComponents, tonicLiquid, tonicLiquidColour) { ClickSound = tonicSound };
         }
 
-        private static Texture2D GenerateTonicTexture(GameHost framework, Item.ItemRarity rarity)
+        private static Texture2D GenerateTonicTexture(GameHost game, Item.ItemRarity rarity)
         {
             switch (rarity)
             {
                 case Item.ItemRarity.Common:
-                    return framework.Textures["TonicBottle1"];
+                    return game.Textures["TonicBottle1"];
                 case Item.ItemRarity.Rare:
-                    return framework.Textures["TonicBottle2"];
+                    return game.Textures["TonicBottle2"];
                 case Item.ItemRarity.Strange:
-                    return framework.Textures["TonicBottle3"];
+                    return game.Textures["TonicBottle3"];
                 default:
-                    return framework.Textures["TonicBottle1"];
+                    return game.Textures["TonicBottle1"];
             }
         }
 
-        private static Texture2D GenerateTonicLiquidTexture(GameHost framework, Item.ItemRarity rarity)
+        private static Texture2D GenerateTonicLiquidTexture(GameHost game, Item.ItemRarity rarity)
         {
             switch (rarity)
             {
                 case Item.ItemRarity.Common:
-                    return framework.Textures["TonicBottleLiquid1"];
+                    return game.Textures["TonicBottleLiquid1"];
                 case Item.ItemRarity.Rare:
-                    return framework.Textures["TonicBottleLiquid2"];
+                    return game.Textures["TonicBottleLiquid2"];
                 case Item.ItemRarity.Strange:
-                    return framework.Textures["TonicBottleLiquid3"];
+                    return game.Textures["TonicBottleLiquid3"];
                 default:
-                    return framework.Textures["TonicBottleLiquid1"];
+                    return game.Textures["TonicBottleLiquid1"];
             }
         }
 
@@ -255,20 +254,20 @@ namespace Tellera.TelleraCore.TelleraGenerators
             }
         }
 
-        private static SoundEffect GenerateTonicSound(GameHost framework, Item.ItemRarity rarity)
+        private static SoundEffect GenerateTonicSound(GameHost game, Item.ItemRarity rarity)
         {
             switch (rarity)
             {
                 case Item.ItemRarity.Common:
                     // Common uses the second sound and Rare the first; the numbering of the sound
                     // names does not follow rarity order.
-                    return framework.SoundEffects["TonicSound2"];
+                    return game.SoundEffects["TonicSound2"];
                 case Item.ItemRarity.Rare:
-                    return framework.SoundEffects["TonicSound1"];
+                    return game.SoundEffects["TonicSound1"];
                 case Item.ItemRarity.Strange:
-                    return framework.SoundEffects["TonicSound3"];
+                    return game.SoundEffects["TonicSound3"];
                 default:
-                    return framework.SoundEffects["TonicSound2"];
+                    return game.SoundEffects["TonicSound2"];
             }
         }
 
@@ -530,26 +529,26 @@ namespace Tellera.TelleraCore.TelleraGenerators
 
         public static string GenerateDescriptionBuff(Dictionary<string, int> buffDictionary, bool recipe)
         {
-            var bd = "";
+            var buffDescription = "";
             foreach (var components in buffDictionary)
             {
                 if (recipe)
                 {
-                    bd += string.Format("Bonus {0}", components.Key);
+                    buffDescription += string.Format("Bonus {0}", components.Key);
                 }
                 else
                 {
-                    bd += string.Format("+{0} {1}", components.Value, components.Key);
+                    buffDescription += string.Format("+{0} {1}", components.Value, components.Key);
                 }
 
                 // A separator follows every entry but the last.
                 if (components.Key != buffDictionary.Keys.Last())
                 {
-                    bd += ", ";
+                    buffDescription += ", ";
                 }
             }
 
-            return bd;
+            return buffDescription;
         }
 
         public static string GenerateTonicDescription(IReadOnlyCollection<ItemComponent> itemComponents, bool recipe)
@@ -589,16 +588,16 @@ namespace Tellera.TelleraCore.TelleraGenerators
         #endregion
 
         /// <summary>
-        /// The cases mirror RareResourceValue and StrangeResourceValue. Changing either constant
-        /// without changing these cases would make rebuilt tonics fall back to Common.
+        /// The pool a rarity gets from GenerateResourcePool maps back to that rarity; any other
+        /// total is Common.
         /// </summary>
         public static Item.ItemRarity GenerateRarity(int resourcePool)
         {
             switch (resourcePool)
             {
-                case 5:
+                case RareResourceValue:
                     return Item.ItemRarity.Rare;
-                case 10:
+                case StrangeResourceValue:
                     return Item.ItemRarity.Strange;
                 default:
                     return Item.ItemRarity.Common;

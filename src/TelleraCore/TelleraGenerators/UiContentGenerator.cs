@@ -62,11 +62,10 @@ namespace Tellera.TelleraCore.TelleraGenerators
             var sound = game.SoundEffects["CoinSound"];
             // SuperMenuLayerDepth (0.3) is below MenuLayerDepth (0.5). The shop button sits at a
             // different depth from plain menu items.
-            var shopButton = new ShopButton(game, position, shopButtonTexture, SuperMenuLayerDepth, DataManager.User)
+            return new ShopButton(game, position, shopButtonTexture, SuperMenuLayerDepth, DataManager.User)
             {
                 ClickSound = sound
             };
-            return shopButton;
         }
 
         public static ButtonObject GenerateBackButton(TelleraMainGame game)
@@ -80,13 +79,12 @@ namespace Tellera.TelleraCore.TelleraGenerators
             // This plain back button is drawn at 0.4, between the super menu depth and the menu
             // depth, and has no navigation target. The NavButton overload uses SuperMenuLayerDepth
             // instead.
-            var backButton = new ButtonObject(game, position, backButtonTexture)
+            return new ButtonObject(game, position, backButtonTexture)
                                  {
                                      LayerDepth = .4f,
                                      SpriteIcon = backButtonIcon,
                                      ClickSound =  sound
                                  };
-            return backButton;
         }
 
         public static ButtonObject GenerateBackButton(TelleraMainGame game, NavigationManager.NavigationLocations navigationLocation)
@@ -97,15 +95,13 @@ namespace Tellera.TelleraCore.TelleraGenerators
 
             Vector2 position = GetBackButtonPosition(backButtonTexture);
 
-            var backButton = new NavButton(game, position, backButtonTexture)
+            return new NavButton(game, position, backButtonTexture)
                                  {
                                      LayerDepth = SuperMenuLayerDepth,
                                      SpriteIcon = backButtonIcon,
                                      NavigationLocation = navigationLocation,
                                      ClickSound = sound
                                  };
-
-            return backButton;
         }
 
         public static void ShowMenuDecorators(TelleraMainGame game)
@@ -143,20 +139,17 @@ namespace Tellera.TelleraCore.TelleraGenerators
             }
             public static void ShowTopMenuDecorator(TelleraMainGame game)
             {
-                var decorator = GenerateMenuDecorator(game, true);
-                game.GameObjects.Add(decorator);
+                game.GameObjects.Add(GenerateMenuDecorator(game, true));
             }
 
             public static void ShowBottomMenuDecorator(TelleraMainGame game)
             {
-                var decorator = GenerateMenuDecorator(game, false);
-                game.GameObjects.Add(decorator);
+                game.GameObjects.Add(GenerateMenuDecorator(game, false));
             }
 
             public static void ShowBackButton(TelleraMainGame game)
             {
-                ButtonObject backButton = GenerateBackButton(game);
-                game.GameObjects.Add(backButton);
+                game.GameObjects.Add(GenerateBackButton(game));
             }
     }
 }

@@ -41,9 +41,7 @@ namespace Tellera.TelleraCore.TelleraGenerators
         /// </summary>
         public static ItemVirus GenerateVirus(TelleraMainGame game, string skillKey)
         {
-            var virus = GenerateVirusFromPool(game, new List<string> { skillKey });
-
-            return virus;
+            return GenerateVirusFromPool(game, new List<string> { skillKey });
         }
 
         static ItemVirus GenerateVirusFromPool(TelleraMainGame game,List<string> skillPool)
@@ -51,9 +49,9 @@ namespace Tellera.TelleraCore.TelleraGenerators
             // An empty pool would index out of range here. The pool needs at least one key, for
             // example a creature with at least one equipped ability.
             var index = RandomNumberCalculator.RandomNext(skillPool.Count);
-            var skillkey = skillPool[index];
+            var skillKey = skillPool[index];
 
-            var skill = GameFileAccess.GetAbility(game,skillkey);
+            var skill = GameFileAccess.GetAbility(game,skillKey);
 
             return ConstructVirus(game, skill);
         }
@@ -70,13 +68,11 @@ namespace Tellera.TelleraCore.TelleraGenerators
             // The same colour is set as both current and target, so the icon keeps a steady 80%
             // green tint.
             var colour = GameColours.Green * .8f;
-            var virus = new ItemVirus(game, key, name, description, VirusValue, components)
+            return new ItemVirus(game, key, name, description, VirusValue, components)
             {
                 SpriteIconColour = colour,
                 SpriteIconColourTarget = colour
             };
-
-            return virus;
         }
     }
 }

@@ -34,9 +34,9 @@ namespace Tellera.TelleraCore.TelleraGenerators
             // 14, bonus 1.5 and badge 1 gives ceil(21/7) = 3.
             int monsterXp = (int)Math.Ceiling((xpBase*statRelationship*happinessBonus*xpMultBase*xpMultBadge)/7);
 
-            if (monsterXp <= 1)
+            if (monsterXp <= XpMin)
             {
-                monsterXp = 1;
+                monsterXp = XpMin;
             }
 
             return monsterXp;

@@ -100,7 +100,7 @@ namespace Tellera.TelleraCore.TelleraManagers
             {
                 Origin = new Vector2(texture.Width/2f, texture.Height),
                 Pulse = true,
-                LayerDepth = 0.501f
+                LayerDepth = GameLayers.ForegroundLayerDepth
             };
             var scale = RandomNumberCalculator.RandomNext(0.5f, 0.7f);
             spriteObject.SetScale(scale);
@@ -119,9 +119,9 @@ namespace Tellera.TelleraCore.TelleraManagers
             var list = new List<SpriteObject>();
             // The screen width is split into 11 slots; only some slots get an object, depending on
             // context.
-            var itterations = 11;
+            var iterations = 11;
 
-            for (var i = 0; i < itterations; i++)
+            for (var i = 0; i < iterations; i++)
             {
                 if (context == GameContext.Battle)
                 {
@@ -151,7 +151,7 @@ namespace Tellera.TelleraCore.TelleraManagers
 
                 var origin = TextureCalculator.GetOrigin(texture, TextureCalculator.Origin.MiddleBottom);
                 // Integer division, so the leftover pixels gather at the right edge.
-                var screenPartition = ResolutionCalculator.ScreenSize.Width/itterations;
+                var screenPartition = ResolutionCalculator.ScreenSize.Width/iterations;
                 var positionFinal = new Vector2(screenPartition*i, position.Y) + new Vector2(0, BackgroundObjectHeightAlteration);
 
                 var spriteObject = new SpriteObject(game, positionFinal, texture)
@@ -250,7 +250,7 @@ namespace Tellera.TelleraCore.TelleraManagers
                 Origin =
                     TextureCalculator.GetOrigin(textureTentacles,
                         TextureCalculator.Origin.MiddleBottom),
-                LayerDepth = 0.501f,
+                LayerDepth = GameLayers.ForegroundLayerDepth,
                 Pulse = true
             };
             spriteObjectCentral.RandomizePulseTick();
@@ -442,7 +442,7 @@ namespace Tellera.TelleraCore.TelleraManagers
 
             // The three tentacles share one position. They are stacked 0.01 apart in depth, and
             // the second is scaled to 80%.
-            var tentacle1 = new TentacleObject(game, position, textureTentacle) {LayerDepth = 0.9f};
+            var tentacle1 = new TentacleObject(game, position, textureTentacle) {LayerDepth = GameLayers.TentacleDepth};
 
             var tentacle2 = new TentacleObject(game, position, textureTentacle)
             {
@@ -523,9 +523,9 @@ namespace Tellera.TelleraCore.TelleraManagers
             ShowHollowWoods(game, floorPosition, layerDepth, GameContext.Tellera);
         }
 
-        public static void ShowBattleBackground(TelleraMainGame game, Vector2 postion, float layerDepth)
+        public static void ShowBattleBackground(TelleraMainGame game, Vector2 position, float layerDepth)
         {
-            ShowHollowWoods(game, postion, layerDepth, GameContext.Battle);
+            ShowHollowWoods(game, position, layerDepth, GameContext.Battle);
         }
 
         public override void Update(GameTime gameTime)
@@ -558,7 +558,7 @@ namespace Tellera.TelleraCore.TelleraManagers
             foreach (var spriteObject in list.OrderBy(o => o.Scale.X))
             {
                 spriteObject.LayerDepth = baseLayerDepth - layerDepth;
-                layerDepth += 0.001f;
+                layerDepth += diff;
             }
         }
     }

@@ -162,27 +162,27 @@ namespace Tellera.TelleraCore.TelleraManagers
         private static bool CheckIfBadgeUnlockConditionsAreMet(ItemBadge badge)
         {
             var unlockTarget = badge.UnlockTarget;
-            var unlockAmnt = badge.UnlockAmmount;
+            var unlockAmount = badge.UnlockAmmount;
             var currentTime = TimeCalculator.GetTimeNow();
 
             switch (unlockTarget)
             {
                 case "TotalCreaturesDefeated":
-                    return UserStats.TotalCreaturesDefeated >= unlockAmnt;
+                    return UserStats.TotalCreaturesDefeated >= unlockAmount;
                 case "PhysicalAttacks":
-                    return UserStats.PhysicalAttacksUsed >= unlockAmnt;
+                    return UserStats.PhysicalAttacksUsed >= unlockAmount;
                 case "MagicalAttacks":
-                    return UserStats.MagicalAttacksUsed >= unlockAmnt;
+                    return UserStats.MagicalAttacksUsed >= unlockAmount;
                 case "BuffsUsed":
-                    return UserStats.BuffsUsed >= unlockAmnt;
+                    return UserStats.BuffsUsed >= unlockAmount;
                 case "CreatureFed":
 
                     var fedCheck = TimeCalculator.Compare(currentTime, UserStats.TimeFedBelowMin);
                     // Compares whole days elapsed since the stored time against the unlock amount.
-                    return fedCheck.TotalDays >= unlockAmnt;
+                    return fedCheck.TotalDays >= unlockAmount;
                 case "CreatureHygine":
                     var hygieneCheck = TimeCalculator.Compare(currentTime, UserStats.TimeHygineBelowMin);
-                    return hygieneCheck.TotalDays >= unlockAmnt;
+                    return hygieneCheck.TotalDays >= unlockAmount;
                 default:
                     return false;
             }

@@ -241,8 +241,7 @@ namespace Tellera.TelleraCore.TelleraManagers
                 {
                     // The player's creature starts with a random head start between 0 and the bar
                     // size. Opponents always start empty.
-                    var randomTurnTick = RandomNumberCalculator.RandomNext(0, creature.BattleTurnBarSize);
-                    creature.BattleTurnTick = randomTurnTick;
+                    creature.BattleTurnTick = RandomNumberCalculator.RandomNext(0, creature.BattleTurnBarSize);
                 }
                 else
                 {

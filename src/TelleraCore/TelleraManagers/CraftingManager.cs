@@ -71,7 +71,7 @@ namespace Tellera.TelleraCore.TelleraManagers
                 }
                 foreach (var buff in itemComponent.BuffDictionary)
                 {
-                    key += string.Format("{0}", buff.Key);
+                    key += buff.Key;
                 }
                 break;
             }

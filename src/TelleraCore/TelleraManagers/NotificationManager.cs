@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Tellera.GameFramework.FrameworkCalculators;
 using Tellera.GameFramework.FrameworkContent;
+using Tellera.TelleraCore.DataAccess;
 using Tellera.TelleraCore.TelleraObjects.Creature;
 using Tellera.TelleraCore.TelleraObjects.Items;
 using Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes;
@@ -99,7 +100,7 @@ namespace Tellera.TelleraCore.TelleraManagers
                 return;
             // Every queued box is forced to the same layer depth, overriding whatever the box was
             // built with.
-            uiBox.LayerDepth = 0.2f;
+            uiBox.LayerDepth = GameLayers.UiBoxMenuDepth;
             GetListType(type).Add(uiBox);
         }
 
@@ -113,17 +114,15 @@ namespace Tellera.TelleraCore.TelleraManagers
             List<UiBox> notificationList = GetListType(type);
             if (!notificationList.Any())
                 return null;
-            // ToList copies the whole queue just to read the first entry; index 0 is the oldest
-            // since Add appends.
-            UiBox uiBox = notificationList.ToList()[0];
+            // Index 0 is the oldest since Add appends.
+            UiBox uiBox = notificationList[0];
             notificationList.RemoveAt(0);
             return uiBox;
         }
 
         public static void ClearNotifications(NotifcationTypes type)
         {
-            List<UiBox> notificationList = GetListType(type);
-            notificationList.Clear();
+            GetListType(type).Clear();
         }
 
         #endregion
@@ -161,7 +160,7 @@ namespace Tellera.TelleraCore.TelleraManagers
 
         public static void ShowVirusNotification(TelleraMainGame game, CreatureObject creature, Item ability)
         {
-            string creatureName = string.Format("{0}", creature.Name);
+            string creatureName = creature.Name;
             string learnMessage = string.Format("learns {0}", ability.Name);
             // With a single heading in the list the random index is always 0, so adding strings
             // here is all it takes to vary the heading.
@@ -190,7 +189,7 @@ namespace Tellera.TelleraCore.TelleraManagers
         public static void ShowPinNotification(string pin)
         {
             TelleraMainGame game = TelleraMainGame.Invoke;
-            ItemBadge badge = Tellera.TelleraCore.DataAccess.GameFileAccess.GetBadge(game, pin);
+            ItemBadge badge = GameFileAccess.GetBadge(game, pin);
             ShowPinNotification(game, badge);
         }
 
@@ -201,26 +200,26 @@ namespace Tellera.TelleraCore.TelleraManagers
         public static void ShowCreatureIssueNotification(TelleraMainGame game, string title, string description,
             NavigationManager.NavigationLocations navigationLocation)
         {
-            var notificaiton = new AlertBoxNavigation(game, description, title, navigationLocation);
-            notificaiton.ShowCreatureIcon(DataManager.Creature);
-            notificaiton.ShowBothConfirmDismissButtons();
-            AddNotification(notificaiton);
+            var notification = new AlertBoxNavigation(game, description, title, navigationLocation);
+            notification.ShowCreatureIcon(DataManager.Creature);
+            notification.ShowBothConfirmDismissButtons();
+            AddNotification(notification);
         }
 
         public static void ShowNetworkIssueNotification(TelleraMainGame game, string title, string description,
             NavigationManager.NavigationLocations navigationLocation)
         {
-            var notificaiton = new AlertBoxNavigation(game, description, title, navigationLocation);
-            notificaiton.ShowItemDecorator(game.Textures["Globe"]);
-            notificaiton.ShowBothConfirmDismissButtons();
-            AddNotification(notificaiton);
+            var notification = new AlertBoxNavigation(game, description, title, navigationLocation);
+            notification.ShowItemDecorator(game.Textures["Globe"]);
+            notification.ShowBothConfirmDismissButtons();
+            AddNotification(notification);
         }
 
         public static void ShowPinNotification(TelleraMainGame game, ItemBadge badge)
         {
             // The box shows the badge read from the game file for the key, while the heading text
             // uses the name on the passed badge.
-            ItemBadge gameBadge = Tellera.TelleraCore.DataAccess.GameFileAccess.GetBadge(game, badge.Key);
+            ItemBadge gameBadge = GameFileAccess.GetBadge(game, badge.Key);
             string subMessage = "";
             string message = badge.Name;
             var alert = new AlertBox(game, message, "Badge Unlocked!", subMessage, gameBadge)
@@ -244,12 +243,12 @@ namespace Tellera.TelleraCore.TelleraManagers
 
         public static void ShowDeathNotificationWithPrompt(TelleraMainGame game, CreatureObject creature)
         {
-            var notificaion = new AlertBoxNavigation(game, "Your Tellera is dead", "Murdered",
+            var notification = new AlertBoxNavigation(game, "Your Tellera is dead", "Murdered",
                 NavigationManager.NavigationLocations.ModeBag);
-            notificaion.ShowCreatureIcon(creature);
-            notificaion.SubDescription = "Hatch an egg in your bag?";
-            notificaion.ShowBothConfirmDismissButtons();
-            AddNotification(NotifcationTypes.Game, notificaion);
+            notification.ShowCreatureIcon(creature);
+            notification.SubDescription = "Hatch an egg in your bag?";
+            notification.ShowBothConfirmDismissButtons();
+            AddNotification(NotifcationTypes.Game, notification);
         }
 
         public static void ShowRecipeNotification(TelleraMainGame game, Item outputItem)

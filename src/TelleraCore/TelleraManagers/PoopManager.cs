@@ -61,11 +61,10 @@ namespace Tellera.TelleraCore.TelleraManagers
                 PopulatePossiblePoopPositions();
             Vector2 randomSpotPosition = RandomNumberCalculator.RandomEntryFromList(PossiblePoopPositions);
             PossiblePoopPositions.Remove(randomSpotPosition);
-            var poop = new PoopObject(game, Vector2.Zero)
+            return new PoopObject(game, Vector2.Zero)
             {
                 RandomPosition = randomSpotPosition
             };
-            return poop;
         }
 
         private static void ShowPoop(GameHost game, CreatureObject creature, PoopObject poop)

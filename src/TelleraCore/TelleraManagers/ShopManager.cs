@@ -71,7 +71,7 @@ namespace Tellera.TelleraCore.TelleraManagers
             var tmpList = new List<Item>();
             // Same rule as the tonics: three viruses with distinct keys, looping forever if fewer
             // than three keys can be generated.
-            while (tmpList.Count < 3)
+            while (tmpList.Count < TotalVirusesInShop)
             {
                 bool duplicateKey = false;
                 ItemVirus tmpItem = VirusGenerator.GenerateVirus(game);
@@ -122,7 +122,7 @@ namespace Tellera.TelleraCore.TelleraManagers
 
         private static void PopulateWithRecipes(TelleraMainGame game)
         {
-            List<ItemRecipe> recipeList = RecipeGenerator.GetAFewRecipes(game, 3);
+            List<ItemRecipe> recipeList = RecipeGenerator.GetAFewRecipes(game, TotalRecipesInShop);
             foreach (ItemRecipe eachRecipe in recipeList)
             {
                 Shop.ItemInventory.Add(eachRecipe);
@@ -136,15 +136,15 @@ namespace Tellera.TelleraCore.TelleraManagers
             // twice.
             int numberOfEggs = 3;
             Shop.AddItemToInventory(EggGenerator.GenerateEgg(game));
-            List<string> pokemonKeyList = GameFileAccess.GetAllCreatureKeys(game);
-            if (numberOfEggs > pokemonKeyList.Count)
-                numberOfEggs = pokemonKeyList.Count;
+            List<string> creatureKeyList = GameFileAccess.GetAllCreatureKeys(game);
+            if (numberOfEggs > creatureKeyList.Count)
+                numberOfEggs = creatureKeyList.Count;
             for (int a = 0; a < numberOfEggs; a++)
             {
-                string pokemonKey = RandomNumberCalculator.RandomEntryFromList(pokemonKeyList);
-                ItemEgg tmpEgg = EggGenerator.GenerateEgg(game, pokemonKey);
+                string creatureKey = RandomNumberCalculator.RandomEntryFromList(creatureKeyList);
+                ItemEgg tmpEgg = EggGenerator.GenerateEgg(game, creatureKey);
                 Shop.AddItemToInventory(tmpEgg);
-                pokemonKeyList.Remove(pokemonKey);
+                creatureKeyList.Remove(creatureKey);
             }
         }
 
@@ -167,7 +167,7 @@ namespace Tellera.TelleraCore.TelleraManagers
                 DataManager.SaveShop();
                 return;
             }
-            if (RefreshShop == false)
+            if (!RefreshShop)
                 return;
             // The flag is cleared before restocking, so a refresh is only done once per request.
             RefreshShop = false;

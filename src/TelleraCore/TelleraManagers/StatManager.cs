@@ -88,7 +88,7 @@ namespace Tellera.TelleraCore.TelleraManagers
             {
                 return 0;
             }
-            return (float)current / max;
+            return current / max;
         }
 
         #region Stat Management

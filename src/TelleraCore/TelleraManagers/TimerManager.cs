@@ -29,7 +29,7 @@ namespace Tellera.TelleraCore.TelleraManagers
         private const int TimerTickAdventure = 600; // 10 mins means adventure time!
         private static double _timerAdventure;
 
-        private const int TimerTickAffection = 3600; // an hour 
+        private const int TimerTickAffection = HourInSeconds; // an hour
         private const int TimerTickHp = 6 * HourInSeconds; // 6 hours
         private const int TimerTickFed = 5 * HourInSeconds; // 5 hours
         private const int TimerTickPoop = 8 * HourInSeconds; // 8 hours
@@ -38,7 +38,7 @@ namespace Tellera.TelleraCore.TelleraManagers
         /// These byte values double as both the UpdateTimes dictionary keys and the hour length of
         /// each interval passed to HoursTicked.
         /// </summary>
-        private const byte EigthDay = 8;
+        private const byte EighthDay = 8;
         private const byte QuarterDay = 6;
         private const byte HalfDay = 12;
         private const byte FullDay = 24;
@@ -56,7 +56,7 @@ namespace Tellera.TelleraCore.TelleraManagers
         /// </summary>
         public static Dictionary<int, DateTime> UpdateTimes = new Dictionary<int, DateTime>
         {
-            {EigthDay, TimeCalculator.GetTimeNow()},
+            {EighthDay, TimeCalculator.GetTimeNow()},
             {QuarterDay, TimeCalculator.GetTimeNow()},
             {HalfDay, TimeCalculator.GetTimeNow()},
             {FullDay, TimeCalculator.GetTimeNow()}
@@ -186,7 +186,7 @@ namespace Tellera.TelleraCore.TelleraManagers
 
         static void CheckEighthDayUpdates(DateTime timeNow)
         {
-            DataManager.EighthDayUpdates(HoursTicked(timeNow, EigthDay));
+            DataManager.EighthDayUpdates(HoursTicked(timeNow, EighthDay));
         }
 
         static void CheckQuarterDayUpdates(DateTime timeNow)
