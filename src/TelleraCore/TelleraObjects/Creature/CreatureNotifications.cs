@@ -51,7 +51,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Creature
         {
             // Only call this when the queue is non-empty; it takes the oldest item, so
             // notifications appear in the order they were added.
-            var nextNotification = _creatureNotificationList.ToList()[0];
+            var nextNotification = _creatureNotificationList[0];
             _creatureNotificationList.RemoveAt(0);
             return nextNotification;
         }
@@ -107,7 +107,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Creature
                 colour = GameFramework.FrameworkContent.GameColours.BattleYellow;
             }
 
-            statNotification = String.Format("{0}", ammount);
+            statNotification = ammount.ToString();
 
 
             return ConstructStatNotificationBase(game, target, statNotification, colour, true);
@@ -133,9 +133,9 @@ namespace Tellera.TelleraCore.TelleraObjects.Creature
         }
 
 
-        public void AddNotification(SpriteObject notificaiton)
+        public void AddNotification(SpriteObject notification)
         {
-            _creatureNotificationList.Add(notificaiton);
+            _creatureNotificationList.Add(notification);
         }
 
         public void ShowNotifications(TelleraMainGame game, GameTime gameTime)

@@ -200,11 +200,11 @@ namespace Tellera.TelleraCore.TelleraObjects.Creature
 				}
 
 				// These level thresholds match IsEgg (1 or below) and IsFoetus (2 to 9).
-				if (Level <= 1)
+				if (Level <= StatManager.EggMaxLevel)
 				{
 					icon = ContentLoader.GetCreatureIcon(TelleraGame, EggKey);
 				}
-				else if (Level <= 9)
+				else if (Level <= StatManager.FoetusMaxLevel)
 				{
 					icon = ContentLoader.GetCreatureIcon(TelleraGame, FoetusKey);
 				}
@@ -246,7 +246,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Creature
 		{
 			get
 			{
-				return Level <= 1;
+				return Level <= StatManager.EggMaxLevel;
 			}
 		}
 
@@ -254,7 +254,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Creature
 		{
 			get
 			{
-				return !IsEgg && Level <= 9;
+				return !IsEgg && Level <= StatManager.FoetusMaxLevel;
 			}
 		}
 
@@ -312,7 +312,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Creature
 		{
 			get
 			{
-				return PoopManager.PoopList.Count >= 5;
+				return PoopManager.PoopList.Count >= PoopManager.MaxPoops;
 			}
 		}
 
@@ -415,7 +415,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Creature
 
 		public bool CheckForAnimationCompletion;
 
-		public CreatureObject(TelleraMainGame game, string key, string species, Archetypes archeType, List<Archetypes> archetypePool, List<ItemAbility> abilityPool, IReadOnlyDictionary<string, Point> frameDictionary)
+		public CreatureObject(TelleraMainGame game, string key, string species, Archetypes archetype, List<Archetypes> archetypePool, List<ItemAbility> abilityPool, IReadOnlyDictionary<string, Point> frameDictionary)
 			: base(game)
 		{
 			LayerDepth = 0.9f;
@@ -425,7 +425,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Creature
 			Species = species;
 
 			BounceLeft = true;
-			Archetype = archeType;
+			Archetype = archetype;
 
 			Demenor = StatManager.GenerateDemenor();
 
@@ -790,7 +790,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Creature
 			}
 		}
 
-		public void UpdateCreatureColour(String targetStat)
+		public void UpdateCreatureColour(string targetStat)
 		{
 			if (SpriteColour == ColourTarget)
 			{
@@ -855,7 +855,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Creature
 
 					if (foundDamageComponent)
 					{
-						Equip(IndexToEquipmentSlot(0), (ItemAbility)highestAbilityLevel[i]);
+						Equip(IndexToEquipmentSlot(0), ability);
 						highestAbilityLevel.RemoveAt(i);
 						break;
 					}
@@ -1357,7 +1357,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Creature
 
 			for (int i = 0; i < bloodLoss; i++)
 			{
-				game.GameObjects.Add(BloodGenerator.GenerateBloodSpatter(game, creature, -(float)(Math.PI / 4), (float)(3 * Math.PI / 4)));
+				game.GameObjects.Add(BloodGenerator.GenerateBloodSpatter(game, creature, -BloodGenerator.FourthCircle, (float)(3 * Math.PI / 4)));
 			}
 		}
 

@@ -37,7 +37,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Emotions
         private int _timeInterval;
         private const short IntervalBetweenNotifications = 300;
 
-        private readonly ActivityType _currentActivtyType;
+        private readonly ActivityType _currentActivityType;
 
         /// <summary>
         /// Shared by all bubbles: icons wait here and enter the game one at a time, so several
@@ -70,7 +70,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Emotions
             // Drawn just behind the creature, and the button just in front of the bubble but still
             // behind the creature (bubble minus 0.01).
             LayerDepth = creature.LayerDepth - 0.02f;
-            _currentActivtyType = type;
+            _currentActivityType = type;
             SetToDismiss = false;
             _timeInterval = 0;
 
@@ -88,7 +88,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Emotions
         }
 
         public CreatureSpeechBubble(TelleraMainGame game, Vector2 position, CreatureObject creature, ActivityType type, CreatureStat stat)
-            : this(game, position, creature, type, GenerateActivtyButtonStat(game, creature, stat))
+            : this(game, position, creature, type, GenerateActivityButtonStat(game, creature, stat))
         {
             // The stat is assigned after the chained constructor has run, so it is null while the
             // private constructor executes.
@@ -96,7 +96,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Emotions
         }
 
         public CreatureSpeechBubble(TelleraMainGame game, Vector2 position, CreatureObject creature, ActivityType type, CreatureDesire desire)
-            : this(game, position, creature, type, GenerateActivtyButtonDesire(game, desire))
+            : this(game, position, creature, type, GenerateActivityButtonDesire(game, desire))
         {
             _attachedDesire = desire;
         }
@@ -111,7 +111,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Emotions
             return icon;
         }
 
-        private static ButtonObject GenerateActivtyButtonDesire(TelleraMainGame game, CreatureDesire desire)
+        private static ButtonObject GenerateActivityButtonDesire(TelleraMainGame game, CreatureDesire desire)
         {
             var icon = new ButtonObject(game, Vector2.Zero, game.Textures["Skull"]);
             var exclamationPoint = game.Textures["ExclamationPoint"];
@@ -127,7 +127,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Emotions
         }
 
 
-        private static ButtonObject GenerateActivtyButtonStat(TelleraMainGame game, CreatureObject creature, CreatureStat stat)
+        private static ButtonObject GenerateActivityButtonStat(TelleraMainGame game, CreatureObject creature, CreatureStat stat)
         {
             var icon = new ButtonObject(game, Vector2.Zero, game.Textures["Skull"]);
             switch (stat.StatType)
@@ -207,7 +207,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Emotions
             // ActionComplete being set means the player tapped the button; each type then shows
             // its own explanation.
             if(!_activityButton.ActionComplete) return;
-            switch (_currentActivtyType)
+            switch (_currentActivityType)
             {
                 case ActivityType.MysteryGift:
                     ShowCreatureMysteryGift(game);
@@ -295,7 +295,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Emotions
             if (SetToDismiss) return;
 
             var resolved = false;
-            switch (_currentActivtyType)
+            switch (_currentActivityType)
             {
                 case ActivityType.Desire:
                     resolved = CheckIfDesireIsResolved();

@@ -31,8 +31,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Emotions
             }
 
             // Each fly gets its own pulse tick in the 2000–3000 range, so the pulses drift apart.
-            var pulseTick = RandomNumberCalculator.RandomNext(2000, 3000);
-            PulseTick = pulseTick;
+            PulseTick = RandomNumberCalculator.RandomNext(2000, 3000);
             Pulse = true;
             RandomInitialFrame();
         }

@@ -45,9 +45,9 @@ namespace Tellera.TelleraCore.TelleraObjects.Items
         /// The component list is kept by reference, so later changes made through AddSkillComponent
         /// or the returned list are seen by every reader.
         /// </summary>
-        public ItemAbility(TelleraMainGame game, string name, string key, string abilityIconKey, string description, int goldValue, int level, float hitChance, List<AbilityComponent> skillComponents) :
+        public ItemAbility(TelleraMainGame game, string key, string name, string abilityIconKey, string description, int goldValue, int level, float hitChance, List<AbilityComponent> skillComponents) :
             base(
-                game, name, key, game.Textures[TextureNameConst], description,
+                game, key, name, game.Textures[TextureNameConst], description,
                 ItemRarity.Common, goldValue, ItemTypes.Ability)
         {
             Level = level;
@@ -135,7 +135,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Items
             if (hitChance >= 100)
                 return true;
 
-            float compareArray = hitChance;
+            float baseChance = hitChance;
             var targetSpeed = target.Spd.GetValue();
             var sourceAccuracy = source.Acc.GetValue();
             var sourceLevel = source.Level;
@@ -144,28 +144,27 @@ namespace Tellera.TelleraCore.TelleraObjects.Items
             // Each level of difference adds one point and each point of accuracy over speed adds
             // five. Example: 80 + (12 - 10) + 5 * (3 - 4) = 77, so a roll from 1 to 77 of 1 to 100
             // hits.
-            var chance = compareArray + (sourceLevel - targetLevel) + (5 * (sourceAccuracy - targetSpeed));
+            var chance = baseChance + (sourceLevel - targetLevel) + (5 * (sourceAccuracy - targetSpeed));
             // The upper bound is exclusive, so the roll runs from 1 to 100 and a chance of 100 or
             // more always hits.
-            var hit = (RandomNumberCalculator.RandomNext(1, 101) <= chance);
-            return hit;
+            return RandomNumberCalculator.RandomNext(1, 101) <= chance;
         }
 
         public static bool SkillCrits(CreatureObject source, CreatureObject target)
         {
-            var hitcheck = RandomNumberCalculator.RandomNext(1, 101);
+            var hitCheck = RandomNumberCalculator.RandomNext(1, 101);
 
             // The base is 5 percent, shifted one point per point of luck difference, plus the crit
             // alteration given as a fraction and scaled to percent.
-            var comparitor = 5 + (source.Luk.GetValue() - target.Luk.GetValue()) + source.CritChanceAlterationValue * 100;
-            return comparitor >= hitcheck;
+            var comparator = 5 + (source.Luk.GetValue() - target.Luk.GetValue()) + source.CritChanceAlterationValue * 100;
+            return comparator >= hitCheck;
         }
 
         public void UseSkill(CreatureObject source, CreatureObject target)
         {
             var isHit = SkillHits(source, target, _hitChance);
             // A miss applies no component at all.
-            if (isHit == false)
+            if (!isHit)
             {
                 target.Notifications.ShowStatChange("Miss!");
                 return;

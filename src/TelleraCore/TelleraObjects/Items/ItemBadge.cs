@@ -23,7 +23,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Items
         private readonly List<BadgeComponent> _userPinComponentList;
 
         //STYLE DATA
-        private float _acitvatedRotation;
+        private float _activatedRotation;
         private const float RotationRate = 0.01f;
 
         //ACTIVE DATA
@@ -39,19 +39,19 @@ namespace Tellera.TelleraCore.TelleraObjects.Items
         public readonly int UnlockAmmount;
 
         public ItemBadge(TelleraMainGame game, string key, string name, Texture2D buttonIcon, string description, ItemRarity rarity,
-            string activationTextNegative, string activationTextPostive, string unlockTarget, int unlockAmmount, List<BadgeComponent> componentList)
+            string activationTextNegative, string activationTextPositive, string unlockTarget, int unlockAmmount, List<BadgeComponent> componentList)
             : base(
                 game, key, name, game.Textures[TextureKeyConst],
                 description, rarity)
         {
-            SetColour(ColourBasedOnRarity(this) * 1f);
+            SetColour(ColourBasedOnRarity(this));
             ClickSound = game.SoundEffects[SoundKeyConst];
             _userPinComponentList = componentList;
             UnlockTarget = unlockTarget;
             UnlockAmmount = unlockAmmount;
             SpriteIcon = buttonIcon;
             ActivationTextNegative = activationTextNegative;
-            ActivationTextPositive = activationTextPostive;
+            ActivationTextPositive = activationTextPositive;
         }
 
         public override bool Activated { get; set; }
@@ -110,7 +110,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Items
         {
             if (Activated)
             {
-                _acitvatedRotation += RotationRate;
+                _activatedRotation += RotationRate;
                 PulseActivated(gameTime);
             }
             base.Update(gameTime);
@@ -122,8 +122,8 @@ namespace Tellera.TelleraCore.TelleraObjects.Items
             {
                 // The two rings turn in opposite directions and sit just above the badge's own
                 // depth, the yellow one above the orange.
-                spriteBatch.Draw(SpriteTexture, Position, null, GameColours.Yellow, _acitvatedRotation, Origin, Scale * _activatedScale, EffectForSprite, LayerDepth + 0.00002f);
-                spriteBatch.Draw(SpriteTexture, Position, null, GameColours.Orange, -_acitvatedRotation, Origin, Scale * 1.1f, EffectForSprite, LayerDepth + 0.00001f);
+                spriteBatch.Draw(SpriteTexture, Position, null, GameColours.Yellow, _activatedRotation, Origin, Scale * _activatedScale, EffectForSprite, LayerDepth + 0.00002f);
+                spriteBatch.Draw(SpriteTexture, Position, null, GameColours.Orange, -_activatedRotation, Origin, Scale * 1.1f, EffectForSprite, LayerDepth + 0.00001f);
             }
             base.Draw(gameTime, spriteBatch);
         }

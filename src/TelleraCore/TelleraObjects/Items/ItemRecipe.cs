@@ -24,7 +24,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Items
         {
             // An already known recipe is not added again, so the list holds no duplicates; the
             // item is still consumed.
-            if (DataManager.User.KnowsRecipe(OutputKey) == false)
+            if (!DataManager.User.KnowsRecipe(OutputKey))
             {
                 DataManager.User.AddToRecipeList(OutputKey);
             }

@@ -70,9 +70,7 @@ namespace Tellera.TelleraCore.TelleraObjects.User
         {
             // The icon is reloaded by key from game files, so the stored badge is the file
             // version, not the instance passed in.
-            ItemBadge item = GameFileAccess.GetBadge(TelleraGame, badge.Key);
-
-            UserIcon = item;
+            UserIcon = GameFileAccess.GetBadge(TelleraGame, badge.Key);
         }
 
         public void SetUserTitle(String title)

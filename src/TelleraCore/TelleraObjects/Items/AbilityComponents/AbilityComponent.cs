@@ -110,7 +110,6 @@ namespace Tellera.TelleraCore.TelleraObjects.Items.AbilityComponents
         internal static int DamageValue(CreatureObject source, CreatureObject target, CreatureStat attackStat, float power, Tuple<float, float> randPower, float critModifier)
         {
             var attackerLevel = source.Level;
-            var targetLevel = target.Level;
 
             // attack checks
             float attackStatValue = attackStat.GetValue();
@@ -119,11 +118,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Items.AbilityComponents
             var defenceStatValue = DefenceCalculator(target, attackStat);
 
             // power check
-            var powerValue = power;
             var randomPower = RandomNumberCalculator.RandomNext(randPower.Item1, randPower.Item2);
-
-            // crit mod check
-            var critModifierValue = critModifier;
 
             // Integer division: level 10 gives min 3 and max 18 for the random bonus.
             var min = attackerLevel / 4 + 1;
@@ -151,7 +146,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Items.AbilityComponents
 
             // Example: attack 40, defence 25, crit 1.5, power 1, random 1 gives 22.5, rounded to
             // 22 (banker's rounding).
-            var damage = (attackValue - defenceValue) * critModifierValue * powerValue * randomPower;
+            var damage = (attackValue - defenceValue) * critModifier * power * randomPower;
 
             return Convert.ToInt32(Math.Round(EnsureMinDamage(damage)));
         }

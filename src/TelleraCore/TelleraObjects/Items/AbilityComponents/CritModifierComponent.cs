@@ -24,7 +24,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Items.AbilityComponents
 
         public override void CheckIfComponentIsActive(CreatureObject source, CreatureObject target)
         {
-            if (ComponentActive == false) return;
+            if (!ComponentActive) return;
 
             // Counts down once per turn check; reaching zero undoes the bonus.
             Turns--;
@@ -57,7 +57,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Items.AbilityComponents
 
         public override void ApplyComponent(CreatureObject source, CreatureObject target, float critModifier)
         {
-            if (ComponentActive == false)
+            if (!ComponentActive)
             {
                 // StatChangeValue is in hundredths: 25 becomes 0.25 added to the alteration value.
                 var statChangeValue = IntToFloat(StatChangeValue);

@@ -21,7 +21,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Items.AbilityComponents
 
         public override void CheckIfComponentIsActive(CreatureObject source, CreatureObject target)
         {
-            if (ComponentActive == false) return;
+            if (!ComponentActive) return;
 
             Turns--;
 
@@ -74,7 +74,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Items.AbilityComponents
                 {
                     // Changes on the player's creature are scaled by the badge enemy-attack factor
                     // and rounded to the nearest whole number.
-                    newStatValue = (int)System.Math.Round((newStatValue * UserBadgeData.EnemyAttackAlteration));
+                    newStatValue = (int)System.Math.Round(newStatValue * UserBadgeData.EnemyAttackAlteration);
                 }
 
                 targetStat.AlterStat(newStatValue);
@@ -95,12 +95,12 @@ namespace Tellera.TelleraCore.TelleraObjects.Items.AbilityComponents
             }
 
             // A miss changes nothing, including the duration.
-            if (CheckIfComponentHits(HitChance) == false)
+            if (!CheckIfComponentHits(HitChance))
             {
                 return;
             }
 
-            if (ComponentActive == false)
+            if (!ComponentActive)
             {
                 ApplyDrain(target, StatDictionary);
 

@@ -26,9 +26,9 @@ namespace Tellera.TelleraCore.TelleraObjects.Items.AbilityComponents
             // than the requested amount.
             var currentHp = target.Hp.GetValue();
 
-            var blur = StatManager.GetRelevantStat(source, Stat).GetValue();
-            blur += StatChangeValue;
-            target.Hp.AlterStat(blur);
+            var healAmount = StatManager.GetRelevantStat(source, Stat).GetValue();
+            healAmount += StatChangeValue;
+            target.Hp.AlterStat(healAmount);
 
             var newHp = target.Hp.GetValue();
             var hpGain = newHp - currentHp;

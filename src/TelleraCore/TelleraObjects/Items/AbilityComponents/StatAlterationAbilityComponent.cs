@@ -28,8 +28,8 @@ namespace Tellera.TelleraCore.TelleraObjects.Items.AbilityComponents
             foreach (var keyValuePair in StatDictionary)
             {
                 // Removes value times stacks, matching everything applied across stacks.
-                var blur = keyValuePair.Value*Stacks;
-                AlterStat(target, keyValuePair.Key, blur*-1);
+                var statChangeValue = keyValuePair.Value*Stacks;
+                AlterStat(target, keyValuePair.Key, statChangeValue*-1);
  
                 if (keyValuePair.Value <= 0)
                 {
@@ -46,7 +46,7 @@ namespace Tellera.TelleraCore.TelleraObjects.Items.AbilityComponents
 
         public override void CheckIfComponentIsActive(CreatureObject source, CreatureObject target)
         {
-            if (ComponentActive == false) return;
+            if (!ComponentActive) return;
 
             Turns--;
             foreach (var keyValuePair in StatDictionary)
@@ -74,11 +74,11 @@ namespace Tellera.TelleraCore.TelleraObjects.Items.AbilityComponents
                 target = source;
             }
 
-            if (ComponentActive == false)
+            if (!ComponentActive)
             {
                 // Hit chance is rolled only on first application; stacks and refreshes always
                 // land.
-                if (CheckIfComponentHits(HitChance) == false)
+                if (!CheckIfComponentHits(HitChance))
                 {
                     return;
                 }
