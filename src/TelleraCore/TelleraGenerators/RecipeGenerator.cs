@@ -81,7 +81,7 @@ namespace Tellera.TelleraCore.TelleraGenerators
     
         private static string GenerateRecipeName(Item item)
         {
-            return string.Format("Recipe");
+            return "Recipe";
         }
 
         private static string GenerateRecipeDescription(Item outputItem)
