@@ -101,8 +101,8 @@ namespace Tellera.TelleraCore
             // Create a new texture.
             var texture = new Texture2D(GraphicsDevice, 1, 1);
 
-            // Define a color whit an opacity
-            Color[] data = { new Color(255, 255, 255) };
+            // Define a color with an opacity
+            Color[] data = { Color.White };
 
             // Set the texture data to our data
             texture.SetData(data);
@@ -110,7 +110,7 @@ namespace Tellera.TelleraCore
             // Create a background sprite
             Sprites.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, null, null, null, null, ResolutionCalculator.GetTransformationMatrix());
             // Layer 0 under BackToFront sorts this overlay on top of the logo drawn at layer 1.
-            Sprites.Draw(texture, GraphicsDevice.Viewport.Bounds, GraphicsDevice.Viewport.Bounds, new Color(255, 255, 255)*_alphaValue, 0,
+            Sprites.Draw(texture, GraphicsDevice.Viewport.Bounds, GraphicsDevice.Viewport.Bounds, Color.White*_alphaValue, 0,
                                         Vector2.Zero, SpriteEffects.None, 0);
             Sprites.Draw(LoadingScreen, ResolutionCalculator.ScreenCentre, new Rectangle(0, 0, LoadingScreen.Width, LoadingScreen.Height), Color.White, 0f, TextureCalculator.GetOrigin(LoadingScreen, TextureCalculator.Origin.Centre), Vector2.One, SpriteEffects.None, 1f);
             Sprites.End();

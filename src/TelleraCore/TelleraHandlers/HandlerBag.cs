@@ -155,8 +155,6 @@ namespace Tellera.TelleraCore.TelleraHandlers
                     return;
                 }
                 gameObjectThatCouldBeABagItem.ClearItemHolder();
-
-                gameObjectThatCouldBeABagItem = null;
             }
         }
 
@@ -266,17 +264,17 @@ namespace Tellera.TelleraCore.TelleraHandlers
         /// </summary>
         void DisplayItemsInBoxes(TelleraMainGame game, List<Item> selectedItemList)
         {
-            const int INT_ITEMS_PER_COLUMN = 3;
-            var usableYScreenSize = ResolutionCalculator.UsefulScreenSize.Y - 110;
+            const int ItemsPerColumn = 3;
+            var usableYScreenSize = ResolutionCalculator.UsefulScreenSize.Y - ResolutionCalculator.TopPadding;
             var screenOffsetX = ResolutionCalculator.UsefulScreenSize.X/6;
-            var screenOffsetY = usableYScreenSize/(INT_ITEMS_PER_COLUMN * 2);
+            var screenOffsetY = usableYScreenSize/(ItemsPerColumn * 2);
 
             var xPos = 1;
             var yPos = 1;
             for (var i = 0; i < DisplayInventoryCount; i++)
             {
                 var position = new Vector2(screenOffsetX*xPos, screenOffsetY*yPos);
-                position.Y += 110;
+                position.Y += ResolutionCalculator.TopPadding;
                 var box = new BagItemDecorator(game, position){LayerDepth = 0.51f};
 
                 if (selectedItemList.Count > i)
@@ -476,7 +474,7 @@ namespace Tellera.TelleraCore.TelleraHandlers
 
             foreach (var component in item.GetItemComponents())
             {
-                string message = null;
+                string message;
                 UiBox uiBox = null;
 
                 switch (component.TypeOfComponent)

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Tellera.GameFramework;
 using Tellera.GameFramework.FrameworkCalculators;
 using Tellera.GameFramework.SpriteObjects;
+using Tellera.TelleraCore.TelleraGenerators;
 using Tellera.TelleraCore.TelleraManagers;
 using Tellera.TelleraCore.TelleraObjects.Items;
 using Tellera.TelleraCore.TelleraObjects.UI;
@@ -25,30 +26,30 @@ namespace Tellera.TelleraCore.TelleraHandlers
         public HandlerCardGame(TelleraMainGame game)
             : base(game)
         {
-            this._game = game;
-            Texture2D texture2D = this._game.Textures["Card"];
+            _game = game;
+            Texture2D cardTexture = _game.Textures["Card"];
             // The top card sits centred horizontally, its centre half a card height plus a 20
             // pixel gap above screen centre.
-            Vector2 vector2_1 = ResolutionCalculator.ScreenCentre + new Vector2(0.0f, (float) (-(texture2D.Height / 2 + 20)));
+            Vector2 topPosition = ResolutionCalculator.ScreenCentre + new Vector2(0.0f, -(cardTexture.Height / 2 + 20));
             // The left and right cards sit below centre, each offset sideways by half a card width
             // plus 20, so a 100-wide card lands 70 pixels either side.
-            Vector2 vector2_2 = ResolutionCalculator.ScreenCentre + new Vector2((float) (-(texture2D.Width / 2 + 20)), (float) (texture2D.Height / 2 + 20));
-            Vector2 vector2_3 = ResolutionCalculator.ScreenCentre + new Vector2((float) (texture2D.Width / 2 + 20), (float) (texture2D.Height / 2 + 20));
-            CardObject cardObject1 = new CardObject(game, vector2_1, texture2D, CardObject.CardPositions.Top)
+            Vector2 leftPosition = ResolutionCalculator.ScreenCentre + new Vector2(-(cardTexture.Width / 2 + 20), cardTexture.Height / 2 + 20);
+            Vector2 rightPosition = ResolutionCalculator.ScreenCentre + new Vector2(cardTexture.Width / 2 + 20, cardTexture.Height / 2 + 20);
+            CardObject topCard = new CardObject(game, topPosition, cardTexture, CardObject.CardPositions.Top)
             {
                 LayerDepth = 0.2f
             };
-            CardObject cardObject2 = new CardObject(game, vector2_2, texture2D, CardObject.CardPositions.Left)
+            CardObject leftCard = new CardObject(game, leftPosition, cardTexture, CardObject.CardPositions.Left)
             {
                 LayerDepth = 0.2f
             };
-            CardObject cardObject3 = new CardObject(game, vector2_3, texture2D, CardObject.CardPositions.Right)
+            CardObject rightCard = new CardObject(game, rightPosition, cardTexture, CardObject.CardPositions.Right)
             {
                 LayerDepth = 0.2f
             };
-            this._cardList.Add(cardObject1);
-            this._cardList.Add(cardObject2);
-            this._cardList.Add(cardObject3);
+            _cardList.Add(topCard);
+            _cardList.Add(leftCard);
+            _cardList.Add(rightCard);
         }
 
         /// <summary>
@@ -57,7 +58,7 @@ namespace Tellera.TelleraCore.TelleraHandlers
         /// </summary>
         public void SetUpCards(TelleraMainGame game)
         {
-            foreach (CardObject cardObject in this._cardList)
+            foreach (CardObject cardObject in _cardList)
             {
                 cardObject.SlideInObject();
                 game.GameObjects.Add(cardObject);
@@ -70,7 +71,7 @@ namespace Tellera.TelleraCore.TelleraHandlers
         /// </summary>
         private void SelectCard(CardObject selectedCard)
         {
-            foreach (CardObject cardObject in this._cardList)
+            foreach (CardObject cardObject in _cardList)
             {
                 if (cardObject != selectedCard)
                     cardObject.DismissCard();
@@ -90,9 +91,9 @@ namespace Tellera.TelleraCore.TelleraHandlers
             };
             faderObject.FadeInObject();
             game.GameObjects.Add(faderObject);
-            Item lootFromAdventure = Tellera.TelleraCore.TelleraGenerators.LootGenerator.GenerateLootFromAdventure(game);
-            this._lootNotification = DataManager.User.ResultOfGivingLoot(game, lootFromAdventure);
-            game.GameObjects.Add(this._lootNotification);
+            Item lootFromAdventure = LootGenerator.GenerateLootFromAdventure(game);
+            _lootNotification = DataManager.User.ResultOfGivingLoot(game, lootFromAdventure);
+            game.GameObjects.Add(_lootNotification);
         }
 
         /// <summary>
@@ -101,16 +102,16 @@ namespace Tellera.TelleraCore.TelleraHandlers
         /// </summary>
         public override void Update(GameTime gameTime)
         {
-            foreach (CardObject cardObject in this._cardList)
+            foreach (CardObject cardObject in _cardList)
             {
                 if (cardObject.ActionComplete)
-                    this.SelectCard(cardObject);
+                    SelectCard(cardObject);
                 if (cardObject.CardFlipped)
-                    this.ShowWonLoot(this._game);
+                    ShowWonLoot(_game);
             }
             // Leaving the mode waits for the loot notice to be dismissed; it stays null until loot
             // has been shown.
-            if (this._lootNotification != null && this._lootNotification.AlertBoxDismissed)
+            if (_lootNotification != null && _lootNotification.AlertBoxDismissed)
                 NavigationManager.SetModeToTellera();
             base.Update(gameTime);
         }

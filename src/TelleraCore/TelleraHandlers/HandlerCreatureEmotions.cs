@@ -29,39 +29,38 @@ namespace Tellera.TelleraCore.TelleraHandlers
         public HandlerCreatureEmotions(TelleraMainGame game, CreatureObject creature)
             : base(game)
         {
-            this._game = game;
-            this._creature = creature;
-            HandlerCreatureEmotions._currentSpeechBubble = null;
+            _game = game;
+            _creature = creature;
+            _currentSpeechBubble = null;
         }
 
         private static Vector2 SpeechBubblePosition(CreatureObject creature)
         {
             // The bubble is drawn 121.5 pixels above the creature's stat notification point.
-            Vector2 vector2 = new Vector2(0.0f, 121.5f);
-            return creature.StatNotificationPosition - vector2;
+            return creature.StatNotificationPosition - new Vector2(0.0f, 121.5f);
         }
 
         private static void GenerateSpeechBubble(TelleraMainGame game, CreatureObject creature, CreatureSpeechBubble.ActivityType type)
         {
-            HandlerCreatureEmotions._currentSpeechBubble = new CreatureSpeechBubble(game, HandlerCreatureEmotions.SpeechBubblePosition(creature), creature, type);
-            HandlerCreatureEmotions._currentSpeechBubble.ExplodeObject();
-            game.GameObjects.Add(HandlerCreatureEmotions._currentSpeechBubble);
+            _currentSpeechBubble = new CreatureSpeechBubble(game, SpeechBubblePosition(creature), creature, type);
+            _currentSpeechBubble.ExplodeObject();
+            game.GameObjects.Add(_currentSpeechBubble);
         }
 
         private static void GenerateSpeechBubble(TelleraMainGame game, CreatureObject creature, CreatureStat stat)
         {
-            HandlerCreatureEmotions._currentSpeechBubble = new CreatureSpeechBubble(game, HandlerCreatureEmotions.SpeechBubblePosition(creature), creature, CreatureSpeechBubble.ActivityType.Stat, stat);
-            HandlerCreatureEmotions._currentSpeechBubble.ExplodeObject();
-            game.GameObjects.Add(HandlerCreatureEmotions._currentSpeechBubble);
+            _currentSpeechBubble = new CreatureSpeechBubble(game, SpeechBubblePosition(creature), creature, CreatureSpeechBubble.ActivityType.Stat, stat);
+            _currentSpeechBubble.ExplodeObject();
+            game.GameObjects.Add(_currentSpeechBubble);
         }
 
         /// <summary>
         /// Unlike the other overloads, the desire bubble is added without the explode animation.
         /// </summary>
-        private static void GenerateSpeechBubble(TelleraMainGame game, CreatureObject creautre, CreatureDesire desire)
+        private static void GenerateSpeechBubble(TelleraMainGame game, CreatureObject creature, CreatureDesire desire)
         {
-            HandlerCreatureEmotions._currentSpeechBubble = new CreatureSpeechBubble(game, HandlerCreatureEmotions.SpeechBubblePosition(creautre), creautre, CreatureSpeechBubble.ActivityType.Desire, desire);
-            game.GameObjects.Add(HandlerCreatureEmotions._currentSpeechBubble);
+            _currentSpeechBubble = new CreatureSpeechBubble(game, SpeechBubblePosition(creature), creature, CreatureSpeechBubble.ActivityType.Desire, desire);
+            game.GameObjects.Add(_currentSpeechBubble);
         }
 
         /// <summary>
@@ -70,9 +69,9 @@ namespace Tellera.TelleraCore.TelleraHandlers
         /// </summary>
         private static void CheckSpeechBubbleStatus(TelleraMainGame game, CreatureObject creature)
         {
-            if (HandlerCreatureEmotions._currentSpeechBubble != null && !HandlerCreatureEmotions._currentSpeechBubble.CollapseAnimationCompleted)
+            if (_currentSpeechBubble != null && !_currentSpeechBubble.CollapseAnimationCompleted)
                 return;
-            HandlerCreatureEmotions.EvaluateCreatureStatus(game, creature);
+            EvaluateCreatureStatus(game, creature);
         }
 
         /// <summary>
@@ -82,46 +81,46 @@ namespace Tellera.TelleraCore.TelleraHandlers
         private static void EvaluateCreatureStatus(TelleraMainGame game, CreatureObject creature)
         {
             if (creature.HasGift)
-                HandlerCreatureEmotions.GenerateSpeechBubble(game, creature, CreatureSpeechBubble.ActivityType.MysteryGift);
+                GenerateSpeechBubble(game, creature, CreatureSpeechBubble.ActivityType.MysteryGift);
             else if (DesireManager.HasDesire)
-                HandlerCreatureEmotions.GenerateSpeechBubble(game, creature, DesireManager.ActiveDesire);
+                GenerateSpeechBubble(game, creature, DesireManager.ActiveDesire);
             else if (creature.IsSick)
             {
-                HandlerCreatureEmotions.GenerateSpeechBubble(game, creature, creature.Sickness);
+                GenerateSpeechBubble(game, creature, creature.Sickness);
             }
             else if (creature.IsInjured)
-                HandlerCreatureEmotions.GenerateSpeechBubble(game, creature, creature.Hp);
-            else if (creature.Fed.GetValue() < 5)
-                HandlerCreatureEmotions.GenerateSpeechBubble(game, creature, creature.Fed);
-            else if (creature.Hygine.GetValue() < 5)
-                HandlerCreatureEmotions.GenerateSpeechBubble(game, creature, creature.Hygine);
+                GenerateSpeechBubble(game, creature, creature.Hp);
+            else if (creature.Fed.GetValue() < WarningLevel)
+                GenerateSpeechBubble(game, creature, creature.Fed);
+            else if (creature.Hygine.GetValue() < WarningLevel)
+                GenerateSpeechBubble(game, creature, creature.Hygine);
             else
             {
                 // With no need below the warning level no bubble is made, and the check repeats on
                 // the next frame.
-                if (creature.Attention.GetValue() >= 5)
+                if (creature.Attention.GetValue() >= WarningLevel)
                     return;
-                HandlerCreatureEmotions.GenerateSpeechBubble(game, creature, creature.Attention);
+                GenerateSpeechBubble(game, creature, creature.Attention);
             }
         }
 
         private void CheckCreatureEmotions(CreatureObject creature)
         {
             if (creature.Attention.StatIncreased)
-                creature.Notifications.ShowEmotionFloat(this.CurrentGame, this.CurrentGame.Textures["Heart"]);
+                creature.Notifications.ShowEmotionFloat(CurrentGame, CurrentGame.Textures["Heart"]);
             if (creature.Happiness.StatIncreased)
-                creature.Notifications.ShowEmotionFloat(this.CurrentGame, this.CurrentGame.Textures["Happy"]);
+                creature.Notifications.ShowEmotionFloat(CurrentGame, CurrentGame.Textures["Happy"]);
             if (creature.Fed.StatIncreased)
-                creature.Notifications.ShowEmotionFloat(this.CurrentGame, this.CurrentGame.Textures["Fed"]);
+                creature.Notifications.ShowEmotionFloat(CurrentGame, CurrentGame.Textures["Fed"]);
         }
 
         public override void Update(GameTime gameTime)
         {
             // A dead creature shows neither emotions nor bubbles.
-            if (!this._creature.IsDead)
+            if (!_creature.IsDead)
             {
-                this.CheckCreatureEmotions(this._creature);
-                HandlerCreatureEmotions.CheckSpeechBubbleStatus(this._game, this._creature);
+                CheckCreatureEmotions(_creature);
+                CheckSpeechBubbleStatus(_game, _creature);
             }
             base.Update(gameTime);
         }

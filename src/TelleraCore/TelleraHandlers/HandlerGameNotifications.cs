@@ -24,16 +24,16 @@ namespace Tellera.TelleraCore.TelleraHandlers
           : base(game)
         {
             // The colour is set before the first check, so a notice deployed here pauses with it.
-            this._pauseColour = colour;
-            this._notifcationType = notifcationTypes;
-            this.CheckForNotifications(game);
+            _pauseColour = colour;
+            _notifcationType = notifcationTypes;
+            CheckForNotifications(game);
         }
 
         private bool TouchActive
         {
             get
             {
-                return this.TelleraGame.Touches.Count > 0;
+                return TelleraGame.Touches.Count > 0;
             }
         }
 
@@ -41,41 +41,41 @@ namespace Tellera.TelleraCore.TelleraHandlers
         {
             // Nothing is deployed while a notice is open or the screen is touched, so a held touch
             // cannot dismiss a new notice at once.
-            if (this._notificationActive)
+            if (_notificationActive)
                 return;
-            else if (this.TouchActive)
+            else if (TouchActive)
                 return;
-            else if (!this.NotifcationsToDeploy())
+            else if (!NotifcationsToDeploy())
             {
-                this._activeNotification = null;
+                _activeNotification = null;
             }
             else
             {
                 // Pausing is skipped if play is already paused, keeping the pause colour already
                 // set.
                 if (!GameActionManager.GamePaused)
-                    GameActionManager.PauseGame(this._pauseColour);
-                this._activeNotification = this._activeNotification = NotificationManager.DeployNotification(this._notifcationType);
-                game.GameObjects.Add(this._activeNotification);
-                this._notificationActive = true;
+                    GameActionManager.PauseGame(_pauseColour);
+                _activeNotification = NotificationManager.DeployNotification(_notifcationType);
+                game.GameObjects.Add(_activeNotification);
+                _notificationActive = true;
             }
         }
 
         private void CheckForCurrentNotificationDismissal(TelleraMainGame game)
         {
-            if (!this._notificationActive || this._activeNotification == null || !this._activeNotification.AlertBoxDismissed)
+            if (!_notificationActive || _activeNotification == null || !_activeNotification.AlertBoxDismissed)
                 return;
-            this._notificationActive = false;
+            _notificationActive = false;
             // Play resumes only when the queue is empty and this handler is still in the game
             // objects.
-            if (this.NotifcationsToDeploy() || !this.TelleraGame.GameObjects.Contains(this))
+            if (NotifcationsToDeploy() || !TelleraGame.GameObjects.Contains(this))
                 return;
             GameActionManager.UnpauseGame();
         }
 
         private bool NotifcationsToDeploy()
         {
-            return NotificationManager.NotifcationsToDeploy(this._notifcationType);
+            return NotificationManager.NotifcationsToDeploy(_notifcationType);
         }
 
         public bool NotificationsComplete
@@ -83,27 +83,27 @@ namespace Tellera.TelleraCore.TelleraHandlers
             get
             {
                 // False before any notice has been deployed.
-                if (!this._notificationActive && this._activeNotification == null)
+                if (!_notificationActive && _activeNotification == null)
                     return false;
-                return this._activeNotification.AlertBoxDismissed && !this.NotifcationsToDeploy();
+                return _activeNotification.AlertBoxDismissed && !NotifcationsToDeploy();
             }
         }
 
         public void DismissCurrentNotification()
         {
-            if (this._activeNotification == null)
+            if (_activeNotification == null)
                 return;
-            this._activeNotification.DismissAlertBox();
+            _activeNotification.DismissAlertBox();
             // Play stays paused while more notices are queued.
-            if (this.NotifcationsToDeploy())
+            if (NotifcationsToDeploy())
                 return;
             GameActionManager.UnpauseGame();
         }
 
         public override void Update(GameTime gameTime)
         {
-            this.CheckForNotifications(this.TelleraGame);
-            this.CheckForCurrentNotificationDismissal(this.TelleraGame);
+            CheckForNotifications(TelleraGame);
+            CheckForCurrentNotificationDismissal(TelleraGame);
             base.Update(gameTime);
         }
     }

@@ -35,32 +35,32 @@ namespace Tellera.TelleraCore.TelleraHandlers
         public HandlerModeBattleResolution(TelleraMainGame game)
             : base(game)
         {
-            this._defeatedText = new TextObject(game, GameHost.GameFont, ResolutionCalculator.ScreenCentre, "DEAD", TextObject.TextAlignment.Center, TextObject.TextAlignment.Center)
+            _defeatedText = new TextObject(game, GameHost.GameFont, ResolutionCalculator.ScreenCentre, "DEAD", TextObject.TextAlignment.Center, TextObject.TextAlignment.Center)
             {
                 LayerDepth = 0.2f
             };
-            this._defeatedText.SetColour(GameColours.Red);
-            this._defeatedText.SetScale(new Vector2(2f, 2f));
-            this._navigateToTellera = false;
+            _defeatedText.SetColour(GameColours.Red);
+            _defeatedText.SetScale(new Vector2(2f, 2f));
+            _navigateToTellera = false;
         }
 
         private void CheckDefeatScreen(TelleraMainGame game)
         {
-            if (!this._defeated)
+            if (!_defeated)
                 return;
             // A touch only counts after the screen was free of touches since the defeat began, and
             // once the text has faded in, so the touch that ended the battle does not skip the
             // screen.
-            if (this._touchesClear && game.Touches.Count > 0 && this._defeatedText.FadeComplete)
+            if (_touchesClear && game.Touches.Count > 0 && _defeatedText.FadeComplete)
             {
-                this._defeatedText.FadeOutObject();
-                HandlerModeBattleResolution.FadeToBlack(game);
+                _defeatedText.FadeOutObject();
+                FadeToBlack(game);
             }
             // The handler leaves for the pet screen only after the text has finished fading out.
-            if (!this._defeatedText.FadeOutComplete)
+            if (!_defeatedText.FadeOutComplete)
                 return;
-            this.DismissHandler();
-            this.TelleraGame.SetGameMode<ModeTellera>();
+            DismissHandler();
+            TelleraGame.SetGameMode<ModeTellera>();
         }
 
         private static void FadeToBlack(TelleraMainGame game)
@@ -87,49 +87,49 @@ namespace Tellera.TelleraCore.TelleraHandlers
         /// </summary>
         public void ShowExit(TelleraMainGame game)
         {
-            this._alertBoxExit = new AlertBoxNavigation(game, HandlerModeBattleResolution.GetQuote(), "Flee?", NavigationManager.NavigationLocations.ModeTellera);
-            this._alertBoxExit.ExplodeObject();
-            this._alertBoxExit.ShowBothConfirmDismissButtons();
-            HandlerModeBattleResolution.Notifcations.Add(this._alertBoxExit);
+            _alertBoxExit = new AlertBoxNavigation(game, GetQuote(), "Flee?", NavigationManager.NavigationLocations.ModeTellera);
+            _alertBoxExit.ExplodeObject();
+            _alertBoxExit.ShowBothConfirmDismissButtons();
+            Notifcations.Add(_alertBoxExit);
         }
 
         public void ShowDefeat(TelleraMainGame game)
         {
-            this._touchesClear = false;
+            _touchesClear = false;
             FaderObject faderObject = new FaderObject(game, Color.Black, 0.95f, 0f);
             faderObject.FadeInObject();
             game.GameObjects.Add(faderObject);
-            this._defeatedText.FadeInObject();
-            game.GameObjects.Add(this._defeatedText);
-            this._defeated = true;
+            _defeatedText.FadeInObject();
+            game.GameObjects.Add(_defeatedText);
+            _defeated = true;
         }
 
         public void ShowVictory(TelleraMainGame game, TelleraObjects.Creature.CreatureObject creature, TelleraObjects.Creature.CreatureObject enemy)
         {
-            this._navigateToTellera = true;
+            _navigateToTellera = true;
             // Computed before experience is added, so the victory box reflects the level held
             // during the battle.
-            bool flag1 = creature.Level < StatManager.MaxCreatureLevel;
-            AlertBoxSingleVictory alertBoxSingleVictory = new AlertBoxSingleVictory(game, creature, flag1);
+            bool showXp = creature.Level < StatManager.MaxCreatureLevel;
+            AlertBoxSingleVictory alertBoxSingleVictory = new AlertBoxSingleVictory(game, creature, showXp);
             alertBoxSingleVictory.ExplodeObject();
             alertBoxSingleVictory.ShowBackgroundShine();
-            HandlerModeBattleResolution.Notifcations.Add(alertBoxSingleVictory);
+            Notifcations.Add(alertBoxSingleVictory);
             // Built before experience is given but queued only if a level boundary was crossed.
             UiBox notification = NotificationManager.GenerateLevelUpNotification(game, creature);
-            int level1 = creature.Level;
+            int savedLevel = creature.Level;
             int experience = XpGenerator.GenerateXpBattle(creature, enemy);
             creature.AddXp(experience);
-            int level2 = creature.Level;
-            bool flag2 = StatManager.CheckForLevelUp(level1, level2);
-            if (flag2)
-                HandlerModeBattleResolution.Notifcations.Add(notification);
+            int currentLevel = creature.Level;
+            bool levelledUp = StatManager.CheckForLevelUp(savedLevel, currentLevel);
+            if (levelledUp)
+                Notifcations.Add(notification);
             TelleraObjects.Items.Item lootFromBattle = LootGenerator.GenerateLootFromBattle(game, creature, enemy);
             TelleraObjects.User.UserObject user = DataManager.User;
             // Loot that does not fit is not kept; a bag-full notice is shown in its place.
             if (!user.EnoughSpaceInInventory(lootFromBattle, 1))
             {
                 UiBox notificationFullBag = NotificationManager.GenerateBagFullNotification(game);
-                HandlerModeBattleResolution.Notifcations.Add(notificationFullBag);
+                Notifcations.Add(notificationFullBag);
             }
             else
             {
@@ -137,21 +137,21 @@ namespace Tellera.TelleraCore.TelleraHandlers
                 AlertBox alertBoxItem = new AlertBox(game, lootFromBattle);
                 if (lootFromBattle.ClickSound != null)
                     alertBoxItem.BoxSound = lootFromBattle.ClickSound;
-                HandlerModeBattleResolution.Notifcations.Add(alertBoxItem);
+                Notifcations.Add(alertBoxItem);
             }
-            if (!flag2)
+            if (!levelledUp)
                 return;
             // Evolution notices are checked only after a level-up, and at most one of egg or
             // foetus is queued.
-            if (StatManager.CheckForEggEvolve(level1, level2))
+            if (StatManager.CheckForEggEvolve(savedLevel, currentLevel))
             {
-                HandlerModeBattleResolution.Notifcations.Add(NotificationManager.GenerateEvolveEggNotification(game));
+                Notifcations.Add(NotificationManager.GenerateEvolveEggNotification(game));
             }
             else
             {
-                if (!StatManager.CheckForFoetusEvolve(level1, level2))
+                if (!StatManager.CheckForFoetusEvolve(savedLevel, currentLevel))
                     return;
-                HandlerModeBattleResolution.Notifcations.Add(NotificationManager.GenerateEvolveFoetusNotification(game));
+                Notifcations.Add(NotificationManager.GenerateEvolveFoetusNotification(game));
             }
         }
 
@@ -161,49 +161,49 @@ namespace Tellera.TelleraCore.TelleraHandlers
         /// </summary>
         public static UiBox DeployNotification()
         {
-            UiBox uiBox = HandlerModeBattleResolution.Notifcations.ToList()[0];
-            HandlerModeBattleResolution.Notifcations.RemoveAt(0);
+            UiBox uiBox = Notifcations[0];
+            Notifcations.RemoveAt(0);
             uiBox.ExplodeObject();
             return uiBox;
         }
 
         public void CheckNotifications(TelleraMainGame game)
         {
-            if (HandlerModeBattleResolution.Notifcations.Count > 0)
+            if (Notifcations.Count > 0)
             {
                 if (!GameActionManager.GamePaused)
                     GameActionManager.PauseGame();
-                if (!this._notificationActive)
+                if (!_notificationActive)
                 {
-                    this._activeNotification = HandlerModeBattleResolution.DeployNotification();
-                    game.GameObjects.Add(this._activeNotification);
-                    this._notificationActive = true;
+                    _activeNotification = DeployNotification();
+                    game.GameObjects.Add(_activeNotification);
+                    _notificationActive = true;
                 }
                 else
                 {
                     // The next notice waits until the current one is dismissed.
-                    if (this._activeNotification == null || !this._activeNotification.AlertBoxDismissed)
+                    if (_activeNotification == null || !_activeNotification.AlertBoxDismissed)
                         return;
-                    this._activeNotification = HandlerModeBattleResolution.DeployNotification();
-                    game.GameObjects.Add(this._activeNotification);
-                    this._notificationActive = true;
+                    _activeNotification = DeployNotification();
+                    game.GameObjects.Add(_activeNotification);
+                    _notificationActive = true;
                 }
             }
             else
             {
                 // With the queue empty, the handler ends once the last notice is dismissed; after
                 // a victory it also fades out and returns to the pet screen.
-                if (this._activeNotification == null || !this._activeNotification.AlertBoxDismissed)
+                if (_activeNotification == null || !_activeNotification.AlertBoxDismissed)
                     return;
-                this._notificationActive = false;
-                if (this._navigateToTellera)
+                _notificationActive = false;
+                if (_navigateToTellera)
                 {
-                    HandlerModeBattleResolution.FadeToBlack(game);
-                    this.DismissHandler();
-                    this.TelleraGame.SetGameMode<ModeTellera>();
+                    FadeToBlack(game);
+                    DismissHandler();
+                    TelleraGame.SetGameMode<ModeTellera>();
                 }
                 else
-                    this.DismissHandler();
+                    DismissHandler();
             }
         }
 
@@ -211,19 +211,19 @@ namespace Tellera.TelleraCore.TelleraHandlers
         {
             // If the creature dies while the exit box is fully shown, the box is removed at once;
             // it is left alone mid-animation.
-            if (!DataManager.Creature.IsDead || this._alertBoxExit == null || (!game.GameObjects.Contains(this._alertBoxExit) || this._alertBoxExit.IsCollapsingOrExploding))
+            if (!DataManager.Creature.IsDead || _alertBoxExit == null || (!game.GameObjects.Contains(_alertBoxExit) || _alertBoxExit.IsCollapsingOrExploding))
                 return;
-            this._alertBoxExit.QuicklyDestroyAlertBox();
+            _alertBoxExit.QuicklyDestroyAlertBox();
         }
 
         public override void Update(GameTime gameTime)
         {
-            this.CheckIfCreatureIsDead(this.TelleraGame);
-            this.CheckDefeatScreen(this.TelleraGame);
-            this.CheckNotifications(this.TelleraGame);
+            CheckIfCreatureIsDead(TelleraGame);
+            CheckDefeatScreen(TelleraGame);
+            CheckNotifications(TelleraGame);
             // Touches count as clear once a frame passes with no finger down.
-            if (!this._touchesClear && this.TelleraGame.Touches.Count <= 0)
-                this._touchesClear = true;
+            if (!_touchesClear && TelleraGame.Touches.Count <= 0)
+                _touchesClear = true;
             base.Update(gameTime);
         }
     }

@@ -24,13 +24,13 @@ namespace Tellera.TelleraCore.TelleraHandlers
         {
             // Play is paused for as long as this dialog is open.
             GameActionManager.PauseGame();
-            this._item = item;
-            this._user = user;
-            this._alertBoxAmmount = HandlerModeShopItem.ConstructAlertBoxSetAmmountBuy(game, item, user);
+            _item = item;
+            _user = user;
+            _alertBoxAmmount = ConstructAlertBoxSetAmmountBuy(game, item, user);
             // Both warnings are built up front so Update can check their dismissed flags before
             // either has been shown.
-            this._notEnoughSpaceAlertBox = NotificationManager.GenerateBagFullNotification(game);
-            this._notEnoughGoldAlertBox = NotificationManager.GenerateNotEnoughGoldNotification(this.TelleraGame);
+            _notEnoughSpaceAlertBox = NotificationManager.GenerateBagFullNotification(game);
+            _notEnoughGoldAlertBox = NotificationManager.GenerateNotEnoughGoldNotification(TelleraGame);
             game.GameObjects.Add(_alertBoxAmmount);
         }
 
@@ -44,36 +44,36 @@ namespace Tellera.TelleraCore.TelleraHandlers
 
         private void ReactivateSetAmmount(TelleraMainGame game)
         {
-            this._alertBoxAmmount = HandlerModeShopItem.ConstructAlertBoxSetAmmountBuy(game, this._item, this._user);
-            game.GameObjects.Add(this._alertBoxAmmount);
+            _alertBoxAmmount = ConstructAlertBoxSetAmmountBuy(game, _item, _user);
+            game.GameObjects.Add(_alertBoxAmmount);
         }
 
         public override void Update(GameTime gameTime)
         {
-            if (this._alertBoxAmmount.AlertBoxDismissed)
+            if (_alertBoxAmmount.AlertBoxDismissed)
             {
                 // Gold shortage is checked before space, so only one warning shows.
-                if (this._alertBoxAmmount.NotEnoughGold)
+                if (_alertBoxAmmount.NotEnoughGold)
                 {
-                    this._notEnoughGoldAlertBox = NotificationManager.GenerateNotEnoughGoldNotification(this.TelleraGame);
-                    HandlerModeShopItem.ShowAlertBox(this.TelleraGame, this._notEnoughGoldAlertBox);
+                    _notEnoughGoldAlertBox = NotificationManager.GenerateNotEnoughGoldNotification(TelleraGame);
+                    ShowAlertBox(TelleraGame, _notEnoughGoldAlertBox);
                 }
-                else if (this._alertBoxAmmount.NotEnoughSpace)
+                else if (_alertBoxAmmount.NotEnoughSpace)
                 {
-                    this._notEnoughSpaceAlertBox = NotificationManager.GenerateBagFullNotification(this.TelleraGame);
-                    HandlerModeShopItem.ShowAlertBox(this.TelleraGame, this._notEnoughSpaceAlertBox);
+                    _notEnoughSpaceAlertBox = NotificationManager.GenerateBagFullNotification(TelleraGame);
+                    ShowAlertBox(TelleraGame, _notEnoughSpaceAlertBox);
                 }
                 else
                 {
-                    this.DismissHandler();
+                    DismissHandler();
                 }
             }
             // A warning's dismissal reads true only once, so the dialog is rebuilt once after the
             // warning closes.
-            if (this._notEnoughGoldAlertBox.AlertBoxDismissed)
-                this.ReactivateSetAmmount(this.TelleraGame);
-            if (this._notEnoughSpaceAlertBox.AlertBoxDismissed)
-                this.ReactivateSetAmmount(this.TelleraGame);
+            if (_notEnoughGoldAlertBox.AlertBoxDismissed)
+                ReactivateSetAmmount(TelleraGame);
+            if (_notEnoughSpaceAlertBox.AlertBoxDismissed)
+                ReactivateSetAmmount(TelleraGame);
             base.Update(gameTime);
         }
     }

@@ -6,6 +6,7 @@ using Microsoft.Xna.Framework.Input.Touch;
 using Tellera.GameFramework.FrameworkCalculators;
 using Tellera.GameFramework.FrameworkManagers;
 using Tellera.GameFramework.SpriteObjects;
+using Tellera.GameFramework.FrameworkContent;
 using Tellera.TelleraCore.TelleraGenerators;
 using Tellera.TelleraCore.TelleraManagers;
 using Tellera.TelleraCore.TelleraObjects.Items;
@@ -91,7 +92,7 @@ namespace Tellera.TelleraCore.TelleraModes
             if (GameActionManager.GamePaused) return;
             // made the decision to check a touch event subsequent to the completion of a previous one
             // this prevents any problems with a late lift of the finger
-            if (_touchesClear == false)
+            if (!_touchesClear)
             {   // for this to become true all the a touch events should be cleared
                 if (TelleraGame.Touches.Count <= 0)
                     _touchesClear = true;
@@ -138,7 +139,7 @@ namespace Tellera.TelleraCore.TelleraModes
                 }
                 else
                     shopItem = new ItemButtonBar(game, InitialButtonPosition, item);  // item without description
-                shopItem.LayerDepth = 0.7f;     // set depth so items scroll underneath the sliding panel.
+                shopItem.LayerDepth = GameLayers.ScrollableMenuDepth;     // set depth so items scroll underneath the sliding panel.
                 MenuButtonList.Add(shopItem);
             }
             // Buttons are spaced by multiples of the first Y. Example: first at Y 160 gives 160,

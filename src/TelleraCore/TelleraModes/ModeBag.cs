@@ -38,8 +38,8 @@ namespace Tellera.TelleraCore.TelleraModes
             UiContentGenerator.ShowShopButton(TelleraGame);    // Show shop button in the top right of the screen
             var invHandler = new HandlerBag(TelleraGame, DataManager.User, HandlerBag.InventoryModes.All);
             TelleraGame.GameObjects.Add(invHandler);
-            var not = new HandlerGameNotifications(TelleraGame, NotificationManager.NotifcationTypes.User);
-            TelleraGame.GameObjects.Add(not);
+            var handlerGameNotifications = new HandlerGameNotifications(TelleraGame, NotificationManager.NotifcationTypes.User);
+            TelleraGame.GameObjects.Add(handlerGameNotifications);
         }
 
         protected override void ShowCraftingOptions(TelleraMainGame game)

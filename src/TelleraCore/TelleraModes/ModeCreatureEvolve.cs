@@ -101,8 +101,8 @@ namespace Tellera.TelleraCore.TelleraModes
 
         private void SetupExplodingFoetus(TelleraMainGame game)
         {
-            var fetusTexture = ContentLoader.GetEvolutionTexture(game, FoetusSpriteSheet);
-            _animatedSpriteObject = new AnimatedSpriteObject(game, ResolutionCalculator.ScreenCentre - new Vector2(0, 50), fetusTexture, _explodingFrameSize, _explodingFrameNumber)
+            var foetusTexture = ContentLoader.GetEvolutionTexture(game, FoetusSpriteSheet);
+            _animatedSpriteObject = new AnimatedSpriteObject(game, ResolutionCalculator.ScreenCentre - new Vector2(0, 50), foetusTexture, _explodingFrameSize, _explodingFrameNumber)
             {
                 LayerDepth = 0.5f,
                 LoopAnimation = false,

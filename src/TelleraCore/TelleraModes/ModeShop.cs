@@ -273,14 +273,12 @@ namespace Tellera.TelleraCore.TelleraModes
         /// </summary>
         protected override List<TabButton> GenerateTabButtons(TelleraMainGame game)
         {
-            var tabButtons = new List<TabButton>
+            return new List<TabButton>
                              {
                                  new TabButton(game, Vector2.Zero, game.Textures["StarButton"]),
                                  new TabButton(game, Vector2.Zero, game.Textures["SwordButton"]),
                                  new TabButton(game, Vector2.Zero, game.Textures["CoinButton"])
                              };
-
-            return tabButtons;
         }
 
         #endregion

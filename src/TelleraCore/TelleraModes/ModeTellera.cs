@@ -80,7 +80,7 @@ namespace Tellera.TelleraCore.TelleraModes
             creature.Scale = new Vector2(CreatureScale);
             // CheckIfUiObjectIsPressed treats any sprite with a lower depth than this as UI that
             // can block a hit on the creature.
-            creature.LayerDepth = 0.6f;
+            creature.LayerDepth = GameLayers.CreatureLayerDepth;
             creature.Unpause();
 
             if (creature.IsDead)

@@ -37,7 +37,7 @@ namespace Tellera.TelleraCore.TelleraModes
 
         private void DisplayPins(TelleraMainGame game, float usedScreenHeight, List<ItemBadge> badgeList)
         {
-            var pinPosistionMultiplyer = new Point(1, 1);
+            var pinPositionMultiplier = new Point(1, 1);
             // Column 1 sits at a sixth of the screen width, so with spacing 2 the columns land at
             // 1/6, 3/6 and 5/6 of the width.
             InitialButtonPosition = new Vector2(ResolutionCalculator.ScreenSize.Width / 6f, (usedScreenHeight/4f) + 50);
@@ -48,8 +48,8 @@ namespace Tellera.TelleraCore.TelleraModes
             foreach (var badge in badgeList)
             {
                 badge.LayerDepth = 0.5f;
-                var position = new Vector2(InitialButtonPosition.X*pinPosistionMultiplyer.X,
-                    InitialButtonPosition.Y*pinPosistionMultiplyer.Y);
+                var position = new Vector2(InitialButtonPosition.X*pinPositionMultiplier.X,
+                    InitialButtonPosition.Y*pinPositionMultiplier.Y);
                 badge.SetPosition(position);
                 // Badges are placed as disabled buttons; a tap is handled through TapSelection and
                 // MenuTapAction rather than by the badge itself.
@@ -58,11 +58,11 @@ namespace Tellera.TelleraCore.TelleraModes
                 // GameObjects drives update and draw.
                 MenuButtonList.Add(badge);
                 game.GameObjects.Add(badge);
-                pinPosistionMultiplyer.X += spacing;
-                if (pinPosistionMultiplyer.X <= 5)
+                pinPositionMultiplier.X += spacing;
+                if (pinPositionMultiplier.X <= 5)
                     continue;
-                pinPosistionMultiplyer.X = 1;
-                pinPosistionMultiplyer.Y++;
+                pinPositionMultiplier.X = 1;
+                pinPositionMultiplier.Y++;
             }
         }
 
@@ -104,17 +104,17 @@ namespace Tellera.TelleraCore.TelleraModes
             // With no badges, touches are not passed on to the base selection either.
             if (!MenuButtonList.Any()) return;
 
-            foreach (var tl in tc)
+            foreach (var touch in tc)
             {
-                foreach (var ssp in MenuButtonList)
+                foreach (var menuButton in MenuButtonList)
                 {
-                    if (ssp.IsPointInObject(tl.Position))
+                    if (menuButton.IsPointInObject(touch.Position))
                     {
-                        var itemSSP = ssp as ItemBadge;
+                        var badge = menuButton as ItemBadge;
                         // A hit on something that is not an ItemBadge ends selection for the whole
                         // touch collection, skipping the base call.
-                        if (itemSSP == null) return;
-                        SelectedItem = itemSSP;
+                        if (badge == null) return;
+                        SelectedItem = badge;
                     }
                 }
             }

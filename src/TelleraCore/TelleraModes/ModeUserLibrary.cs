@@ -123,12 +123,11 @@ namespace Tellera.TelleraCore.TelleraModes
         {
             // Two tabs are made, while ShowInventoryBasedOnTab gives content only to indexes 1 and
             // 2.
-            var tabList = new List<TabButton>
+            return new List<TabButton>
             {
                 new TabButton(game,Vector2.Zero,game.Textures["StarButton"]),
                 new TabButton(game,Vector2.Zero,game.Textures["SwordButton"])
             };
-            return tabList;
         }
 
 
@@ -143,19 +142,19 @@ namespace Tellera.TelleraCore.TelleraModes
         {
             if (!MenuButtonList.Any()) return;
 
-            foreach (var tl in tc)
+            foreach (var touch in tc)
             {
-                foreach (var ssp in MenuButtonList)
+                foreach (var menuButton in MenuButtonList)
                 {
-                    if (ssp.IsPointInObject(tl.Position))
+                    if (menuButton.IsPointInObject(touch.Position))
                     {
-                        var itemSSP = ssp as ItemButtonBar;
+                        var itemButtonBar = menuButton as ItemButtonBar;
                         // A hit on anything other than an ItemButtonBar stops selection and skips
                         // the base call.
-                        if (itemSSP == null) return;
+                        if (itemButtonBar == null) return;
                         // Selects the item the bar stands for, which ShowRecipe then matches
                         // against recipe outputs.
-                        SelectedItem = itemSSP.AssociatedItem;
+                        SelectedItem = itemButtonBar.AssociatedItem;
                     }
                 }
             }

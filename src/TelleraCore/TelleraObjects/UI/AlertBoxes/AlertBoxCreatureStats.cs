@@ -22,14 +22,14 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes
             : base(game, "")
         {
             ShowCreatureIcon(creature);
-            _collumnOne = string.Format("Hp:\nStr:\nMag:\nDef:");
+            _collumnOne = "Hp:\nStr:\nMag:\nDef:";
             // Values are joined with newlines in the same order as the labels, so each value
             // shares a line with its label.
             _collumnOneValues = string.Format("{0}\n", creature.Hp.GetValue())
                          + string.Format("{0}\n", creature.Str.GetValue())
                          + string.Format("{0}\n", creature.Mag.GetValue())
                          + string.Format("{0}", creature.Def.GetValue());
-            _collumnTwo = string.Format("Res:\nSpd:\nAcc:\nLuk:");
+            _collumnTwo = "Res:\nSpd:\nAcc:\nLuk:";
             _collumnTwoValues = string.Format("{0}\n", creature.Res.GetValue())
                                  + string.Format("{0}\n", creature.Spd.GetValue())
                                  + string.Format("{0}\n", creature.Acc.GetValue())

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Tellera.GameFramework.FrameworkContent;
 using Tellera.TelleraCore.DataAccess;
 using Tellera.TelleraCore.TelleraObjects.Creature;
 using Tellera.TelleraCore.TelleraObjects.Items;
@@ -127,7 +128,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes
             _textureHeightDivided = SpriteTexture.Height / 6f;
 
             SetPosition(GameFramework.FrameworkCalculators.ResolutionCalculator.ScreenCentre);
-            LayerDepth = 0.2f;
+            LayerDepth = GameLayers.UiBoxMenuDepth;
 
             TitleFont = GameFramework.GameHost.GameFont;
             TitleColour = GameFramework.FrameworkContent.GameColours.TextColour;
@@ -309,12 +310,11 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes
         private ButtonObject CreateLowerButton()
         {
             var lowerButtonRightPosition = GetDefaultButtonPositionLower(_lowerButtonTexture);
-            var lowerButton = new ButtonObject(TelleraGame, lowerButtonRightPosition, _lowerButtonTexture, "")
+            return new ButtonObject(TelleraGame, lowerButtonRightPosition, _lowerButtonTexture, "")
             {
                 TextPosition = new Vector2(0, 5),
                 LayerDepth = ButtonLayerDepth
             };
-            return lowerButton;
         }
 
         /// <summary>

@@ -34,8 +34,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Battle
         {
             get
             {
-                Vector2 scaling = Scale * TextScale;
-                return scaling;
+                return Scale * TextScale;
             }
         }
 

@@ -58,8 +58,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Buttons
             {
                 // Puts the coin centre one scaled coin width inside the button's right half-width
                 // from its centre.
-                var pos = Position + new Vector2(SizeWithScale.X / 2 - CoinSize.X, 0);
-                return pos;
+                return Position + new Vector2(SizeWithScale.X / 2 - CoinSize.X, 0);
             }
         }
 
@@ -67,8 +66,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Buttons
         {
             get
             {
-                Vector2 coinScaling = Scale * CoinScaleConst;
-                return coinScaling;
+                return Scale * CoinScaleConst;
             }
         }
 
@@ -86,8 +84,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Buttons
             {
                 // The text offset of 20 by 8 is scaled with the text so the layout stays in
                 // proportion at any button scale.
-                var pos = Position + new Vector2(20, 8) * GoldTextScale;
-                return pos;
+                return Position + new Vector2(20, 8) * GoldTextScale;
             }
         }
 
@@ -95,8 +92,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Buttons
         {
             get
             {
-                Vector2 textScaling = Scale * TextScaleConst;
-                return textScaling;
+                return Scale * TextScaleConst;
             }
         }
 
@@ -107,8 +103,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Buttons
                 Vector2 goldSize = GameHost.GameFont.MeasureString(_goldText);
                 // Origin at the right edge and middle of the text, so the number grows leftward
                 // from its position.
-                Vector2 origin = new Vector2(goldSize.X, goldSize.Y / 2f);
-                return origin;
+                return new Vector2(goldSize.X, goldSize.Y / 2f);
             }
         }
 

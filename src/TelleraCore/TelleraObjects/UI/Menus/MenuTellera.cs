@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Tellera.GameFramework;
 using Tellera.GameFramework.FrameworkCalculators;
+using Tellera.GameFramework.FrameworkContent;
 using Tellera.GameFramework.FrameworkManagers;
 using Tellera.GameFramework.SpriteObjects;
 using Tellera.TelleraCore.TelleraManagers;
@@ -91,7 +92,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Menus
 
             // Top-level buttons sit at depth 0.5 and their sub-buttons at 0.49, so each sub-button
             // is layered apart from the button that opens it.
-            _buttonUser = new ClickableObject(game, buttonUserPosition, buttonUserIcon.SpriteTexture) { SpriteIcon = buttonUserIcon.SpriteIcon, LayerDepth = 0.5f };
+            _buttonUser = new ClickableObject(game, buttonUserPosition, buttonUserIcon.SpriteTexture) { SpriteIcon = buttonUserIcon.SpriteIcon, LayerDepth = GameLayers.MenuLayerDepth };
             _buttonUser.SetColour(buttonUserIcon.ColourTarget);
 
             SubMenuDictionary.Add(_buttonUser, userMenu);
@@ -126,7 +127,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Menus
             // The adventure button shares the centre position with the bag button, and the care
             // button shares the right position with the shop button. Only one of a pair is meant
             // to show at a time.
-            _buttonAdventure = new ClickableObject(game, buttonBagPosition, buttonGenericTexture){ SpriteIcon = buttonAdventureTexture2, LayerDepth = 0.5f};
+            _buttonAdventure = new ClickableObject(game, buttonBagPosition, buttonGenericTexture){ SpriteIcon = buttonAdventureTexture2, LayerDepth = GameLayers.MenuLayerDepth};
             _buttonAdventure.SetOpacity(1);
             SubMenuDictionary.Add(_buttonAdventure, adventureMenu);
 
@@ -147,7 +148,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Menus
             _careRect = new Rectangle(0, 0, 100, 100);
             _buttonCare = new ClickableObject(game, buttonShopPosition, buttonCareTexture) 
             {
-                LayerDepth = 0.5f,
+                LayerDepth = GameLayers.MenuLayerDepth,
                 SourceRect = _careRect,
                 Origin = new Vector2(_careRect.Width/2f, _careRect.Height/2f)
             };

@@ -26,7 +26,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Menus
         {
             _telleraGame = game;
 
-            LayerDepth = 0.5f;
+            LayerDepth = GameLayers.MenuLayerDepth;
             SpriteColour = GameColours.Purple * ColourOpacity;
 
             // Buttons sit just under the panel's layer depth so they are set apart from its

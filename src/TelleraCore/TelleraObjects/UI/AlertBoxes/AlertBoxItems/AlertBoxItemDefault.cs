@@ -36,9 +36,8 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes.AlertBoxItems
             {
                 case HandlerBag.InventoryModes.Crafting:
                     // Puts the item into the crafting slot that is currently selected;
-                    // SelectedCraftingIndex is cast to an index, so it has to fall within the
-                    // range of StoredCraftingItems.
-                    CraftingManager.StoredCraftingItems[(int) CraftingManager.SelectedCraftingIndex] = SelectedItem;
+                    // SelectedCraftingIndex has to fall within the range of StoredCraftingItems.
+                    CraftingManager.StoredCraftingItems[CraftingManager.SelectedCraftingIndex] = SelectedItem;
                     HandlerBagNotifications.NotifyOfitemUse = true;
                     break;
 

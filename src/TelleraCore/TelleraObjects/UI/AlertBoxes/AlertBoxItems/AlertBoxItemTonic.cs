@@ -59,7 +59,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes.AlertBoxItems
         private static void ShowReplaceBuffPrompt(TelleraMainGame game, CreatureObject creature)
         {
             var buff = creature.GetBuff();
-            var confirmMessage = string.Format("{0}", buff.Description);
+            var confirmMessage = buff.Description;
             var alertBox = new AlertBox(game, confirmMessage, "Replace Buff?");
             alertBox.ShowCreatureIcon(creature);
             // Shrinks the description, which here holds the text of the current buff.
