@@ -48,7 +48,7 @@ namespace Tellera.TelleraCore.TelleraModes
         private CreatureObject _creature;
         private CreatureObject _enemy;
         private HandlerBag _handlerBag;
-        private ButtonObject _handerBagBackButton;
+        private ButtonObject _handlerBagBackButton;
         private HandlerModeBattleResolution _handlerModeBattleResolution;
         private AlertBoxSingleBattle _loadingBox;
         private MenuBattle _menu;
@@ -414,7 +414,7 @@ namespace Tellera.TelleraCore.TelleraModes
         /// </summary>
         private void CheckLoadingBox()
         {
-            #region Nagivate to the game mode
+            #region Navigate to the game mode
 
             if (!_checkLoadingBox)
             {
@@ -512,9 +512,9 @@ namespace Tellera.TelleraCore.TelleraModes
             _handlerBag = new HandlerBag(TelleraGame, DataManager.User, HandlerBag.InventoryModes.Battle);
             TelleraGame.GameObjects.Add(_handlerBag);
 
-            _handerBagBackButton = UiContentGenerator.GenerateBackButton(game);
-            _handerBagBackButton.ExplodeObject();
-            game.GameObjects.Add(_handerBagBackButton);
+            _handlerBagBackButton = UiContentGenerator.GenerateBackButton(game);
+            _handlerBagBackButton.ExplodeObject();
+            game.GameObjects.Add(_handlerBagBackButton);
 
             BackgroundManager.ShowBasicBackground(game);
         }
@@ -619,9 +619,9 @@ namespace Tellera.TelleraCore.TelleraModes
 
             // The back button is let go as the battle resumes, since clearing the objects stops
             // its updates and so leaves its ActionComplete set.
-            if (_handerBagBackButton != null && _handerBagBackButton.ActionComplete)
+            if (_handlerBagBackButton != null && _handlerBagBackButton.ActionComplete)
             {
-                _handerBagBackButton = null;
+                _handlerBagBackButton = null;
                 ResumeBattle(TelleraGame);
             }
 

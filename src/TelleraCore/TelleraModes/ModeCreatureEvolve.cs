@@ -68,12 +68,12 @@ namespace Tellera.TelleraCore.TelleraModes
         {
             if (foetusEvolve)
             {
-                _creatureCry = ContentLoader.GetCreatureCry(TelleraGame, "foetus");
+                _creatureCry = ContentLoader.GetCreatureCry(TelleraGame, CreatureObject.FoetusKey);
                 SetupExplodingFoetus(game);
             }
             else
             {
-                _creatureCry = ContentLoader.GetCreatureCry(TelleraGame, "egg");
+                _creatureCry = ContentLoader.GetCreatureCry(TelleraGame, CreatureObject.EggKey);
                 SetupHatchingEgg(game);
             }
 
@@ -159,7 +159,7 @@ namespace Tellera.TelleraCore.TelleraModes
 
             // ElapsedGameTime.Milliseconds is only the millisecond part of the frame time, so a
             // frame of a second or longer adds less than its full length.
-            _animationDelayTimer = _animationDelayTimer + gameTime.ElapsedGameTime.Milliseconds;
+            _animationDelayTimer += gameTime.ElapsedGameTime.Milliseconds;
 
             if (_animationDelayTimer < AnimationDelayTick)
                 return;
@@ -219,7 +219,7 @@ namespace Tellera.TelleraCore.TelleraModes
             else
             {
                 title = "Hatched!";
-                description = $"{creature.Name}";
+                description = creature.Name;
                 subDescription = $"becomes a {creature.Species}";
             }
 
@@ -246,7 +246,7 @@ namespace Tellera.TelleraCore.TelleraModes
 
             DataManager.ShownLvlUpAnimation = true;
             // Creatures above level 9 burst from a foetus; lower levels hatch from an egg.
-            var foetusEvolve = DataManager.Creature.Level > 9;
+            var foetusEvolve = DataManager.Creature.Level > StatManager.FoetusMaxLevel;
 
             // Starts fully opaque white and fades out once the scene below it is built, hiding the
             // setup.

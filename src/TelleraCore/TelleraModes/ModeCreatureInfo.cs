@@ -43,9 +43,9 @@ namespace Tellera.TelleraCore.TelleraModes
 
         private static void ShowCreatureDescription(TelleraMainGame game, CreatureObject creature)
         {
-            // Divides by six, not four, so positions are in sixths of the usable height; e.g. a
-            // height of 1200 gives 200, so wide screens put the bars at 700.
-            var quarterScreenHeight = ResolutionCalculator.UsefulScreenSize.Y/6;
+            // Positions are in sixths of the usable height; e.g. a height of 1200 gives 200, so
+            // wide screens put the bars at 700.
+            var sixthScreenHeight = ResolutionCalculator.UsefulScreenSize.Y/6;
 
             var xPos = ResolutionCalculator.ScreenCentre.X;
 
@@ -58,16 +58,16 @@ namespace Tellera.TelleraCore.TelleraModes
             if (ResolutionCalculator.IsFatScreen)
             {
 
-                iconPos =   new Vector2(xPos, quarterScreenHeight * 1.5f);
-                barPos =    new Vector2(xPos, quarterScreenHeight * 3.5f);
-                skillsPos = new Vector2(xPos, quarterScreenHeight * 5.2f);
+                iconPos =   new Vector2(xPos, sixthScreenHeight * 1.5f);
+                barPos =    new Vector2(xPos, sixthScreenHeight * 3.5f);
+                skillsPos = new Vector2(xPos, sixthScreenHeight * 5.2f);
             }
             else
             {
 
-                iconPos =   new Vector2(xPos, quarterScreenHeight * 1f);
-                barPos =    new Vector2(xPos, quarterScreenHeight * 3.6f );
-                skillsPos = new Vector2( xPos, quarterScreenHeight * 5.1f );
+                iconPos =   new Vector2(xPos, sixthScreenHeight * 1f);
+                barPos =    new Vector2(xPos, sixthScreenHeight * 3.6f );
+                skillsPos = new Vector2( xPos, sixthScreenHeight * 5.1f );
             }
 
 
@@ -82,7 +82,7 @@ namespace Tellera.TelleraCore.TelleraModes
         {
             // One sixth of the screen width, used to push the icon left of centre on wide screens.
             var offset =
-                ResolutionCalculator.ScreenSize.Width / 6f * 1f;
+                ResolutionCalculator.ScreenSize.Width / 6f;
 
             var iconDecorator = game.Textures["CreatureIconDecorator"];
             var userContainer = game.Textures["UserMenuDecorator"];
@@ -109,14 +109,10 @@ namespace Tellera.TelleraCore.TelleraModes
                     LayerDepth = 0.5f,
                     Pulse = true
                 };
-                // Scaled to 0.8, which is why the half-height below multiplies the texture height
-                // by 0.8.
                 _creatureButton.SetScale(0.8f);
 
                 game.GameObjects.Add(_creatureButton);
 
-                var creatureTexture = _creatureButton.SpriteTexture;
-                var halfButtonHeight = creatureTexture.Height * 0.8f / 2;
                 var textMargin = 20;
 
                 // Name is aligned with its far edge on the centre line, so it sits just above the
@@ -134,8 +130,6 @@ namespace Tellera.TelleraCore.TelleraModes
                         SpriteColour = GameColours.TextColour
                     };
                 game.GameObjects.Add(_creatureName);
-
-                var nameMetrics = GameHost.GameFont.MeasureString(creature.Name);
 
                 var speciesWithLvlTopMargin = 10;
 
@@ -191,10 +185,10 @@ namespace Tellera.TelleraCore.TelleraModes
                 };
             game.GameObjects.Add(_creatureName);
 
-            var nameLength = GameHost.GameFont.MeasureString(creature.Name);
+            var nameSize = GameHost.GameFont.MeasureString(creature.Name);
 
             // Species line starts below the name, using the name height at its 0.65 text scale.
-            var creatureSpeciesPosition = new Vector2(position.X, _creatureName.PositionY+nameLength.Y * 0.65f); 
+            var creatureSpeciesPosition = new Vector2(position.X, _creatureName.PositionY+nameSize.Y * 0.65f); 
 
             var creatureSpecies =
                 new TextObject(

@@ -14,12 +14,6 @@ using Microsoft.Xna.Framework.Input.Touch;
 
 namespace Tellera.TelleraCore.TelleraModes
 {
-    #region Using Directives
-
-
-
-    #endregion
-
     /// <summary>
     /// Settings screen: tapping the sound-effects item cycles its value between "0" and "1".
     /// </summary>
@@ -93,8 +87,7 @@ namespace Tellera.TelleraCore.TelleraModes
                 // Acts only on the Pressed state, so a held finger advances the value once.
                 if (tc[0].State == TouchLocationState.Pressed)
                 {
-                    var obj = _game.GetSpriteAtPoint(tc[0].Position);
-                    var settingsItemObject = obj as SettingsItemObject;
+                    var settingsItemObject = _game.GetSpriteAtPoint(tc[0].Position) as SettingsItemObject;
                     if (settingsItemObject != null)
                     {
                         settingsItemObject.SelectNextValue();

@@ -26,12 +26,6 @@ using Microsoft.Xna.Framework.Input.Touch;
 
 namespace Tellera.TelleraCore.TelleraModes
 {
-    #region Using Directives
-
-
-
-    #endregion
-
     /// <summary>
     /// Shop screen: tab 1 shows use items, tab 2 shows match items, and tab 3 shows in-app
     /// purchases, which load asynchronously.

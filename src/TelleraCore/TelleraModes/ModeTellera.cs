@@ -26,12 +26,6 @@ using Microsoft.Xna.Framework.Input.Touch;
 
 namespace Tellera.TelleraCore.TelleraModes
 {
-    #region Using Directives
-
-    
-
-    #endregion
-
     /// <summary>
     /// Main play screen: the player pets the creature by sliding across it and hits it by tapping
     /// it, and a dead creature gets flies and a death prompt instead.
@@ -49,19 +43,19 @@ namespace Tellera.TelleraCore.TelleraModes
         {
             // RandomNext(1, 4) is taken here as giving 1 to 3 flies, assuming the usual exclusive
             // upper bound of Random.Next.
-            var maxFlys = RandomNumberCalculator.RandomNext(1, 4);
+            var flyCount = RandomNumberCalculator.RandomNext(1, 4);
 
-            for (var i = 0; i < maxFlys; i++)
+            for (var i = 0; i < flyCount; i++)
             {
                 // x offset
-                var defaultOffset = RandomNumberCalculator.RandomNext(-100, 100);
+                var xOffset = RandomNumberCalculator.RandomNext(-100, 100);
 
                 // y offset
                 var yOffset = RandomNumberCalculator.RandomNext(0, 50);
 
                 // Flies scatter across about 200 pixels horizontally and up to 50 pixels below the
                 // given position.
-                var flyPosition = position + new Vector2(defaultOffset, yOffset);
+                var flyPosition = position + new Vector2(xOffset, yOffset);
 
                 var fly = new FlyObject(game, flyPosition)
                 {
@@ -146,25 +140,25 @@ namespace Tellera.TelleraCore.TelleraModes
 
             foreach (var spriteObject in GameObjects)
             {
-                var x = spriteObject as SpriteObject;
+                var sprite = spriteObject as SpriteObject;
 
-                if (x == null)
+                if (sprite == null)
                 {
                     continue;
                 }
-                if (x == DataManager.Creature)
+                if (sprite == DataManager.Creature)
                 {
                     continue;
                 }
                 
                 // Only sprites below the creature's depth count as UI here. Anything at or above
                 // that depth never blocks a hit.
-                if (x.LayerDepth >= DataManager.Creature.LayerDepth)
+                if (sprite.LayerDepth >= DataManager.Creature.LayerDepth)
                 {
                     continue;
                 }
 
-                if (x.IsPointInObject(touch.Position))
+                if (sprite.IsPointInObject(touch.Position))
                 {
                     return true;
                 }
@@ -348,8 +342,8 @@ namespace Tellera.TelleraCore.TelleraModes
             SetupCreatureNotifications(TelleraGame, DataManager.Creature);
 
             // Make the creature move about
-            var creatureMoveHandler = new MenuTellera(TelleraGame);
-            GameObjects.Add(creatureMoveHandler);
+            var menuTellera = new MenuTellera(TelleraGame);
+            GameObjects.Add(menuTellera);
 
             PoopManager.DeployPoops(TelleraGame, DataManager.Creature);
 

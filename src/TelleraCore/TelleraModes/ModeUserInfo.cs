@@ -49,11 +49,11 @@ namespace Tellera.TelleraCore.TelleraModes
         private static void ShowUserInfo(TelleraMainGame game, UserObject user)
         {
             var usefulHeight = GameFramework.FrameworkCalculators.ResolutionCalculator.UsefulScreenSize.Y;
-            var screenSize = GameFramework.FrameworkCalculators.ResolutionCalculator.ScreenCentre;
+            var screenCentre = GameFramework.FrameworkCalculators.ResolutionCalculator.ScreenCentre;
             // The icon sits a sixth of the way down the useful height, horizontally centred; the
             // menu sits at the screen centre.
-            var iconPosition = new Vector2(screenSize.X, (usefulHeight/6)*1);
-            var menuPosition = new Vector2(screenSize.X, screenSize.Y);
+            var iconPosition = new Vector2(screenCentre.X, (usefulHeight/6)*1);
+            var menuPosition = new Vector2(screenCentre.X, screenCentre.Y);
 
             ShowUserIcon(game, iconPosition,user);
             ShowUserMenu(game, menuPosition);
@@ -112,8 +112,8 @@ namespace Tellera.TelleraCore.TelleraModes
 
         protected override void ShowCraftingOptions(TelleraMainGame game)
         {
-            var castingMenu = new MultipleSelectionMenuCrafting(game, CraftingManager.CraftingContext.UserInfo);
-            NotificationManager.AddNotification(NotificationManager.NotifcationTypes.User, castingMenu);
+            var craftingMenu = new MultipleSelectionMenuCrafting(game, CraftingManager.CraftingContext.UserInfo);
+            NotificationManager.AddNotification(NotificationManager.NotifcationTypes.User, craftingMenu);
         }
 
         private void CheckCraftingBagBackButton()
