@@ -5,15 +5,15 @@ using Microsoft.Xna.Framework;
 
 public class CraftingButton : ClickableObject
 {
-    public Item AssoicatedItem;
+    public Item AssociatedItem;
 	private const string DefaultTexture = "NoFood";
 	public byte IndexLocation;
 
-    public CraftingButton(TelleraMainGame game, Vector2 position) : base(game, position, (game.Textures[DefaultTexture]))
+    public CraftingButton(TelleraMainGame game, Vector2 position) : base(game, position, game.Textures[DefaultTexture])
     {
     }
-    public CraftingButton(TelleraMainGame game, Vector2 position, Item item) : base(game, position,(item.SpriteTexture))
+    public CraftingButton(TelleraMainGame game, Vector2 position, Item item) : base(game, position, item.SpriteTexture)
     {
-        AssoicatedItem = item;
+        AssociatedItem = item;
     }
 }

@@ -124,20 +124,20 @@ namespace Tellera.Tests
             _game.TapButton("IconCrafting");
             foreach (var key in new[] { "RustyNails", "Snail", "Rock" })
             {
-                _game.Until(() => _game.Game.GameObjects.OfType<CraftingButton>().Count(b => b.AssoicatedItem == null) > 0);
+                _game.Until(() => _game.Game.GameObjects.OfType<CraftingButton>().Count(b => b.AssociatedItem == null) > 0);
                 _game.Frames(30);
-                _game.Tap(_game.Find<CraftingButton>(b => b.AssoicatedItem == null));
+                _game.Tap(_game.Find<CraftingButton>(b => b.AssociatedItem == null));
                 _game.Until(() => _game.Game.GameObjects.OfType<Item>().Any(i => i.Key == key));
                 _game.Frames(30);
                 _game.Tap(_game.Find<Item>(i => i.Key == key));
                 _game.TapButton("Craft");
             }
-            _game.Until(() => _game.Game.GameObjects.OfType<CraftingButton>().Count(b => b.AssoicatedItem != null) == 3);
+            _game.Until(() => _game.Game.GameObjects.OfType<CraftingButton>().Count(b => b.AssociatedItem != null) == 3);
             _game.Frames(30);
             foreach (var (key, taps) in new[] { ("RustyNails", 4), ("Snail", 3), ("Rock", 3) })
                 for (var i = 0; i < taps; i++)
                 {
-                    _game.Tap(_game.Find<CraftingButton>(b => b.AssoicatedItem != null && b.AssoicatedItem.Key == key));
+                    _game.Tap(_game.Find<CraftingButton>(b => b.AssociatedItem != null && b.AssociatedItem.Key == key));
                     _game.Frames(2);
                 }
             _game.Until(() => DataManager.User.GetItemInventory().Any(i => i.Key == "food004"));
@@ -194,7 +194,7 @@ namespace Tellera.Tests
             _game.Frames(60);
             _game.Tap(_game.Find<ItemButtonBar>(b => b.AssociatedItem.Key == "food004"));
             _game.TapButton("Select");
-            _game.Until(() => _game.Game.CurrentGameModeHandler is ModeUserInfo && _game.Game.GameObjects.OfType<CraftingButton>().Count(b => b.AssoicatedItem != null) == 3);
+            _game.Until(() => _game.Game.CurrentGameModeHandler is ModeUserInfo && _game.Game.GameObjects.OfType<CraftingButton>().Count(b => b.AssociatedItem != null) == 3);
             Assert.Equal(new[] { "RustyNails", "Snail", "Rock" }, _game.On(() => CraftingManager.StoredCraftingItems.Select(i => i.Key).ToList()));
             _game.GoHome();
         }
@@ -209,7 +209,7 @@ namespace Tellera.Tests
             _game.Until(() => _game.Game.GameObjects.OfType<CraftingButton>().Count() == 3);
             _game.Frames(30);
             _game.Tap(_game.Find<CraftingButton>());
-            _game.Until(() => _game.Game.GameObjects.OfType<CraftingButton>().Any(b => b.AssoicatedItem != null && b.AssoicatedItem.Key == "Snail"));
+            _game.Until(() => _game.Game.GameObjects.OfType<CraftingButton>().Any(b => b.AssociatedItem != null && b.AssociatedItem.Key == "Snail"));
             _game.GoHome();
         }
 

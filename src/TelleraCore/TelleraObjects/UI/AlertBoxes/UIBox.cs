@@ -140,7 +140,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes
 
             _lowerButtonTexture = game.Textures["ButtonRectangle"];
 
-            var bsTexture = game.Textures["BackgroundShine"];
+            var shineTexture = game.Textures["BackgroundShine"];
             // The shine layers get a depth 0.01 above the box, while text, decorators and buttons
             // get depths below it, so the shine is always ordered on the far side of the box from
             // its contents.
@@ -150,8 +150,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes
             var amount = 2;
             for (var i = 0; i < amount; i++)
             {
-                var objTemp = new GameFramework.SpriteObjects.SpriteObject(game, Position, bsTexture, GameFramework.FrameworkContent.GameColours.Yellow) { LayerDepth = depthAlterationForShine, Scale = new Vector2(2) };
-                _backgroundShineList.Add(objTemp);
+                _backgroundShineList.Add(new GameFramework.SpriteObjects.SpriteObject(game, Position, shineTexture, GameFramework.FrameworkContent.GameColours.Yellow) { LayerDepth = depthAlterationForShine, Scale = new Vector2(2) });
             }
 
             // The decorator anchor sits on the top edge of the box.

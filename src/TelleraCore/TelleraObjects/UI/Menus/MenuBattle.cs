@@ -102,8 +102,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Menus
             CreatureAbilityList.Clear();
             const float barLayerDepthAlteration = 0.001f;
 
-            var abilityBarTexture = barTexture;
-            var abilityBar = new SpriteObject(game, abilityCentrePosition, abilityBarTexture) { LayerDepth = LayerDepth - barLayerDepthAlteration };
+            var abilityBar = new SpriteObject(game, abilityCentrePosition, barTexture) { LayerDepth = LayerDepth - barLayerDepthAlteration };
             abilityBar.SetColour(GameFramework.FrameworkContent.GameColours.Purple);
             abilityBar.SetScale(new Vector2(0.7f, 0.1f));
             game.GameObjects.Add(abilityBar);
@@ -113,7 +112,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Menus
             for (var i = 0; i < 3; i++)
             {
                 const int abilityDisplacement = 130;
-                Tellera.GameFramework.SpriteObjects.ClickableObject button;
+                ClickableObject button;
                 var abilityX = abilityCentrePosition.X - (abilityDisplacement);
                 abilityX += abilityDisplacement * i;
                 var abilityPosition = new Vector2(abilityX, abilityCentrePosition.Y);
@@ -122,7 +121,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Menus
 
                 if (creature.EquippedAbilities.TryGetValue(equipmentSlot, out ability))
                 {
-                    button = creature.EquippedAbilities[equipmentSlot];
+                    button = ability;
                     button.EnableButton();
                 }
                 else

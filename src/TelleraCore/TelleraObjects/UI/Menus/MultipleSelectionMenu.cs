@@ -118,9 +118,8 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Menus
         {
             // Iterates over a copy because SelectionAction may dismiss the box and change the
             // list.
-            foreach (var bagicon in ClickableList.ToList())
+            foreach (var bagItemDecorator in ClickableList.ToList())
             {
-                var bagItemDecorator = bagicon;
                 if (!bagItemDecorator.ActionComplete) continue;
 
                 SelectionAction(bagItemDecorator);
@@ -129,9 +128,9 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Menus
 
         private void DismissClickables()
         {
-            foreach (var clickableobject in ClickableList)
+            foreach (var clickableObject in ClickableList)
             {
-               clickableobject.DestroyObject();
+               clickableObject.DestroyObject();
             }
         }
 

@@ -110,7 +110,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Menus
         private static CraftingButton CreateCraftingButton(TelleraMainGame game, Item item, Vector2 position, byte indexLocation)
         {
             var craftingButton = item == null ? new CraftingButton(game, position)
-                                              : new CraftingButton(game, position, item) { AssoicatedItem = item };
+                                              : new CraftingButton(game, position, item) { AssociatedItem = item };
 
             craftingButton.IndexLocation = indexLocation;
             craftingButton.ExplodeObject();
@@ -169,7 +169,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Menus
 
                 // Compares by Key rather than by reference, so a second instance of the same item
                 // still counts as already selected.
-                if (craftingButton?.AssoicatedItem != null && craftingButton.AssoicatedItem.Key == incomingItem.Key)
+                if (craftingButton?.AssociatedItem != null && craftingButton.AssociatedItem.Key == incomingItem.Key)
                 {
                     return true;
                 }
@@ -207,12 +207,12 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Menus
 
         private void CheckForCrafting(CraftingButton craftingButton)
         {
-            if (craftingButton.AssoicatedItem == null)
+            if (craftingButton.AssociatedItem == null)
             {
                 return;
             }
 
-            AddToCrafting(craftingButton.AssoicatedItem);
+            AddToCrafting(craftingButton.AssociatedItem);
         }
         
 
@@ -236,7 +236,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Menus
                 {
                     bool itemAlreadyPresent = CheckIfItemAlreadySelected(incomingItem);
     
-                    if (craftingButton.AssoicatedItem == null)
+                    if (craftingButton.AssociatedItem == null)
                     {
                         if (itemAlreadyPresent)
                         {
@@ -262,7 +262,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Menus
                 // chosen for it; tapping a filled slot crafts its item.
                 case CraftingManager.CraftingContext.UserInfo:
                 {
-                    if (craftingButton.AssoicatedItem == null)
+                    if (craftingButton.AssociatedItem == null)
                     {
                         CraftingManager.SelectedCraftingIndex = craftingButton.IndexLocation;
                         CraftingManager.SelectAnItemForCrafting = true;

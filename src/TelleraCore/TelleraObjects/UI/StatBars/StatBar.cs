@@ -399,7 +399,6 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.StatBars
             }
 
             var healthCircle = game.Textures["ButtonRoundWhite"];
-            var healthCircleDecorator = game.Textures["ButtonRoundDecorator"];
             StatBarIcon = healthCircle;
             // The icon is drawn at 0.6 of the bar scale, reusing the opacity constant as a size
             // factor.

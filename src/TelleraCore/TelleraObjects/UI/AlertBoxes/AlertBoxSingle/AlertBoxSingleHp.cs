@@ -21,9 +21,9 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes.AlertBoxSingle
             ShowCreatureIcon(creature);
 
             // Create the statbar
-            var spritey = game.Textures["BarTop"];
+            var barTexture = game.Textures["BarTop"];
             // The bar sits in the lower button slot, sized from the "BarTop" texture.
-            var position = GetDefaultButtonPositionLower(spritey);
+            var position = GetDefaultButtonPositionLower(barTexture);
             _statBar = new StatBar(game, position, creature, StatBar.BarType.Hp)
             {
                 LayerDepth = LayerDepth - 0.001f
