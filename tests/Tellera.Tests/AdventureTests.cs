@@ -48,7 +48,7 @@ namespace Tellera.Tests
         {
             var menu = _game.Find<MenuTellera>();
             _game.TapUntil(() => menu.SubMenuDictionary.Keys.ElementAt(1), () => menu.SubMenuDictionary.Keys.ElementAt(1).Focus);
-            _game.Until(() => _game.Game.GameObjects.OfType<AdventureButton>().Any(b => !b.MoveAnimationOccouring));
+            _game.Until(() => _game.Game.GameObjects.OfType<AdventureButton>().Any(b => !b.MoveAnimationOccurring));
             _game.Tap(_game.Find<AdventureButton>(b => b.NavigationLocation == location));
         }
 

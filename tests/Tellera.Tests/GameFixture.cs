@@ -231,7 +231,7 @@ namespace Tellera.Tests
             ButtonObject button = null;
             Until(() => (button = Game.GameObjects.OfType<ButtonObject>().LastOrDefault(b => b.Scale.X > 0.1f && (b.Text == textOrIcon
                 || (Game.Textures.ContainsKey(textOrIcon) && (b.SpriteIcon ?? b.SpriteTexture) == Game.Textures[textOrIcon])))) != null
-                && !button.IsCollapsingOrExploding && !button.MoveAnimationOccouring);
+                && !button.IsCollapsingOrExploding && !button.MoveAnimationOccurring);
             Tap(button);
         }
 

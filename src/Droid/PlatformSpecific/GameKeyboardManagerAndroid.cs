@@ -5,12 +5,12 @@ namespace Tellera.Droid.PlatformSpecific
 {
     class GameKeyboardManagerAndroid : GameFramework.PlatformSpecific.GameKeyboardManager
     {
-        public override void BeginShowKeyboardInput(GraphicsDeviceManager graphics, KeyboardInputCallback callbackfnc, string title, string body, string initialValue)
+        public override void BeginShowKeyboardInput(GraphicsDeviceManager graphics, KeyboardInputCallback callbackFnc, string title, string body, string initialValue)
         {
             if (KeyboardInputIsVisible) return;
 
             KeyboardInputIsVisible = true;
-            KeyboardInputCallbackFnc = callbackfnc;
+            KeyboardInputCallbackFnc = callbackFnc;
 
             Java.Lang.Thread thread = new Java.Lang.Thread(() => BeginShowKeyboardInput(title, body,initialValue));
             thread.Start();

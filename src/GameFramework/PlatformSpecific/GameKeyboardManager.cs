@@ -14,11 +14,11 @@ namespace Tellera.GameFramework.PlatformSpecific
         /// Only marks the keyboard as visible and stores the callback. Further calls are ignored
         /// until KeyboardInputIsVisible is false again.
         /// </summary>
-        public virtual void BeginShowKeyboardInput(GraphicsDeviceManager graphics, KeyboardInputCallback callbackfnc, string title, string body, string initialValue)
+        public virtual void BeginShowKeyboardInput(GraphicsDeviceManager graphics, KeyboardInputCallback callbackFnc, string title, string body, string initialValue)
         {
             if (KeyboardInputIsVisible) return;
             KeyboardInputIsVisible = true;
-            KeyboardInputCallbackFnc = callbackfnc;
+            KeyboardInputCallbackFnc = callbackFnc;
         }
     }
 }

@@ -142,7 +142,7 @@ namespace Tellera.GameFramework.SpriteObjects
             }
         }
 
-        public bool MoveAnimationOccouring
+        public bool MoveAnimationOccurring
         {
             get { return Position != PositionTarget; }
         }
@@ -204,15 +204,15 @@ namespace Tellera.GameFramework.SpriteObjects
 
             if (_collapse && !CollapseAnimationCompleted)
             {
-                var scalefactor  = TargetScale.X;
+                var scaleFactor  = TargetScale.X;
                 var collapseSpeed = increment*3f;
                 if (_quicklyCollapse)
                 {
-                    Scale = new Vector2(TextureCalculator.CalcRateOfChange(_timer, increment, maxValue)*-1 + scalefactor);
+                    Scale = new Vector2(TextureCalculator.CalcRateOfChange(_timer, increment, maxValue)*-1 + scaleFactor);
                 }
                 else
                 {
-                    Scale = new Vector2(TextureCalculator.CalcRateOfChange(_timer, collapseSpeed, maxValue) + scalefactor);
+                    Scale = new Vector2(TextureCalculator.CalcRateOfChange(_timer, collapseSpeed, maxValue) + scaleFactor);
                 }
 
                 // The Scale setter clamps at zero, so "<= 0" catches any overshoot.
