@@ -57,7 +57,7 @@ namespace Tellera.TelleraCore.TelleraGenerators
         {
             var output = craftingRecipie.OutputItem;
 
-            var key = GenrateRecipeKey(output);
+            var key = GenerateRecipeKey(output);
             var name = GenerateRecipeName(output);
             var description = GenerateRecipeDescription(output);
             var value = GenerateRecipeValue(output.Rarity);
@@ -89,7 +89,7 @@ namespace Tellera.TelleraCore.TelleraGenerators
             return string.Format("{0}:", outputItem.Name);
         }
 
-        private static string GenrateRecipeKey(Item item)
+        private static string GenerateRecipeKey(Item item)
         {
             return item.Key + "Recipe";
         }
