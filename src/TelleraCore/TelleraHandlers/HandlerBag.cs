@@ -445,7 +445,7 @@ namespace Tellera.TelleraCore.TelleraHandlers
     /// </summary>
     public class HandlerBagNotifications : TelleraHandlerBase
     {
-        public static bool NotifyOfitemUse;
+        public static bool NotifyOfItemUse;
         private static HandlerBag.InventoryModes _bagMode;
         private static Item _item;
         public bool ItemUsed;
@@ -458,7 +458,7 @@ namespace Tellera.TelleraCore.TelleraHandlers
 
             // This is reset per handler; UseItem sets it, and the handler reports ItemUsed only
             // when it closes.
-            NotifyOfitemUse = false;
+            NotifyOfItemUse = false;
             ShowItemNotification(game, item);
         }
 
@@ -583,7 +583,7 @@ namespace Tellera.TelleraCore.TelleraHandlers
                     return;
                 }
 
-                if (NotifyOfitemUse)
+                if (NotifyOfItemUse)
                 {
                     ItemUsed = true;
                 }
@@ -623,7 +623,7 @@ namespace Tellera.TelleraCore.TelleraHandlers
 
             user.RemoveItemFromInventory(item);
 
-            NotifyOfitemUse = true;
+            NotifyOfItemUse = true;
         }
 
         static void ShowItemNotification(TelleraMainGame game, Item item)

@@ -132,7 +132,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI
         public override void Update(GameTime gameTime)
         {
             // Flipping begins only after the move to PositionTarget has finished.
-            if (_checkMoveStatus && !MoveAnimationOccouring)
+            if (_checkMoveStatus && !MoveAnimationOccurring)
             {
                 PlaySound();
                 FlipCard();

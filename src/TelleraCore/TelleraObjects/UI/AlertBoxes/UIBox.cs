@@ -557,7 +557,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes
         public void SetTitleScale(float scale)
         {
             TitleScaleAlteration = scale;
-            SetSubTitlePostion();
+            SetSubTitlePosition();
             SetTitlePosition();
             SetDescriptionPosition();
         }
@@ -584,7 +584,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes
             TitlePositionAlteration = new Vector2(0, alterY);
         }
 
-        public void SetSubTitlePostion()
+        public void SetSubTitlePosition()
         {
             var alterY = _textureHeightDivided * 0.1f;
             SubTitlePositionAlteration = new Vector2(0, -alterY);
@@ -616,7 +616,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes
             if (string.IsNullOrEmpty(subtitle))
                 return;
             SubTitle = subtitle;
-            SetSubTitlePostion();
+            SetSubTitlePosition();
             SetTitlePosition();
             SetDescriptionPosition();
         }

@@ -5,7 +5,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Buttons
     internal class ButtonConfirm : ButtonObject
     {
         private const string TextureConst = "ButtonRound";
-        private const string ConfrimTextureConst = "ButtonIconConfirm";
+        private const string ConfirmTextureConst = "ButtonIconConfirm";
 
 
         public ButtonConfirm(TelleraMainGame game, Vector2 position) : 
@@ -14,7 +14,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Buttons
             // Replaces the base constructor's "ConfirmSound" with the "Confrim" asset; the key
             // must match the content name exactly.
             ClickSound = game.SoundEffects["Confrim"];
-            SpriteIcon = game.Textures[ConfrimTextureConst];
+            SpriteIcon = game.Textures[ConfirmTextureConst];
         }
     }
 }

@@ -106,8 +106,8 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Decorators
         /// This overload does not set the textures or _ammountIconPosition. _decoratorSquare stays
         /// null, so the square is skipped in Draw.
         /// </summary>
-        public BagItemDecorator(TelleraMainGame game, Vector2 postion, float layerDepth)
-            : base(game, postion)
+        public BagItemDecorator(TelleraMainGame game, Vector2 position, float layerDepth)
+            : base(game, position)
         {
             _telleraGame = game;
             LayerDepth = layerDepth;

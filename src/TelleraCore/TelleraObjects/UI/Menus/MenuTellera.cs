@@ -74,7 +74,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Menus
 
             var buttonGenericTexture = game.Textures["ButtonRound"];
             var buttonUserTexture = game.Textures["ButtonIconUser"];
-            var buttonAdventureTexture2 = game.Textures["ButtonIconStar"];
+            var buttonAdventureIconTexture = game.Textures["ButtonIconStar"];
 
             var buttonSize = new Point(buttonBagTexture.Width, buttonBagTexture.Height);
             var screenMargin = ResolutionCalculator.ScreenSize.Width/10;
@@ -127,7 +127,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Menus
             // The adventure button shares the centre position with the bag button, and the care
             // button shares the right position with the shop button. Only one of a pair is meant
             // to show at a time.
-            _buttonAdventure = new ClickableObject(game, buttonBagPosition, buttonGenericTexture){ SpriteIcon = buttonAdventureTexture2, LayerDepth = GameLayers.MenuLayerDepth};
+            _buttonAdventure = new ClickableObject(game, buttonBagPosition, buttonGenericTexture){ SpriteIcon = buttonAdventureIconTexture, LayerDepth = GameLayers.MenuLayerDepth};
             _buttonAdventure.SetOpacity(1);
             SubMenuDictionary.Add(_buttonAdventure, adventureMenu);
 
@@ -173,7 +173,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.Menus
         /// </summary>
         private static void SlideButtons(ClickableObject selectedButton, Dictionary<ClickableObject, List<ClickableObject>> menuDictionary, int amount)
         {
-            if (selectedButton.MoveAnimationOccouring) return;
+            if (selectedButton.MoveAnimationOccurring) return;
 
             var submenu = new List<ClickableObject>();
             

@@ -38,7 +38,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes.AlertBoxItems
                     // Puts the item into the crafting slot that is currently selected;
                     // SelectedCraftingIndex has to fall within the range of StoredCraftingItems.
                     CraftingManager.StoredCraftingItems[CraftingManager.SelectedCraftingIndex] = SelectedItem;
-                    HandlerBagNotifications.NotifyOfitemUse = true;
+                    HandlerBagNotifications.NotifyOfItemUse = true;
                     break;
 
                 default:

@@ -21,7 +21,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes.AlertBoxSingle
         public AlertBoxSingle(TelleraMainGame game)
             : base(game, game.Textures[TextureConst])
         {
-            DecoratorPosition = GetDecoratorPostion();
+            DecoratorPosition = GetDecoratorPosition();
             DescriptionPositionAlteration = new Vector2(0, -5);
             DescriptionScaleAlteration = 1f;
         }
@@ -29,7 +29,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes.AlertBoxSingle
         public AlertBoxSingle(TelleraMainGame game, string text)
             : base(game, game.Textures[TextureConst], text)
         {
-            DecoratorPosition = GetDecoratorPostion();
+            DecoratorPosition = GetDecoratorPosition();
             DescriptionPositionAlteration = new Vector2(0, -5);
             DescriptionScaleAlteration = 1f;
         }
@@ -42,7 +42,7 @@ namespace Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes.AlertBoxSingle
         /// Places the decorator half the texture height plus 30 pixels above the centre; for a
         /// 200-pixel texture that is 130 pixels up.
         /// </summary>
-        private Vector2 GetDecoratorPostion()
+        private Vector2 GetDecoratorPosition()
         {
             return Position - new Vector2(0, (SpriteTexture.Height / 2f) + 30);
         }
