@@ -28,7 +28,15 @@ namespace Tellera.Tests
         private static string SavedText(string fileName)
         {
             var file = Directory.GetFiles(GameFixture.SaveFolder, fileName, SearchOption.AllDirectories).FirstOrDefault();
-            return file == null ? "" : File.ReadAllText(file);
+            try
+            {
+                return file == null ? "" : File.ReadAllText(file);
+            }
+            catch (IOException)
+            {
+                // The game is still writing it.
+                return "";
+            }
         }
 
         /// <summary>
