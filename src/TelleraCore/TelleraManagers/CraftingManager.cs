@@ -150,11 +150,11 @@ namespace Tellera.TelleraCore.TelleraManagers
             return matchesFound >= RequiredMatches;
         }
 
-        private static bool DictionariesMatch<TKey, TValue>(Dictionary<TKey, TValue> dict1, Dictionary<TKey, TValue> dict2)
+        private static bool DictionariesMatch<TKey, TValue>(Dictionary<TKey, TValue> first, Dictionary<TKey, TValue> second)
         {
-            // Same count, and every key/value pair of dict1 is also in dict2, so the values must
+            // Same count, and every key/value pair of first is also in second, so the values must
             // be exactly equal.
-            return dict1.Count == dict2.Count && !dict1.Except(dict2).Any();
+            return first.Count == second.Count && !first.Except(second).Any();
         }
 
         private static void ConsumeItemPool()
