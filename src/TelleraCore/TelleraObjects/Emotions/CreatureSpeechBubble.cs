@@ -3,6 +3,7 @@ using System.Linq;
 using Tellera.GameFramework;
 using Tellera.GameFramework.SpriteObjects;
 using Tellera.TelleraCore.TelleraGenerators;
+using Tellera.TelleraCore.TelleraHandlers;
 using Tellera.TelleraCore.TelleraManagers;
 using Tellera.TelleraCore.TelleraObjects.Creature;
 using Tellera.TelleraCore.TelleraObjects.UI.AlertBoxes;
@@ -323,8 +324,9 @@ namespace Tellera.TelleraCore.TelleraObjects.Emotions
                 case CreatureStat.StatTypes.Sickness:
                     return CheckIfSicknessSeverityChanged(stat);
                 default:
-                    // Other stats count as resolved once their value reaches 5 or more.
-                    return stat.GetValue() >= 5;
+                    // Other stats count as resolved once their value is no longer below the level
+                    // that raised the bubble.
+                    return stat.GetValue() >= HandlerCreatureEmotions.WarningLevel;
                     
             }
         }
