@@ -71,6 +71,9 @@ namespace Tellera.Tests
             StartAdventure(Locations.ModeBattle);
             WaitForBattle();
             var enemy = Enemy();
+            // No ability stands in two of the enemy's slots.
+            var equipped = _game.On(() => enemy.GetEquippedAbilities().Values.ToList());
+            Assert.Equal(equipped.Distinct(), equipped);
             _game.On(() => enemy.Hp.UpdateStat(1));
             for (var i = 0; i < 10 && !_game.On(() => enemy.IsDead); i++)
             {

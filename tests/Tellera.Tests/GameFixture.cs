@@ -63,7 +63,8 @@ namespace Tellera.Tests
         public GameFixture()
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", SaveFolder);
-            Environment.SetEnvironmentVariable("TELLERA_GPS", "51.5,-0.12");
+            // The wild enemy here is a level-1 grump002, which knows only two abilities.
+            Environment.SetEnvironmentVariable("TELLERA_GPS", "51.522,-0.12");
             Directory.CreateDirectory(SaveFolder);
             _thread = new Thread(RunGame) { IsBackground = true };
             _thread.Start();

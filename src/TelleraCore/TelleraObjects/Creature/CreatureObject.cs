@@ -862,9 +862,11 @@ namespace Tellera.TelleraCore.TelleraObjects.Creature
 				}
 			}
 
-			// The loop index picks the slot, and the entries left in the sorted list fill the free
-			// slots in order. Once the damage ability is in slot One, the loop starts at 1 and
-			// takes list entries 0 and 1 for slots Two and Three.
+			// The loop index picks the slot, and the entries left in the sorted list that are not
+			// equipped yet fill the free slots in order, so a second run puts no ability in two
+			// slots. Once the damage ability is in slot One, the loop starts at 1 and takes list
+			// entries 0 and 1 for slots Two and Three.
+			highestAbilityLevel.RemoveAll(IsAbilityEquipped);
 			var firstFreeSlot = EquippedAbilities.Count;
 			for (int i = firstFreeSlot; i < 3; i++)
 			{
