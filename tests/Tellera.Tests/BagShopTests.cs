@@ -72,6 +72,24 @@ namespace Tellera.Tests
             _game.Until(() => creature.Hp.GetValue() > 1);
             Assert.Empty(_game.On(() => DataManager.User.GetItemInventory()));
             _game.GoHome();
+
+            // An Hp tonic saved and read back still cures a sick creature.
+            _game.On(() => creature.Sickness.UpdateStat(40));
+            Give(_game.On(() =>
+            {
+                var saved = new System.Text.StringBuilder();
+                using (var writer = System.Xml.XmlWriter.Create(saved))
+                {
+                    writer.WriteStartElement("inventory");
+                    WriteToXml.WriteItemToXml(writer, TonicGenerator.GenerateHpTonic(_game.Game, Tellera.TelleraCore.TelleraObjects.Items.Item.ItemRarity.Common));
+                    writer.WriteEndElement();
+                }
+                return ReadFromXml.ReadSavedInventory(_game.Game, System.Xml.Linq.XElement.Parse(saved.ToString())).Single();
+            }));
+            _game.TapItemOn(Locations.ModeBag, item => item.ItemType == Tellera.TelleraCore.TelleraObjects.Items.Item.ItemTypes.Tonic);
+            _game.TapButton("Use");
+            _game.Until(() => creature.Sickness.GetValue() == 0);
+            _game.GoHome();
         }
 
         [Fact]

@@ -167,9 +167,9 @@ namespace Tellera.TelleraCore.TelleraGenerators
 
         private static bool CheckIfCureNeedsToBeAdded(List<ItemComponent> itemComponents)
         {
-            // True when there is an Hp component and at least one component that is neither Hp nor
-            // Cure.
-            return itemComponents.Where(itemComponent => itemComponent.TypeOfComponent == ItemComponent.ItemComponents.Hp).Any(itemComponent => itemComponents.Any(component => component.TypeOfComponent != ItemComponent.ItemComponents.Cure && component.TypeOfComponent != ItemComponent.ItemComponents.Hp));
+            // True when there is an Hp component and no Cure component yet, so a cure is never
+            // added twice.
+            return itemComponents.Where(itemComponent => itemComponent.TypeOfComponent == ItemComponent.ItemComponents.Hp).Any(itemComponent => itemComponents.All(component => component.TypeOfComponent != ItemComponent.ItemComponents.Cure));
         }
 
         /// <summary>
@@ -506,7 +506,7 @@ namespace Tellera.TelleraCore.TelleraGenerators
             // Now that we've got the total resources, we can calculate what rarity the item will be rolled.
             var rarity = GenerateRarity(resource);
 
-            // Now we need to check if the Virus cure needs to be added, based on whether the tonic includes Hp AND something else.
+            // Now we need to check if the Virus cure needs to be added, based on whether the tonic includes Hp and no cure yet.
             if (CheckIfCureNeedsToBeAdded(itemComponents))
             {
                 // Appended after the rarity has been worked out, so its amount never counts toward
