@@ -77,13 +77,14 @@ namespace Tellera.GameFramework.PlatformSpecific
         }
 
         /// <summary>
-        /// async void: CheckPendingSaves catches a failed write, so none escapes from here.
+        /// The save joins the queue at once, in call order; the queue is drained on a thread-pool
+        /// task, whose failed writes CheckPendingSaves catches.
         /// </summary>
-        private async void QueueSave(StringBuilder sb, string fileName)
+        private void QueueSave(StringBuilder sb, string fileName)
         {
             lock (SaveTasks)
                 SaveTasks.Add(new StoredSaveTask(sb,fileName));
-            await CheckPendingSaves();
+            Task.Run(CheckPendingSaves);
         }
 
         protected virtual Task WriteAsync(StringBuilder sb, string fileName)
@@ -123,11 +124,8 @@ namespace Tellera.GameFramework.PlatformSpecific
         {
             try
             {
-                // Queued on a thread-pool task, so WriteFile returns before anything is written.
-                Task.Run(() =>
-                {
-                    QueueSave(sb, fileName);
-                });
+                // Written on a thread-pool task, so WriteFile returns before anything is written.
+                QueueSave(sb, fileName);
             }
             catch (Exception e)
             {
