@@ -63,7 +63,7 @@ namespace Tellera.Tests
         public GameFixture()
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", SaveFolder);
-            // The wild enemy here is a level-1 grump002, which knows only two abilities.
+            // The wild enemy here is a low-level grump002, which knows only two abilities of its own.
             Environment.SetEnvironmentVariable("TELLERA_GPS", "51.522,-0.12");
             Directory.CreateDirectory(SaveFolder);
             _thread = new Thread(RunGame) { IsBackground = true };
