@@ -834,8 +834,8 @@ namespace Tellera.TelleraCore.TelleraObjects.Creature
 		private void GenerateEquippedAbilities(List<Item> abilityInventory)
 		{
 			// Abilities are sorted highest level first. The first one that has a
-			// DamageAbilityComponent goes into slot One and is taken out of the list, so the fill
-			// loop below cannot pick it again.
+			// DamageAbilityComponent goes into slot One; the fill loop below skips every equipped
+			// ability, so it cannot pick that one again.
 			var highestAbilityLevel = abilityInventory.OrderByDescending(o => o.Level).ToList();
 
 			for (int i = 0; i < highestAbilityLevel.Count; i++)
@@ -856,7 +856,6 @@ namespace Tellera.TelleraCore.TelleraObjects.Creature
 					if (foundDamageComponent)
 					{
 						Equip(IndexToEquipmentSlot(0), ability);
-						highestAbilityLevel.RemoveAt(i);
 						break;
 					}
 				}
