@@ -169,7 +169,7 @@ namespace Tellera.TelleraCore.TelleraGenerators
         {
             // True when there is an Hp component and no Cure component yet, so a cure is never
             // added twice.
-            return itemComponents.Where(itemComponent => itemComponent.TypeOfComponent == ItemComponent.ItemComponents.Hp).Any(itemComponent => itemComponents.All(component => component.TypeOfComponent != ItemComponent.ItemComponents.Cure));
+            return itemComponents.Any(component => component.TypeOfComponent == ItemComponent.ItemComponents.Hp) && itemComponents.All(component => component.TypeOfComponent != ItemComponent.ItemComponents.Cure);
         }
 
         /// <summary>
